@@ -1,0 +1,99 @@
+using System;
+using System.Data;
+using Android.Widget;
+using Android.App;
+using Android.Views;
+using Android.Content;
+using Android.Graphics;
+
+namespace APP_WebServers
+{
+    public class Adapter_ClassAttendance_Query_3 : BaseAdapter
+    {
+        DataTable DT;
+        LayoutInflater mInflater;
+
+        public Adapter_ClassAttendance_Query_3(Activity context, DataTable DT_Rows)
+        {
+            this.DT = DT_Rows;
+            mInflater = LayoutInflater.From(context);
+        }
+        public override int Count
+        {
+            get { return this.DT.Rows.Count; }
+        }
+
+        public override Java.Lang.Object GetItem(int position)
+        {
+            return this.DT.Rows[position]["Classes_ID"].ToString();
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            ViewHolder holder;
+
+            if (convertView == null)
+            {
+                holder = new ViewHolder();
+                convertView = mInflater.Inflate(Resource.Layout.item_ClassAttendance_Query_3, null);
+
+                holder.Ranking_Pic = convertView.FindViewById<ImageView>(Resource.Id.Ranking_Pic);
+                holder.StudentID = convertView.FindViewById<TextView>(Resource.Id.StudentID);
+                holder.StudentName = convertView.FindViewById<TextView>(Resource.Id.StudentName);
+                holder.QualityTypeMaintenance_Name = convertView.FindViewById<TextView>(Resource.Id.QualityTypeMaintenance_Name);
+                holder.Score = convertView.FindViewById<TextView>(Resource.Id.Score);
+                holder.Cause = convertView.FindViewById<TextView>(Resource.Id.Cause);
+
+                convertView.Tag = holder;
+            }
+
+            else
+            {
+                holder = (ViewHolder)(convertView.Tag);
+            }
+
+            switch (DT.Rows[position]["QualityTypeMaintenance_ID"].ToString())
+            {
+                case "2":
+                    holder.Ranking_Pic.SetImageResource(Resource.Drawable.LatenessEarlyDeparture);
+                    break;
+                case "3":
+                    holder.Ranking_Pic.SetImageResource(Resource.Drawable.Advice);
+                    break;
+                case "4":
+                    holder.Ranking_Pic.SetImageResource(Resource.Drawable.Leave);
+                    break;
+                default:
+                    holder.Ranking_Pic.SetImageResource(Resource.Drawable.Absenteeism);
+                    break;
+            }
+
+            holder.StudentID.Text = DT.Rows[position]["StudentID"].ToString();
+            holder.StudentName.Text = DT.Rows[position]["StudentName"].ToString();
+            holder.QualityTypeMaintenance_Name.Text = DT.Rows[position]["QualityTypeMaintenance_Name"].ToString();
+            holder.Score.Text = DT.Rows[position]["Score"].ToString();
+            holder.Cause.Text ="说明:"+ DT.Rows[position]["Cause"].ToString();
+
+
+            return convertView;
+        }
+
+        class ViewHolder : Java.Lang.Object
+        {
+            public ImageView Ranking_Pic;
+
+            public TextView StudentID;
+            public TextView StudentName;
+            public TextView QualityTypeMaintenance_Name;
+            public TextView Score;
+            public TextView Cause;
+
+        }
+
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using System.Data;
+
+namespace APP_WebServers
+{
+    public class Adapter_ConductGradeStudents_Query_3 : BaseAdapter
+    {
+        private DataTable DT;
+        private LayoutInflater mInflater;
+        public Adapter_ConductGradeStudents_Query_3(Activity context, DataTable DT_Rows)
+        {
+            DT = DT_Rows;
+            mInflater = LayoutInflater.From(context);
+        }
+
+        public override int Count
+        {
+            get
+            {
+                return this.DT.Rows.Count;
+            }
+        }
+        public override Java.Lang.Object GetItem(int position)
+        {
+            return this.DT.Rows[position]["Classes_ID"].ToString();
+        }
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            ViewHolder myViews;
+            if (convertView == null)
+            {
+                myViews = new ViewHolder();//创建视图对象
+                convertView = mInflater.Inflate(Resource.Layout.DV_ConductGradeStudents_Query_3, null);
+                myViews.SerialNumber = convertView.FindViewById<TextView>(Resource.Id.SerialNumber);
+                myViews.StudentsConductType_Name = convertView.FindViewById<TextView>(Resource.Id.StudentsConductType_Name);
+                myViews.QualityTypeMaintenance_Name = convertView.FindViewById<TextView>(Resource.Id.QualityTypeMaintenance_Name);
+                myViews.QualityTypeMaintenances_Levels = convertView.FindViewById<TextView>(Resource.Id.QualityTypeMaintenances_Levels);
+                myViews.TotalScore = convertView.FindViewById<TextView>(Resource.Id.TotalScore);
+                myViews.lessonDate = convertView.FindViewById<TextView>(Resource.Id.lessonDate);
+                convertView.Tag = myViews;
+
+                if (position % 2 == 1)
+                {
+                    convertView.SetBackgroundColor(Color.ParseColor("#FFF8FBFB"));
+                }
+            }
+            else
+            {
+                myViews = (ViewHolder)convertView.Tag;
+            }
+            myViews.SerialNumber.Text = (position + 1).ToString();
+            myViews.StudentsConductType_Name.Text = this.DT.Rows[position]["StudentsConductType_Name"].ToString();
+            myViews.QualityTypeMaintenance_Name.Text = this.DT.Rows[position]["QualityTypeMaintenance_Name"].ToString();
+            myViews.QualityTypeMaintenances_Levels.Text = this.DT.Rows[position]["QualityTypeMaintenances_Levels"].ToString();
+            myViews.TotalScore.Text = this.DT.Rows[position]["TotalScore"].ToString();
+            myViews.lessonDate.Text = Convert.ToDateTime(this.DT.Rows[position]["lessonDate"].ToString()).ToString("MM-dd");
+            return convertView;
+        }
+
+        private class ViewHolder : Java.Lang.Object
+        {
+            public TextView SerialNumber;
+            public TextView StudentsConductType_Name;
+            public TextView QualityTypeMaintenance_Name;
+            public TextView QualityTypeMaintenances_Levels;
+            public TextView TotalScore;
+            public TextView lessonDate;
+        }
+    }
+}
