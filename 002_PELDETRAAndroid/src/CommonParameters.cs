@@ -8,8 +8,8 @@ namespace APP_WebServers
     /// </summary>
     public static class CommonParameters
     {
-        public static string httpServerIP = "xst-server.example:13005"; //internet webservice ip
-        public static string ftpServerIP = "xst-server.example:21"; //internet ftp ip
+        public static string httpServerIP = System.Environment.GetEnvironmentVariable("XST_HTTP_SERVER") ?? "xst-server.example:13005"; //internet webservice ip
+        public static string ftpServerIP = System.Environment.GetEnvironmentVariable("XST_FTP_SERVER") ?? "xst-server.example:21"; //internet ftp ip
         public static string httpServerUri = "https://" + httpServerIP + "/seltefen/SELTEFEN_XST/{0}"; //文档中Web服务调用路径[用于Picasso附件图片]
         public static string LocalLogindirPath = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/XST_DownLoad";
         public static string urlToDownload_Xml = string.Format("https://{0}/DownLoad/SELTEFEN_Update/SELTEFEN_Android_Version.xml", httpServerIP);

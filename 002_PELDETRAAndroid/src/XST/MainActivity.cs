@@ -16,7 +16,6 @@ using DSoft.UI.Android;
 using Java.Net;
 using Java.IO;
 using Android.Support.V4.Content;
-using JPush;
 using Java.Lang.Reflect;
 using System.IO;
 using Newtonsoft.Json.Linq;

@@ -9,7 +9,6 @@ using Android.Widget;
 using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
-using PELDETRA;
 
 namespace APP_WebServers
 {
@@ -113,7 +112,7 @@ namespace APP_WebServers
                 {
                     Records_ToCallNames.Add(string.Format("{0}", DT_ToCallNames.Rows[i]["Name"].ToString()));
                 }
-                AA = new ArrayAdapter<string>(this, PELDETRA.Resource.Layout.MyTextView, Records_ToCallNames);
+                AA = new ArrayAdapter<string>(this, Resource.Layout.MyTextView, Records_ToCallNames);
                 lvToCallNames_T.Adapter = AA;
             }
             else
@@ -333,7 +332,7 @@ namespace APP_WebServers
 					                                     {4}))
                                     ORDER BY ConductGrade DESC", s0, s1, s2, s3, s4);
 
-            Ds = PELDETRA.DoWebService.GetSqlDataSet(PELDETRA.DoWebService.CurrentUser, strsql, out Error);
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
             if (Error != "没有错误!")
             {
                 ShowAlert(string.Format("{0}", Error), "提示");
@@ -356,7 +355,7 @@ namespace APP_WebServers
 
             DT_ToCallNames.AcceptChanges();
 
-            AA = new ArrayAdapter<string>(this, PELDETRA.Resource.Layout.MyTextView, Records_ToCallNames);
+            AA = new ArrayAdapter<string>(this, Resource.Layout.MyTextView, Records_ToCallNames);
             lvToCallNames_T.Adapter = AA;
 
             Toast.MakeText(this, string.Format("删除完成！"), ToastLength.Long).Show();
@@ -386,7 +385,7 @@ namespace APP_WebServers
             {
                 Records_ToCallNames.Add(string.Format("{0}", DT_ToCallNames.Rows[i]["Name"].ToString()));
             }
-            AA = new ArrayAdapter<string>(this, PELDETRA.Resource.Layout.MyTextView, Records_ToCallNames);
+            AA = new ArrayAdapter<string>(this, Resource.Layout.MyTextView, Records_ToCallNames);
             lvToCallNames_T.Adapter = AA;
         }
 
@@ -420,8 +419,8 @@ namespace APP_WebServers
             {
                 Records.Add(DT_Classes.Rows[i]["Name"].ToString());
             }
-            AA = new ArrayAdapter<string>(this, PELDETRA.Resource.Layout.MySpinner, Records);
-            AA.SetDropDownViewResource(PELDETRA.Resource.Layout.MyTextView1);
+            AA = new ArrayAdapter<string>(this, Resource.Layout.MySpinner, Records);
+            AA.SetDropDownViewResource(Resource.Layout.MyTextView1);
             spClasses_T.Adapter = AA;
         }
 
@@ -446,7 +445,7 @@ namespace APP_WebServers
             {
                 Records.Add(string.Format("{0}", DT_Students.Rows[i]["Name"].ToString()));
             }
-            AA = new ArrayAdapter<string>(this, PELDETRA.Resource.Layout.MyTextView, Records);
+            AA = new ArrayAdapter<string>(this, Resource.Layout.MyTextView, Records);
             lvStudents_T.Adapter = AA;
 
             etCause_T.Text = "";
@@ -455,7 +454,7 @@ namespace APP_WebServers
             etWhy_T.Text = "";
 
             Records_ToCallNames.Clear();
-            AA = new ArrayAdapter<string>(this, PELDETRA.Resource.Layout.MyTextView, Records_ToCallNames);
+            AA = new ArrayAdapter<string>(this, Resource.Layout.MyTextView, Records_ToCallNames);
             lvToCallNames_T.Adapter = AA;
         }
 

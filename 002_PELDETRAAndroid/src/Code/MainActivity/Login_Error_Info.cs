@@ -1,9 +1,7 @@
 using System;
 using System.Runtime;
-using System.Web.Services;
 using System.Diagnostics;
 
-using APP_WebServers.Properties;
 
 using Android.App;
 using Android.Content;
@@ -21,7 +19,6 @@ using DSoft.Datatypes.Grid.Data;
 using DSoft.UI;
 using DSoft.UI.Android;
 using DSoft.UI.Android.Grid;
-using DSoft.UI.ImageListButton;
 
 using Android.Support.V7.App;
 
@@ -73,7 +70,7 @@ namespace APP_WebServers
         void Login_Error_Info_Button_Click (object sender, EventArgs e)
         {
             Guide.thListenSignFingerprint = false;
-            Guide.thListenFingerprint.Abort();
+            Guide.thListenFingerprint.Join();
             Android.OS.Process.KillProcess(Android.OS.Process.MyPid()); 
         }
 
@@ -83,7 +80,7 @@ namespace APP_WebServers
             if (keyCode == Keycode.Back && e.Action == KeyEventActions.Down)
             {
                 Guide.thListenSignFingerprint = false;
-                Guide.thListenFingerprint.Abort();
+                Guide.thListenFingerprint.Join();
                 Android.OS.Process.KillProcess(Android.OS.Process.MyPid()); 
             }
             return base.OnKeyDown (keyCode, e);

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using CN.Jpush.Android.Api;
 using System;
-using System.Runtime.Remoting.Messaging;
 
 namespace APP_WebServers
 {

@@ -601,12 +601,12 @@ namespace APP_WebServers
             thListenSignBattery_optimization_white_list = false;
             if (thListenBattery_optimization_white_list != null)
             {
-                thListenBattery_optimization_white_list.Abort();
+                thListenBattery_optimization_white_list.Join();
             }
             thListenSignResident_inform_permissions = false;
             if (thListenResident_inform_permissions != null)
             {
-                thListenResident_inform_permissions.Abort();
+                thListenResident_inform_permissions.Join();
             }
             base.OnDestroy();
         }

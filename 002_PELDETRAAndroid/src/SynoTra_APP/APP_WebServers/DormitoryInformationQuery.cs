@@ -12,7 +12,6 @@ using Android.Widget;
 
 using System.Data;
 
-using APP_WebServers.Resources.Layout;
 using Android.Content.Res;
 using Android.Text;
 using Android.Graphics.Drawables;

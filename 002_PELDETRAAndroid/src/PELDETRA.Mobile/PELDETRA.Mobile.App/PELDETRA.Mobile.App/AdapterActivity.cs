@@ -8,7 +8,6 @@ using Android.Content;
 using Android.Runtime;
 using DSoft.UI;
 using Newtonsoft.Json.Linq;
-using JPush.Droid;
 using Android.Graphics;
 
 namespace APP_WebServers

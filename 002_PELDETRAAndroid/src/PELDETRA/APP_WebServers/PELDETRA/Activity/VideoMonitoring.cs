@@ -14,8 +14,6 @@ using Android.Graphics;
 using System.Threading;
 using Android.Content.PM;
 using Newtonsoft.Json;
-using PELDETRA.Common;
-using BaiDuService.util;
 using Android.Webkit;
 
 namespace APP_WebServers

@@ -6,7 +6,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Java.IO;
-using DSoft_APP;
 using System;
 using System.Collections;
 using System.Collections.Generic;

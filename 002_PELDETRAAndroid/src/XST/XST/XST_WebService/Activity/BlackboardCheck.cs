@@ -20,10 +20,8 @@ using Fragment = Android.Support.V4.App.Fragment;
 using File = Java.IO.File;
 using Path = System.IO.Path;
 using Java.IO;
-using Javax.Xml.Transform;
 using Android.Net;
 using Android.Text;
-using DSoft.Datatypes.GeoSpatial;
 
 namespace APP_WebServers
 {
