@@ -10,7 +10,6 @@ using Android.Graphics;
 using Android.Content;
 using Android.Webkit;
 using Android.Views;
-using DSoft.UI.Android;
 using Android.Graphics.Drawables;
 
 namespace APP_WebServers

@@ -26,6 +26,7 @@ namespace Android.App
         public static HashSet<string> GrantedPermissions = new HashSet<string>();
         public static List<string> InstalledPackages = new List<string>();
         public static Action<int> Exit = code => System.Environment.Exit(code);
+        public static bool NotificationsEnabled = true;
         public static bool Killed;
         public static Thread UiThread;
         public static bool IsUiThread => UiThread == null || Thread.CurrentThread == UiThread;
@@ -50,13 +51,8 @@ namespace Android.App
                 queue.Add((DateTime.Now.AddMilliseconds(ms), a));
         }
 
-        public static bool HasPending
-        {
-            get { lock (queue) return queue.Count > 0; }
-        }
-
-        // Runs what is due on the UI thread; skipDelays also runs delayed work before its time.
-        public static int RunPending(bool skipDelays = false)
+        // The device pumps the UI thread: runs what is due, in order.
+        public static int RunPending()
         {
             UiThread ??= Thread.CurrentThread;
             int count = 0;
@@ -65,7 +61,7 @@ namespace Android.App
                 Action next = null;
                 lock (queue)
                 {
-                    int i = queue.FindIndex(q => skipDelays || q.Due <= DateTime.Now);
+                    int i = queue.FindIndex(q => q.Due <= DateTime.Now);
                     if (i >= 0)
                     {
                         next = queue[i].Run;
@@ -87,6 +83,8 @@ namespace Android.App
             OutsideIntents.Clear();
             Vibrations.Clear();
             GrantedPermissions.Clear();
+            InstalledPackages.Clear();
+            NotificationsEnabled = true;
             lock (queue)
                 queue.Clear();
             waitingActivity = null;
@@ -96,15 +94,16 @@ namespace Android.App
             UiThread = Thread.CurrentThread;
         }
 
-        // Starts the app as the launcher does: its Application class, then the activity marked MainLauncher.
-        public static Activity Launch(Assembly app)
+        // Starts the app as the launcher does: its Application class, then the activity marked MainLauncher (or the one given).
+        public static Activity Launch(Assembly app, Type main = null)
         {
             UiThread = Thread.CurrentThread;
             ResourceClass ??= app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null);
             var appType = app.GetTypes().FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
-            Application = appType == null ? new Application() : (Application)Activator.CreateInstance(appType, IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
+            Application = appType == null ? new Application() : (Application)Activator.CreateInstance(appType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer }, null);
             Application.OnCreate();
-            var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            main ??= app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             StartActivity(Application, new Intent(Application, main));
             return Top;
         }
@@ -127,77 +126,93 @@ namespace Android.App
                 }
                 return;
             }
+            int clear = (intent.Flags & ActivityFlags.ClearTop) != 0 ? Activities.FindIndex(a => a.GetType() == intent.ComponentType) : -1;
+            if (clear >= 0)
+                foreach (var a in Activities.Skip(clear).Reverse().Skip(1).ToList())
+                {
+                    Activities.Remove(a);
+                    a.IsFinishing = true;
+                    a.Destroy();
+                }
             var prev = Top;
             var next = (Activity)Activator.CreateInstance(intent.ComponentType);
             next.Intent = intent;
             next.Caller = requestCode >= 0 ? caller : null;
             next.RequestCode = requestCode;
-            prev?.OnPause();
+            prev?.Pause();
             Activities.Add(next);
-            next.OnCreate(null);
-            if (next.IsFinishing)
+            next.Create();
+            if (next.IsFinishing && Activities.Remove(next))
+                next.Destroy();
+            if (Top == next)
             {
-                Activities.Remove(next);
-                next.OnDestroy();
-                if (prev != null && Top == prev)
-                    Resume(prev, next);
-                return;
+                next.Start();
+                next.Resume();
             }
-            next.OnStart();
-            next.OnPostCreate(null);
-            next.OnResume();
             if (prev == null)
                 return;
-            prev.OnStop();
-            if (prev.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true && !prev.IsFinishing)
+            if (Top == prev)
+            {
+                if (next.Caller == prev)
+                    prev.ActivityResult(next.RequestCode, next.ResultCode, next.ResultData);
+                prev.Resume();
+                return;
+            }
+            prev.Stop();
+            if (prev.IsFinishing || clear >= 0 || prev.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
             {
                 Activities.Remove(prev);
-                prev.OnDestroy();
+                prev.IsFinishing = true;
+                prev.Destroy();
             }
         }
 
         public static void Finish(Activity a)
         {
+            if (!IsUiThread)
+            {
+                Enqueue(() => Finish(a), 0);
+                return;
+            }
+            if (a.IsFinishing)
+                return;
             a.IsFinishing = true;
             if (!Activities.Contains(a) || a.Creating)
                 return;
             bool wasTop = a == Top;
             if (wasTop)
-                a.OnPause();
+                a.Pause();
             Activities.Remove(a);
             if (wasTop && Top != null)
                 Resume(Top, a);
             else if (a.Caller != null)
-                a.Caller.OnActivityResult(a.RequestCode, a.ResultCode, a.ResultData);
+                a.Caller.ActivityResult(a.RequestCode, a.ResultCode, a.ResultData);
             if (wasTop)
-                a.OnStop();
-            a.OnDestroy();
+                a.Stop();
+            a.Destroy();
         }
 
         static void Resume(Activity a, Activity from)
         {
-            a.OnRestart();
-            a.OnStart();
+            a.Restart();
             if (from.Caller == a)
-                a.OnActivityResult(from.RequestCode, from.ResultCode, from.ResultData);
-            a.OnResume();
+                a.ActivityResult(from.RequestCode, from.ResultCode, from.ResultData);
+            a.Resume();
         }
 
         // The back key: an open dialog is cancelled first, else the top activity gets the key.
         public static void Back()
         {
-            var dialog = Dialogs.LastOrDefault();
+            Dialog dialog;
+            lock (Dialogs)
+                dialog = Dialogs.LastOrDefault();
             if (dialog != null)
             {
                 if (dialog.Cancelable)
                     dialog.Cancel();
                 return;
             }
-            var top = Top;
-            if (top == null)
-                return;
-            if (!top.OnKeyDown(Android.Views.Keycode.Back, new Android.Views.KeyEvent(Android.Views.KeyEventActions.Down, Android.Views.Keycode.Back)))
-                top.OnBackPressed();
+            Top?.PressBack();
         }
 
         // An outside app (camera, crop, gallery...) answers the activity that asked it for a result.
@@ -205,7 +220,7 @@ namespace Android.App
         {
             var a = waitingActivity;
             waitingActivity = null;
-            a?.OnActivityResult(waitingRequest, result, data);
+            a?.ActivityResult(waitingRequest, result, data);
         }
 
         // Resource ids <-> names through the app's Resource class (kind = nested class name: "Layout", "Id", "String"...).

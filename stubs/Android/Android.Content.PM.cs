@@ -47,10 +47,10 @@ namespace Android.Content.PM
 
     public class PackageManager : Java.Lang.Object
     {
-        static XDocument manifest;
+        static (string Path, XDocument Doc) manifest;
         static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
 
-        public static XDocument Manifest => manifest ??= XDocument.Load(Host.ManifestPath);
+        public static XDocument Manifest => manifest.Path == Host.ManifestPath ? manifest.Doc : (manifest = (Host.ManifestPath, XDocument.Load(Host.ManifestPath))).Doc;
 
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {

@@ -37,6 +37,7 @@ namespace Android.Content
         public virtual string PackageName => PackageManager.Manifest.Root.Attribute("package").Value;
         public virtual PackageManager PackageManager => new PackageManager();
         public virtual Resources Resources => new Resources();
+        public virtual ContentResolver ContentResolver => new ContentResolver();
 
         public virtual Java.Lang.Object GetSystemService(string name)
         {
@@ -48,8 +49,13 @@ namespace Android.Content
                     {
                         ActivityService => new ActivityManager(),
                         ClipboardService => new ClipboardManager(),
+                        InputMethodService => new Android.Views.InputMethods.InputMethodManager(),
+                        LocationService => new Android.Locations.LocationManager(),
                         PowerService => new PowerManager(),
+                        TelephonyService => new Android.Telephony.TelephonyManager(),
+                        WindowService => Android.Views.WindowManager.Instance,
                         VibratorService => new Vibrator(),
+                        LocationService => new Android.Locations.LocationManager(),
                         _ => null,
                     };
                     services[name] = service;
@@ -83,8 +89,6 @@ namespace Android.Content
         }
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => new SharedPreferences(name);
-
-        public virtual Permission CheckSelfPermission(string permission) => PackageManager.CheckPermission(permission, PackageName);
     }
 
     public class ContextWrapper : Context
@@ -133,6 +137,12 @@ namespace Android.Content
             Action = action;
         }
 
+        public Intent(string action, Android.Net.Uri uri)
+        {
+            Action = action;
+            Data = uri;
+        }
+
         public Intent(Context packageContext, System.Type type)
         {
             ComponentType = type;
@@ -140,6 +150,7 @@ namespace Android.Content
 
         public string Action { get; set; }
         public string Type { get; set; }
+        public Android.Net.Uri Data { get; set; }
         public string Package { get; set; }
         public ActivityFlags Flags { get; set; }
         public ComponentName Component { get; set; }
@@ -157,7 +168,6 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, string[] value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
-        public Intent PutExtra(string name, bool value) => Put(name, value);
         public Intent PutExtra(string name, Java.Lang.Object value) => Put(name, value);
 
         public string GetStringExtra(string name) => extras?.GetString(name);
@@ -172,6 +182,19 @@ namespace Android.Content
         public Intent SetAction(string action)
         {
             Action = action;
+            return this;
+        }
+
+        public Intent SetData(Android.Net.Uri data)
+        {
+            Data = data;
+            return this;
+        }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
             return this;
         }
 
@@ -214,6 +237,8 @@ namespace Android.Content
         public override string ToString()
         {
             var parts = new List<string> { Action ?? ComponentType?.Name ?? Component?.ClassName };
+            if (Data != null)
+                parts.Add("data=" + Data);
             if (Type != null)
                 parts.Add("type=" + Type);
             if (extras != null)
@@ -247,6 +272,12 @@ namespace Android.Content
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public string Name { get; set; }
     }
 
     public interface IDialogInterface : Android.Runtime.IJavaObject
@@ -313,6 +344,47 @@ namespace Android.Content
             new XDocument(new XElement("map", values.Select(p => new XElement("string", new XAttribute("name", p.Key), p.Value)))).Save(path);
             return true;
         }
+    }
+
+    // The device's media store: pictures handed back by the gallery get a content URI whose _data column is the file.
+    public class ContentResolver : Java.Lang.Object
+    {
+        static readonly List<string> media = new List<string>();
+
+        public static Android.Net.Uri AddMedia(string path)
+        {
+            lock (media)
+            {
+                media.Add(path);
+                return ContentUris.WithAppendedId(Android.Provider.MediaStore.Images.Media.ExternalContentUri, media.Count);
+            }
+        }
+
+        public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            var id = selection == "_id=?" ? selectionArgs[0] : uri.LastPathSegment;
+            var cursor = new Android.Database.MatrixCursor(projection);
+            lock (media)
+                if (uri.Path.StartsWith("/external/") && int.TryParse(id, out int n) && n >= 1 && n <= media.Count)
+                    cursor.AddRow(projection.Select(c => c == "_id" ? (object)n : media[n - 1]).ToArray());
+            return cursor;
+        }
+
+        // The file a file:, media or FileProvider URI stands for.
+        public static string PathOf(Android.Net.Uri uri)
+        {
+            if (uri.Scheme == "file")
+                return uri.Path;
+            if (uri.Authority == "media")
+                lock (media)
+                    return media[int.Parse(uri.LastPathSegment) - 1];
+            return Android.Support.V4.Content.FileProvider.PathOf(uri);
+        }
+    }
+
+    public static class ContentUris
+    {
+        public static Android.Net.Uri WithAppendedId(Android.Net.Uri contentUri, long id) => Android.Net.Uri.WithAppendedPath(contentUri, id.ToString());
     }
 
     public class ClipData : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stands in for Android.OS: Bundle, Build, Environment (the device's storage root), Process (ends the run through the host), Handler, Vibrator, PowerManager.
+// Stands in for Android.OS: Bundle, Build, Environment (the device's storage root), Process (ends the run through the host), Vibrator, PowerManager.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,13 +16,9 @@ namespace Android.OS
 
         public ICollection<string> KeySet() => values.Keys;
 
-        public bool ContainsKey(string key) => values.ContainsKey(key);
-
         public string GetString(string key) => values.GetValueOrDefault(key)?.ToString();
 
         public string[] GetStringArray(string key) => values.GetValueOrDefault(key) as string[];
-
-        public void PutString(string key, string value) => values[key] = value;
 
         internal static string Show(object value) => value is string[] a ? "[" + string.Join(", ", a) + "]" : value?.ToString();
     }
@@ -49,13 +45,14 @@ namespace Android.OS
     public static class Environment
     {
         public const string MediaMounted = "mounted";
-        public static string DirectoryPictures = "Pictures";
+        public const string DirectoryPictures = "Pictures";
 
         public static string ExternalStorageState => MediaMounted;
 
         public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Host.StorageRoot);
 
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(System.IO.Path.Combine(Host.StorageRoot, type));
+
     }
 
     public static class Process
@@ -68,21 +65,6 @@ namespace Android.OS
     public static class SystemClock
     {
         public static long CurrentThreadTimeMillis() => System.Environment.TickCount64;
-    }
-
-    public class Handler : Java.Lang.Object
-    {
-        public bool Post(Action action)
-        {
-            Host.Post(action);
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            Host.PostDelayed(action, delayMillis);
-            return true;
-        }
     }
 
     public class VibrationEffect : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stands in for Android.Runtime: Register, handle ownership and JNIEnv, the JNI stand-in's table of handles to strings, arrays and objects.
+// Stands in for Android.Runtime: Register, GeneratedEnum, ResourceIdManager, JavaCast, and JNIEnv: the JNI stand-in's table of handles to strings, arrays and objects.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -26,6 +26,24 @@ namespace Android.Runtime
         public bool DoNotGenerateAcw { get; set; }
     }
 
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+
+    public static class ResourceIdManager
+    {
+        static bool updated;
+
+        public static void UpdateIdValues()
+        {
+            if (updated || Android.App.Host.ResourceClass == null)
+                return;
+            updated = true;
+            Android.App.Host.ResourceClass.GetMethod("UpdateIdValues")?.Invoke(null, null);
+        }
+    }
+
     public enum JniHandleOwnership
     {
         DoNotTransfer = 0,
@@ -36,6 +54,11 @@ namespace Android.Runtime
     public interface IJavaObject : IDisposable
     {
         IntPtr Handle { get; }
+    }
+
+    public static class Extensions
+    {
+        public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class, IJavaObject => (TResult)instance;
     }
 
     public class XAPeerMembers : JniPeerMembers
@@ -87,11 +110,7 @@ namespace Android.Runtime
 
         public static IntPtr NewString(string text) => NewRef(text);
 
-        public static string GetString(IntPtr handle, JniHandleOwnership transfer) => GetObject<string>(handle, transfer);
-
         public static IntPtr NewArray<T>(T[] array) => NewRef(array?.Clone());
-
-        public static T[] GetArray<T>(IntPtr handle) => (T[])((T[])Resolve(handle))?.Clone();
 
         public static void CopyArray<T>(IntPtr source, T[] destination) => Array.Copy((T[])Resolve(source), destination, destination.Length);
 

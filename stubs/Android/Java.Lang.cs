@@ -1,5 +1,6 @@
-// Stands in for Java.Lang: Object (the managed peer of a "Java" object, its handle kept in the JNI stand-in), Thread, IRunnable.
+// Stands in for Java.Lang: Object (the managed peer of a "Java" object, its handle kept in the JNI stand-in), String, JavaSystem (its properties).
 using System;
+using System.Collections.Generic;
 using Android.Runtime;
 using Java.Interop;
 
@@ -17,6 +18,7 @@ namespace Java.Lang
 
         public Object(IntPtr handle, JniHandleOwnership transfer)
         {
+            own = JniPeerMembers == null;
             SetHandle(handle, transfer);
         }
 
@@ -58,44 +60,39 @@ namespace Java.Lang
         protected virtual void Dispose(bool disposing)
         {
         }
+
+        public static implicit operator Object(string value) => value == null ? null : new String(value);
     }
 
-    public interface IRunnable : IJavaObject
+    public sealed class String : Object
     {
-        void Run();
+        readonly string value;
+
+        public String(string original)
+        {
+            value = original;
+        }
+
+        public override string ToString() => value;
     }
 
-    public class Runnable : Object, IRunnable
+    public static class JavaSystem
     {
-        readonly Action action;
+        static readonly Dictionary<string, string> properties = new Dictionary<string, string>();
 
-        public Runnable(Action handler)
+        public static string GetProperty(string name)
         {
-            action = handler;
+            lock (properties)
+                return properties.GetValueOrDefault(name);
         }
 
-        public void Run() => action();
-    }
-
-    public class Thread : Object, IRunnable
-    {
-        readonly System.Threading.Thread thread;
-        readonly Action action;
-
-        public Thread(Action runHandler)
+        public static string SetProperty(string name, string value)
         {
-            action = runHandler;
-            thread = new System.Threading.Thread(Run) { IsBackground = true };
+            lock (properties) {
+                var old = properties.GetValueOrDefault(name);
+                properties[name] = value;
+                return old;
+            }
         }
-
-        public Thread(IRunnable runnable) : this(runnable.Run)
-        {
-        }
-
-        public void Start() => thread.Start();
-
-        public virtual void Run() => action();
-
-        public static void Sleep(long millis) => System.Threading.Thread.Sleep((int)millis);
     }
 }

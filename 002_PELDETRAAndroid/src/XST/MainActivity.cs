@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using Android.Graphics;
-using DSoft.UI.Android;
 using Java.Net;
 using Java.IO;
 using Android.Support.V4.Content;

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using System.Data;
 using DSoft.Datatypes.Grid.Data;
-using DSoft.Datatypes.Grid.Data.Interfaces;
 using DSoft.UI.Grid;
 using DSoft.Datatypes.Grid;
 using DSoft.Datatypes.Types;

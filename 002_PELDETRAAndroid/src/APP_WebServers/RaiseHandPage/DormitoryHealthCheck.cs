@@ -5,7 +5,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using IO.Vov.Vitamio.Widget;
 using System.Collections.Generic;
 using Android.Content.PM;
 using DSoft.Datatypes;

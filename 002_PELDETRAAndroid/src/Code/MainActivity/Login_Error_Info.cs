@@ -14,11 +14,8 @@ using Android.Util;
 
 using DSoft.Datatypes;
 using DSoft.Datatypes.Grid;
-using DSoft.Datatypes.Grid.Command;
 using DSoft.Datatypes.Grid.Data;
 using DSoft.UI;
-using DSoft.UI.Android;
-using DSoft.UI.Android.Grid;
 
 using Android.Support.V7.App;
 

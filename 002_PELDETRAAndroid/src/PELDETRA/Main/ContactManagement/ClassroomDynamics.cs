@@ -24,7 +24,6 @@ using Android.Net;
 using Android.Webkit; 
 using DSoft.Datatypes;
 using DSoft.Datatypes.Grid.Data;
-using DSoft.UI.Android.GridViews;
 using System.Resources;
 using Android.Content.Res;
 using Android.Util;

@@ -1,0 +1,42 @@
+// The console device: plays the phone for a run (starts the app, reads commands from standard input, prints the screen).
+using System;
+using System.Globalization;
+using System.IO;
+using Android.App;
+
+namespace XST.Device
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Host.StorageRoot = Path.GetFullPath(Environment.GetEnvironmentVariable("XST_STORAGE") ?? Path.Combine("run", "device"));
+            Directory.CreateDirectory(Host.StorageRoot);
+            Host.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+            Host.ResourceClass = typeof(APP_WebServers.Resource);
+            var zh = new CultureInfo("zh-CN");
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = zh;
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = zh;
+
+            var phone = new Phone(Console.In, Console.Out, Console.IsInputRedirected);
+            Host.Exit = code =>
+            {
+                Console.Out.WriteLine("(the app ended its process)");
+                Console.Out.Flush();
+                Environment.Exit(code);
+            };
+            try
+            {
+                phone.Start(typeof(APP_WebServers.Resource).Assembly);
+                phone.Run();
+                return 0;
+            }
+            catch (Exception e)
+            {
+                Console.Out.WriteLine("crash: " + e.GetType().Name + ": " + e.Message);
+                Console.Error.WriteLine(e);
+                return 1;
+            }
+        }
+    }
+}
