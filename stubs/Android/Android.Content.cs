@@ -55,7 +55,6 @@ namespace Android.Content
                         TelephonyService => new Android.Telephony.TelephonyManager(),
                         WindowService => Android.Views.WindowManager.Instance,
                         VibratorService => new Vibrator(),
-                        LocationService => new Android.Locations.LocationManager(),
                         _ => null,
                     };
                     services[name] = service;

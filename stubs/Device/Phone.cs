@@ -126,8 +126,12 @@ namespace XST.Device
                     break;
                 case "row":
                 case "longrow":
-                    var list = Find<AdapterView>(args[0]);
-                    ClickRow(list, Number(arg2), parts[0] == "longrow");
+                    var list = Find<View>(args[0]);
+                    int n = Number(arg2);
+                    if (list is DSoft.UI.Grid.DSGridView grid && parts[0] == "row")
+                        grid.SelectRow(n >= 0 && n < (grid.DataSource?.Rows.Count ?? 0) ? n : throw new UsageException("no row " + n));
+                    else
+                        ClickRow(list as AdapterView ?? throw new UsageException(args[0] + " is not a list"), n, parts[0] == "longrow");
                     break;
                 case "button":
                     PressButton(rest);
@@ -247,11 +251,13 @@ namespace XST.Device
 
         static void PressButton(string which)
         {
-            if (TopDialog() is not AlertDialog dialog)
-                throw new UsageException("no dialog with buttons is open");
-            var button = dialog.Buttons.Where(b => b.Key.ToString().Equals(which, StringComparison.OrdinalIgnoreCase) || b.Value.Text == which)
-                .Select(b => (DialogButtonType?)b.Key).FirstOrDefault() ?? throw new UsageException("the dialog has no button " + which);
-            dialog.Press(button);
+            var dialog = TopDialog() ?? throw new UsageException("no dialog is open");
+            var button = (dialog as AlertDialog)?.Buttons.Where(b => b.Key.ToString().Equals(which, StringComparison.OrdinalIgnoreCase) || b.Value.Text == which)
+                .Select(b => (DialogButtonType?)b.Key).FirstOrDefault();
+            if (button != null)
+                ((AlertDialog)dialog).Press(button.Value);
+            else
+                (All(dialog.Window.DecorView).OfType<Button>().FirstOrDefault(b => b.Text == which) ?? throw new UsageException("the dialog has no button " + which)).PerformClick();
         }
 
         // A menu item of the open popup, else of a toolbar on the screen.

@@ -25,18 +25,21 @@ namespace XST.Device
                 Console.Out.Flush();
                 Environment.Exit(code);
             };
+            int exit = 0;
             try
             {
                 phone.Start(typeof(APP_WebServers.Resource).Assembly);
                 phone.Run();
-                return 0;
             }
             catch (Exception e)
             {
                 Console.Out.WriteLine("crash: " + e.GetType().Name + ": " + e.Message);
                 Console.Error.WriteLine(e);
-                return 1;
+                exit = 1;
             }
+            // The app's own threads (e.g. its safety check) do not outlive the run.
+            Environment.Exit(exit);
+            return exit;
         }
     }
 }

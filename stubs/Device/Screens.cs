@@ -7,6 +7,7 @@ using Android.Content;
 using Android.Support.V4.View;
 using Android.Views;
 using Android.Widget;
+using DSoft.UI.Grid;
 
 namespace XST.Device
 {
@@ -74,6 +75,14 @@ namespace XST.Device
             }
             if (v is Spinner)
                 return;
+            if (v is DSGridView grid && grid.DataSource != null)
+            {
+                var columns = grid.DataSource.Columns;
+                sb.Append(' ', depth * 2).AppendLine(string.Join(" | ", columns.Select(c => c.Caption)));
+                for (int i = 0; i < grid.DataSource.Rows.Count; i++)
+                    sb.Append(' ', depth * 2).Append('[').Append(i).Append("] ").AppendLine(string.Join(" | ", columns.Select(c => grid.DataSource.Rows[i][c.ColumnName])));
+                return;
+            }
             if (v is AdapterView list)
             {
                 var adapter = AdapterOf(list);
@@ -109,6 +118,8 @@ namespace XST.Device
                     : " " + Quote(ItemText(sp.Adapter, sp.SelectedItemPosition, sp)) + " (" + (sp.SelectedItemPosition + 1) + "/" + sp.Count + ")");
             else if (v is AdapterView list)
                 s.Append(' ').Append(list.Count).Append(" rows");
+            if (v is DSGridView grid)
+                s.Append(' ').Append(grid.DataSource?.Rows.Count ?? 0).Append(" rows").Append(grid.SelectedRow < 0 ? "" : ", row " + grid.SelectedRow + " selected");
             if (v is ImageView img && img.Shown != null)
                 s.Append(' ').Append(img.Shown);
             if (v is TabHost tabs)
