@@ -1,11 +1,11 @@
 # Makes the sample data for a run: a new database from the schema plus sample.sql, and the file server's files.
-import os, sqlite3, struct, sys
+import glob, os, sqlite3, struct, sys
 
 db, files = sys.argv[1], sys.argv[2]
 here = os.path.dirname(os.path.abspath(__file__))
 con = sqlite3.connect(db)
-for name in ("Server/schema.sql", "Server/sample.sql"):
-    con.executescript(open(os.path.join(here, name), encoding="utf-8").read())
+for name in [os.path.join(here, "Server/schema.sql")] + sorted(glob.glob(os.path.join(here, "Server/sample*.sql"))):
+    con.executescript(open(name, encoding="utf-8").read())
 con.commit()
 
 def picture(path, rgb, w=40, h=48):

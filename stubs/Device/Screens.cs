@@ -59,7 +59,7 @@ namespace XST.Device
                 return null;
             var name = Host.ResourceName("Id", id);
             var android = typeof(Android.Resource.Id).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id);
-            return name ?? (android == null ? null : "android:" + android.Name.ToLowerInvariant());
+            return name ?? (android == null ? id.ToString() : "android:" + android.Name.ToLowerInvariant());
         }
 
         // A view with an id (or a text) gets a line; list rows come from the adapter's GetView.

@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Android.App;
+using XST.Device;
+using Xunit;
+
+namespace XST.Tests
+{
+    // The file servers of stubs/fileservers.sh, started once for the device tests on their own ports.
+    public sealed class FileServers : IDisposable
+    {
+        public static readonly string Repo = FindRepo();
+        public static readonly string Files = Path.Combine(Path.GetTempPath(), "xst-tests-files-" + Environment.ProcessId);
+
+        public FileServers()
+        {
+            Environment.SetEnvironmentVariable("XST_FILES", Files);
+            Environment.SetEnvironmentVariable("XST_HTTPS_PORT", "18443");
+            Environment.SetEnvironmentVariable("XST_FTP_PORT", "12121");
+            Directory.CreateDirectory(Files);
+            Script("start");
+        }
+
+        public void Dispose() => Script("stop");
+
+        static void Script(string arg)
+        {
+            using var p = Process.Start(new ProcessStartInfo("bash", $"stubs/fileservers.sh {arg}") { WorkingDirectory = Repo, RedirectStandardOutput = true, RedirectStandardError = true });
+            p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+        }
+
+        static string FindRepo()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "XST.slnx")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+
+    [CollectionDefinition("phone", DisableParallelization = true)]
+    public class PhoneCollection : ICollectionFixture<FileServers> { }
+
+    // One run of the app on the console device: fresh database with the sample rows, fresh device storage.
+    public sealed class DeviceRun
+    {
+        public readonly Phone Phone = new Phone(new StringReader(""), TextWriter.Null, false);
+        public string Storage;
+        public bool Allow = true;
+
+        public DeviceRun(bool freshData = true, string storage = null)
+        {
+            CommonParametersPointAtTheTestServers();
+            if (freshData)
+            {
+                TestDb.Fresh();
+                foreach (var sample in Directory.GetFiles(Path.Combine(FileServers.Repo, "stubs/Server"), "sample*.sql").OrderBy(f => f))
+                    TestDb.Exec(File.ReadAllText(sample));
+            }
+            Storage = storage ?? Path.Combine(Path.GetTempPath(), "xst-tests-device-" + Guid.NewGuid().ToString("N"));
+        }
+
+        static void CommonParametersPointAtTheTestServers()
+        {
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
+            APP_WebServers.CommonParameters.httpServerIP = "127.0.0.1:18443";
+            APP_WebServers.CommonParameters.ftpServerIP = "127.0.0.1:12121";
+            APP_WebServers.CommonParameters.httpServerUri = "https://127.0.0.1:18443/seltefen/SELTEFEN_XST/{0}";
+            APP_WebServers.CommonParameters.urlToDownload_Xml = "https://127.0.0.1:18443/DownLoad/SELTEFEN_Update/SELTEFEN_Android_Version.xml";
+            APP_WebServers.CommonParameters.urlToDownload_Apk = "https://127.0.0.1:18443/DownLoad/SELTEFEN_Update/taldefen.XST-Signed.apk";
+        }
+
+        public string Start()
+        {
+            Host.Reset();
+            Host.StorageRoot = Storage;
+            Directory.CreateDirectory(Storage);
+            Host.ResourceClass = typeof(APP_WebServers.Resource);
+            Host.PermissionAnswer = p => Allow;
+            Host.Exit = code => { };
+            Host.Launch(typeof(APP_WebServers.Resource).Assembly);
+            Host.RunPending();
+            return Phone.Screen();
+        }
+
+        // Runs device commands one a line, as typed; returns the screen after the last.
+        public string Do(params string[] commands)
+        {
+            foreach (var c in commands)
+            {
+                Phone.Do(c);
+                Host.RunPending();
+            }
+            return Phone.Screen();
+        }
+
+        public string LogIn(string role, string account, string password) =>
+            Do($"pick spRole_T {role}", $"type tboxID_I {account}", $"type tboxPass_I {password}", "tap btnLogin_C", "wait 1500");
+    }
+}
