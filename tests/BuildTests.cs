@@ -7,7 +7,7 @@ using Xunit;
 
 namespace XST.Tests
 {
-    [Collection("device")]
+    [Collection("phone")]
     public class ServerTests
     {
         public ServerTests()
@@ -124,7 +124,7 @@ namespace XST.Tests
         }
     }
 
-    [Collection("device")]
+    [Collection("phone")]
     public class BindingTests
     {
         [Fact]
@@ -135,7 +135,7 @@ namespace XST.Tests
             Assert.True(JCoreManager.DebugMode);
             JCoreManager.Init(context);
             Assert.True(JCore.JCoreState.Inited);
-            Assert.Same(context, JCoreManager.GetAppContext(context));
+            Assert.Same(context.ApplicationContext, JCoreManager.GetAppContext(context));
             JCoreManager.Register(context, "JPUSH");
             Assert.Contains("JPUSH", JCore.JCoreState.Registrations);
             JCoreManager.DebugMode = false;

@@ -14,12 +14,14 @@ namespace XST.Tests
     {
         public static readonly string Repo = FindRepo();
         public static readonly string Files = Path.Combine(Path.GetTempPath(), "xst-tests-files-" + Environment.ProcessId);
+        public static readonly string Https = "127.0.0.1:" + (Environment.GetEnvironmentVariable("XST_HTTPS_PORT") ?? "18443");
+        public static readonly string Ftp = "127.0.0.1:" + (Environment.GetEnvironmentVariable("XST_FTP_PORT") ?? "12121");
 
         public FileServers()
         {
             Environment.SetEnvironmentVariable("XST_FILES", Files);
-            Environment.SetEnvironmentVariable("XST_HTTPS_PORT", "18443");
-            Environment.SetEnvironmentVariable("XST_FTP_PORT", "12121");
+            Environment.SetEnvironmentVariable("XST_HTTPS_PORT", Https.Split(':')[1]);
+            Environment.SetEnvironmentVariable("XST_FTP_PORT", Ftp.Split(':')[1]);
             Directory.CreateDirectory(Files);
             Script("start");
         }
@@ -67,11 +69,11 @@ namespace XST.Tests
         static void CommonParametersPointAtTheTestServers()
         {
             CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
-            APP_WebServers.CommonParameters.httpServerIP = "127.0.0.1:18443";
-            APP_WebServers.CommonParameters.ftpServerIP = "127.0.0.1:12121";
-            APP_WebServers.CommonParameters.httpServerUri = "https://127.0.0.1:18443/seltefen/SELTEFEN_XST/{0}";
-            APP_WebServers.CommonParameters.urlToDownload_Xml = "https://127.0.0.1:18443/DownLoad/SELTEFEN_Update/SELTEFEN_Android_Version.xml";
-            APP_WebServers.CommonParameters.urlToDownload_Apk = "https://127.0.0.1:18443/DownLoad/SELTEFEN_Update/taldefen.XST-Signed.apk";
+            APP_WebServers.CommonParameters.httpServerIP = FileServers.Https;
+            APP_WebServers.CommonParameters.ftpServerIP = FileServers.Ftp;
+            APP_WebServers.CommonParameters.httpServerUri = "https://" + FileServers.Https + "/seltefen/SELTEFEN_XST/{0}";
+            APP_WebServers.CommonParameters.urlToDownload_Xml = "https://" + FileServers.Https + "/DownLoad/SELTEFEN_Update/SELTEFEN_Android_Version.xml";
+            APP_WebServers.CommonParameters.urlToDownload_Apk = "https://" + FileServers.Https + "/DownLoad/SELTEFEN_Update/taldefen.XST-Signed.apk";
         }
 
         public string Start()

@@ -26,7 +26,4 @@ namespace XST.Tests
 
         public static DataSet Query(string sql) => ZipTools.DecompressionDataSet(WS.GetDataSet(new Loginer(), sql));
     }
-
-    [CollectionDefinition("device", DisableParallelization = true)]
-    public class DeviceCollection { }
 }
