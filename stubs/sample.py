@@ -4,7 +4,7 @@ import glob, os, sqlite3, struct, sys
 db, files = sys.argv[1], sys.argv[2]
 here = os.path.dirname(os.path.abspath(__file__))
 con = sqlite3.connect(db)
-for name in [os.path.join(here, "Server/schema.sql")] + sorted(glob.glob(os.path.join(here, "Server/sample*.sql"))):
+for name in [os.path.join(here, "Server/schema.sql")] + sorted(glob.glob(os.path.join(here, "Server/sample*.sql")), key=lambda f: (not f.endswith("/sample.sql"), f)):
     con.executescript(open(name, encoding="utf-8").read())
 con.commit()
 
@@ -18,6 +18,9 @@ def picture(path, rgb, w=40, h=48):
 
 picture(os.path.join(files, "photos/2024001.jpg"), (200, 60, 60))
 picture(os.path.join(files, "photos/t001.jpg"), (60, 60, 200))
+picture(os.path.join(files, "photos/2024401.jpg"), (60, 160, 60))
+picture(os.path.join(files, "photos/2024401_id.jpg"), (160, 160, 60), 64, 40)
+picture(os.path.join(files, "photos/curriculum7.jpg"), (240, 240, 200), 96, 64)
 picture(os.path.join(files, "DownLoad/qrcode.jpg"), (0, 0, 0), 64, 64)
 update = os.path.join(files, "DownLoad/SELTEFEN_Update")
 os.makedirs(update, exist_ok=True)

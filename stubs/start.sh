@@ -9,6 +9,7 @@ export XST_DB=${XST_DB:-$PWD/run/xst.db}
 export XST_STORAGE=${XST_STORAGE:-$PWD/run/device$second}
 export XST_FILES=${XST_FILES:-$PWD/run/files}
 export XST_HTTP_SERVER=${XST_HTTP_SERVER:-127.0.0.1:${XST_HTTPS_PORT:-8443}}
+export XST_TRUST_CERT=${XST_TRUST_CERT:-${TMPDIR:-/tmp}/xst-fileservers-${XST_HTTPS_PORT:-8443}/cert.pem}
 export XST_FTP_SERVER=${XST_FTP_SERVER:-127.0.0.1:${XST_FTP_PORT:-2121}}
 mkdir -p "$XST_STORAGE" "$XST_FILES" "$(dirname "$XST_DB")"
 [ -f "$XST_DB" ] || python3 stubs/sample.py "$XST_DB" "$XST_FILES"

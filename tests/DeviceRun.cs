@@ -22,15 +22,17 @@ namespace XST.Tests
             Environment.SetEnvironmentVariable("XST_FILES", Files);
             Environment.SetEnvironmentVariable("XST_HTTPS_PORT", Https.Split(':')[1]);
             Environment.SetEnvironmentVariable("XST_FTP_PORT", Ftp.Split(':')[1]);
+            Environment.SetEnvironmentVariable("XST_TRUST_CERT", (Environment.GetEnvironmentVariable("TMPDIR") ?? "/tmp") + "/xst-fileservers-" + Https.Split(':')[1] + "/cert.pem");
             Directory.CreateDirectory(Files);
-            Script("start");
+            Run("python3", $"stubs/sample.py {Files}.db {Files}");
+            Run("bash", "stubs/fileservers.sh start");
         }
 
-        public void Dispose() => Script("stop");
+        public void Dispose() => Run("bash", "stubs/fileservers.sh stop");
 
-        static void Script(string arg)
+        static void Run(string program, string args)
         {
-            using var p = Process.Start(new ProcessStartInfo("bash", $"stubs/fileservers.sh {arg}") { WorkingDirectory = Repo, RedirectStandardOutput = true, RedirectStandardError = true });
+            using var p = Process.Start(new ProcessStartInfo(program, args) { WorkingDirectory = Repo, RedirectStandardOutput = true, RedirectStandardError = true });
             p.StandardOutput.ReadToEnd();
             p.WaitForExit();
         }

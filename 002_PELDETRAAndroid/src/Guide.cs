@@ -70,6 +70,8 @@ namespace APP_WebServers
             {
                 IsSVN = true;
                 thListenSignFingerprint = false;
+                thListenFingerprint = new Thread(() => { });   //检测已结束，Login_Error_Info 等它结束后退出
+                thListenFingerprint.Start();
                 StartActivity(new Intent(this, typeof(Login_Error_Info)));
                 Finish();
                 return;

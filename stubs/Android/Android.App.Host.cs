@@ -200,9 +200,14 @@ namespace Android.App
             a.Resume();
         }
 
-        // The back key: an open dialog is cancelled first, else the top activity gets the key.
+        // The back key: an outside app asked for a result (dialer, camera...) returns Canceled first, then an open dialog is cancelled, else the top activity gets the key.
         public static void Back()
         {
+            if (waitingActivity != null)
+            {
+                DeliverResult(Result.Canceled, null);
+                return;
+            }
             Dialog dialog;
             lock (Dialogs)
                 dialog = Dialogs.LastOrDefault();

@@ -488,6 +488,7 @@ namespace Android.Widget
         }
 
         public bool IsPlaying { get; private set; }
+        public Android.Net.Uri VideoUri => uri;
         public MediaController MediaController { get; private set; }
 
         public void SetMediaController(MediaController controller) => MediaController = controller;

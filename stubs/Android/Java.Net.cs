@@ -19,7 +19,13 @@ namespace Java.Net
 
     public abstract class URLConnection : Java.Lang.Object
     {
-        static readonly HttpClient client = new HttpClient();
+        // The device trusts the certificate of the run's file server (setting XST_TRUST_CERT, a PEM file) besides the usual ones.
+        static readonly string trusted = System.Environment.GetEnvironmentVariable("XST_TRUST_CERT");
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler
+        {
+            ServerCertificateCustomValidationCallback = (request, cert, chain, errors) => errors == System.Net.Security.SslPolicyErrors.None ||
+                trusted != null && File.Exists(trusted) && cert.RawData.SequenceEqual(System.Security.Cryptography.X509Certificates.X509Certificate2.CreateFromPem(File.ReadAllText(trusted)).RawData)
+        });
         readonly System.Uri uri;
         HttpResponseMessage response;
 

@@ -15,7 +15,7 @@ namespace XST.Device
     public class Phone
     {
         const string Help = @"commands:
-  type <id> <text>          type text into a field (replaces its text)
+  type <id> <text>          type text into a field (replaces its text; id - : the field without id, as in a dialog)
   tap <id> / longtap <id>   tap or long-tap a view
   pick <spinnerId> <index|text>
   row <listId> <n> / longrow <listId> <n>
@@ -24,10 +24,14 @@ namespace XST.Device
   menu <itemId>             choose a toolbar/menu item
   tab <tabhostId> <n|tag>   switch a tab (or a ViewPager's page: tab <pagerId> <n>)
   focus <id> / blur <id>    give or take away a field's focus
-  back                      the back key
+  back                      the back key (leaves an outside app that owes a result first)
   allow / deny              answer a runtime permission request
   picture [file]            hand a picture file to the waiting camera, crop or gallery (crop: none keeps the picture)
   wait <ms>                 let background work run, pumping the UI queue
+  vpn on|off / proxy <host:port>|off   the phone's network: a VPN, a Wi-Fi proxy
+  notification <n>          open the n-th notification of the status bar (the screen lists them)
+  gps on|off                the phone's location switch
+  position <lat> <lon> [address] / position none   where the phone is (none: no fix)
   screen / help / quit";
 
         readonly TextReader input;
@@ -115,7 +119,9 @@ namespace XST.Device
                     Find<TextView>(args[0]).Text = arg2;
                     break;
                 case "tap":
-                    Find<View>(rest).PerformClick();
+                    var tapped = Find<View>(rest);
+                    if (!tapped.DispatchTouchEvent(new MotionEvent { Action = MotionEventActions.Down }))
+                        tapped.PerformClick();
                     break;
                 case "longtap":
                     Find<View>(rest).PerformLongClick();
@@ -152,7 +158,7 @@ namespace XST.Device
                     else if (tabs is not TabHost host)
                         throw new UsageException(args[0] + " is neither a TabHost nor a ViewPager");
                     else if (int.TryParse(arg2, out int tab))
-                        host.SetCurrentTab(tab);
+                        host.TabWidget.GetChildAt(tab).PerformClick();
                     else
                         host.SetCurrentTabByTag(arg2);
                     break;
@@ -176,6 +182,32 @@ namespace XST.Device
                 case "wait":
                     Wait(Number(rest));
                     break;
+                case "vpn":
+                    Java.Net.NetworkInterface.VpnOn = rest == "on";
+                    break;
+                case "proxy":
+                    Java.Lang.JavaSystem.SetProperty("http.proxyHost", rest == "off" ? null : rest.Split(':')[0]);
+                    Java.Lang.JavaSystem.SetProperty("http.proxyPort", rest == "off" ? null : rest.Split(':').Last());
+                    break;
+                case "notification":
+                    CN.Jpush.Android.Api.NotificationMessage shown;
+                    lock (CN.Jpush.Android.Api.JPushDevice.Notifications)
+                        shown = CN.Jpush.Android.Api.JPushDevice.Notifications.ElementAtOrDefault(Number(rest)) ?? throw new UsageException("no notification " + rest);
+                    CN.Jpush.Android.Api.JPushDevice.OpenNotification(shown);
+                    break;
+                case "gps":
+                    Android.Locations.LocationManager.GpsEnabled = rest == "on";
+                    break;
+                case "position":
+                    var where = rest.Split(' ', 3);
+                    Com.Baidu.Location.LocationDevice.HasFix = rest != "none";
+                    if (rest != "none")
+                    {
+                        Com.Baidu.Location.LocationDevice.Latitude = Degrees(where[0]);
+                        Com.Baidu.Location.LocationDevice.Longitude = Degrees(where.ElementAtOrDefault(1) ?? "");
+                        Com.Baidu.Location.LocationDevice.Address = where.ElementAtOrDefault(2) ?? "";
+                    }
+                    break;
                 default:
                     throw new UsageException("unknown command " + parts[0] + " (help lists them)");
             }
@@ -196,9 +228,13 @@ namespace XST.Device
 
         static int Number(string s) => int.TryParse(s, out int n) ? n : throw new UsageException("not a number: " + s);
 
+        static double Degrees(string s) => double.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double d) ? d : throw new UsageException("not a number: " + s);
+
         // A view by id name (or number), looked up in the open dialog first, then in the top activity.
         static T Find<T>(string name) where T : View
         {
+            if (name == "-")
+                return All(TopDialog()?.Window.DecorView ?? Host.Top.Window.DecorView).OfType<EditText>().FirstOrDefault(v => v.Id <= 0) as T ?? throw new UsageException("no field without id on the screen");
             int id = int.TryParse(name, out int n) ? n : Host.ResourceId("Id", name);
             if (id == 0)
                 throw new UsageException("no id named " + name);

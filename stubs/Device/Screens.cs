@@ -46,6 +46,9 @@ namespace XST.Device
                     sb.AppendLine("toast " + Quote(t));
                 Host.Toasts.Clear();
             }
+            lock (CN.Jpush.Android.Api.JPushDevice.Notifications)
+                foreach (var (n, i) in CN.Jpush.Android.Api.JPushDevice.Notifications.Select((n, i) => (n, i)))
+                    sb.AppendLine("notification [" + i + "] " + Quote(n.NotificationTitle ?? "") + ": " + Quote(n.NotificationContent ?? ""));
             foreach (var i in intents)
                 sb.AppendLine("intent " + i);
             return sb.ToString();
@@ -68,7 +71,7 @@ namespace XST.Device
             if (v.Visibility != ViewStates.Visible)
                 return;
             var name = IdName(v.Id);
-            if (name != null || v is TextView { Text.Length: > 0 })
+            if (name != null || v is TextView { Text.Length: > 0 } || v is EditText || v is ImageView { Shown: not null })
             {
                 sb.Append(' ', depth * 2).Append(name ?? "-").Append(' ').Append(v.GetType().Name).Append(State(v)).AppendLine();
                 depth++;
@@ -122,6 +125,10 @@ namespace XST.Device
                 s.Append(' ').Append(grid.DataSource?.Rows.Count ?? 0).Append(" rows").Append(grid.SelectedRow < 0 ? "" : ", row " + grid.SelectedRow + " selected");
             if (v is ImageView img && img.Shown != null)
                 s.Append(' ').Append(img.Shown);
+            if (v is ProgressBar bar && bar.Max > 0)
+                s.Append(' ').Append(bar.Progress).Append('/').Append(bar.Max);
+            if (v is VideoView video && video.VideoUri != null)
+                s.Append(video.IsPlaying ? " playing " : " opening ").Append(Quote(video.VideoUri.ToString()));
             if (v is TabHost tabs)
                 s.Append(" tab ").Append(tabs.CurrentTab).Append(' ').Append(Quote(tabs.CurrentTabTag ?? ""));
             if (v is ViewPager pager)
