@@ -18,7 +18,7 @@ namespace XST.Tests
             var lines = screen.Split('\n');
             int at = Array.FindIndex(lines, l => l.TrimStart().StartsWith(list + " ListView"));
             int indent = lines[at].Length - lines[at].TrimStart().Length;
-            var row = lines.Skip(at + 1).TakeWhile(l => l.Length - l.TrimStart().Length > indent).First(l => l.TrimStart().StartsWith("[") && texts.All(l.Contains));
+            var row = lines.Skip(at + 1).TakeWhile(l => l.Length - l.TrimStart().Length > indent).FirstOrDefault(l => l.TrimStart().StartsWith("[") && texts.All(l.Contains)) ?? throw new Exception(screen);
             return Regex.Match(row, @"\[(\d+)\]").Groups[1].Value;
         }
 
@@ -27,7 +27,7 @@ namespace XST.Tests
             var run = new DeviceRun();
             run.Start();
             run.LogIn("学生", "2024001", "123456");
-            run.Do("tap " + menu);
+            run.Do("button 取消", "tap " + menu);
             return run;
         }
 
@@ -45,8 +45,7 @@ namespace XST.Tests
             screen = run.Do("row xlv3 " + Row(screen, "xlv3", "迟到"));
             Assert.Contains("迟到 | 第1-2节 | -1", screen);
             Assert.Contains("迟到 | 第3-4节 | -1", screen);
-            run.Do("row xlv4 0");
-            Assert.Equal("上课迟到", Host.Toasts.Last());
+            Assert.Contains("toast \"上课迟到\"", run.Do("row xlv4 0"));
         }
 
         [Fact]
@@ -56,9 +55,8 @@ namespace XST.Tests
             string screen = run.Do("pick spStudentsConductType_T 病假", "tab tabHost_Select 3", "tap ibtSearch");
             Assert.DoesNotContain("迟到", screen[screen.IndexOf("xlv4")..]);
             screen = run.Do("tab tabHost_Select 2", "tap ibtSearch");
-            screen = run.Do("row xlv3 " + Row(screen, "xlv3", "好人好事"));
-            Assert.Equal("拾金不昧", Host.Toasts.Last());
-            screen = run.Do("pick spYear_T " + (DateTime.Now.Year - 1), "tab tabHost_Select 0", "tap ibtSearch");
+            Assert.Contains("toast \"拾金不昧\"", run.Do("row xlv3 " + Row(screen, "xlv3", "好人好事")));
+            screen = run.Do("pick spYear_T 1", "tab tabHost_Select 0", "tap ibtSearch");
             Assert.Contains("张三 | 0 | 0 | 100", screen);
         }
 
@@ -76,9 +74,8 @@ namespace XST.Tests
             Assert.Contains(Host.Dialogs, d => d.Window.DecorView.FindViewById<TextView>(APP_WebServers.Resource.Id.tvMessage)?.Text is "帮同学补课" or "参加社区志愿服务");
             run.Do("longrow lvQuery " + Row(screen, "lvQuery", "好人好事", "同意"));
             Assert.Contains(Host.Dialogs, d => d.Window.DecorView.FindViewById<TextView>(APP_WebServers.Resource.Id.tvMessage)?.Text == "该记录已经被审核了");
-            run.Do("longrow lvQuery " + Row(screen, "lvQuery", "志愿服务", "未审核"), "button 确定");
+            Assert.Contains("toast \"删除完成！\"", run.Do("longrow lvQuery " + Row(screen, "lvQuery", "志愿服务", "未审核"), "button 确定"));
             Assert.Equal(1, Count("SELECT * FROM AttendClassStatus WHERE QualityTypeMaintenances_IDs = 6121"));
-            Assert.Equal("删除完成！", Host.Toasts.Last());
         }
 
         [Fact]

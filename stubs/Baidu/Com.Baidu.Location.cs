@@ -129,7 +129,7 @@ namespace Com.Baidu.Location
         BDLocation Locate()
         {
             var location = new BDLocation { Time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
-            bool gps = LocOption.OpenGps && LocOption.Mode != LocationClientOption.LocationMode.BatterySaving;
+            bool gps = LocOption.OpenGps && LocOption.Mode != LocationClientOption.LocationMode.BatterySaving && Android.Locations.LocationManager.GpsEnabled;
             if (!LocationDevice.HasFix)
             {
                 location.LocType = LocationDevice.FailType;

@@ -46,6 +46,12 @@ namespace XST.Device
                     sb.AppendLine("toast " + Quote(t));
                 Host.Toasts.Clear();
             }
+            lock (Host.Vibrations)
+            {
+                foreach (var ms in Host.Vibrations)
+                    sb.AppendLine("vibrate " + ms + " ms");
+                Host.Vibrations.Clear();
+            }
             lock (CN.Jpush.Android.Api.JPushDevice.Notifications)
                 foreach (var (n, i) in CN.Jpush.Android.Api.JPushDevice.Notifications.Select((n, i) => (n, i)))
                     sb.AppendLine("notification [" + i + "] " + Quote(n.NotificationTitle ?? "") + ": " + Quote(n.NotificationContent ?? ""));
@@ -125,6 +131,8 @@ namespace XST.Device
                 s.Append(' ').Append(grid.DataSource?.Rows.Count ?? 0).Append(" rows").Append(grid.SelectedRow < 0 ? "" : ", row " + grid.SelectedRow + " selected");
             if (v is ImageView img && img.Shown != null)
                 s.Append(' ').Append(img.Shown);
+            if (v is Android.Webkit.WebView web && web.Url != null)
+                s.Append(' ').Append(web.Url);
             if (v is ProgressBar bar && bar.Max > 0)
                 s.Append(' ').Append(bar.Progress).Append('/').Append(bar.Max);
             if (v is VideoView video && video.VideoUri != null)

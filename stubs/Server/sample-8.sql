@@ -51,10 +51,11 @@ INSERT INTO ClassExpenses (IDs, Classes_ID, Type, Project, Remarks, Price, Maker
  (801, 7, '1', '1', '每人收十元', 500, '张三', datetime('now', 'localtime', '-20 days')),
  (802, 7, '0', '1', '购买拖把', 80, '张三', datetime('now', 'localtime', '-5 days')),
  (803, 7, '0', '2', '打印资料', 40, '张三', datetime('now', 'localtime', '-3 days'));
--- Employment: 张三's unit of 40 days ago, 郑八's of 5 days ago.
+-- Employment: 张三's units of 70 and 40 days ago, 郑八's of 5 days ago.
 INSERT INTO EmploymentStatistics (ID, isid, Employment_unit, Organization_code, Unit_seat, Unit_contact, Unit_tel, CreateDate, IsIndustry_employment, IsWork) VALUES
+ (800, 1, '临安五金店', '91330100X0', '临安', '何老板', '0571-00000800', datetime('now', 'localtime', '-70 days', 'start of day'), '是', '1'),
  (801, 1, '杭州软件公司', '91330100X1', '杭州', '陈经理', '0571-00000801', datetime('now', 'localtime', '-40 days', 'start of day'), '是', '1'),
- (802, 801, '宁波电子厂', '91330200X2', '宁波', '吴主管', '0574-00000802', datetime('now', 'localtime', '-5 days', 'start of day'), '否', '1');
+ (802, 801, '宁波电子厂', '91330200X2', '宁波', '吴主管', '0574-00000802', datetime('now', 'localtime', '-5 days', 'start of day'), '是', '1');
 -- Material reports: an open notice with an attachment (no report yet), an open one 张三 reported before, a closed one.
 INSERT INTO ClassStudentListReport (ID, Title, Cause, Free1_Name, Free2_Name, IsStudents_through_app_to_report, IsUpLoadFile, StartDate, EndDate, CraeteDate) VALUES
  (801, '困难补助申请', '请填写家庭情况并上传证明材料。', '家庭人口', '年收入', 1, 1, date('now', 'localtime', '-5 days'), date('now', 'localtime', '+10 days'), date('now', 'localtime', '-6 days')),

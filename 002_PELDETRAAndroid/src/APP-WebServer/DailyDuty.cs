@@ -286,7 +286,7 @@ namespace APP_WebServers
                                                         tb_MyUser.UserName,tb_MyUser.Tel as MyUser_Tel, tb_Person.Classes_Role, tb_Person.College_Role, tb_Person.IsDele, tb_Person.AuditingStatus, 
                                                         Parameters_Auditing.Name AS AuditingStatusName, tb_Person.SchoolOfGraduation, tb_Person.SpecialSkill, 
                                                         tb_Person.AccountNo, tb_Person.RegisterStatus, Parameters_RegisterStatus.Name AS RegisterStatusName, 
-                                                        tb_Person.CandidateType_ID, Parameters_CandidateType_ID.Name AS CandidateTypeName, tb_Person.LastLocalPhoneTel, tb_Person.ID_Photo
+                                                        tb_Person.CandidateType_ID, Parameters_CandidateType_ID.Name AS CandidateTypeName, tb_Person.LastLocalPhoneTel, tb_Person.ID_Photo, tb_Person.HeadPortrait_Photo
                                         FROM      tb_Person INNER JOIN
                                                         Professional ON tb_Person.Professional_ID = Professional.ID INNER JOIN
                                                         Department ON tb_Person.cDepCode = Department.cDepCode INNER JOIN
@@ -370,7 +370,7 @@ namespace APP_WebServers
                                                         tb_MyUser.UserName,tb_MyUser.Tel as MyUser_Tel, tb_Person.Classes_Role, tb_Person.College_Role, tb_Person.IsDele, tb_Person.AuditingStatus, 
                                                         Parameters_Auditing.Name AS AuditingStatusName, tb_Person.SchoolOfGraduation, tb_Person.SpecialSkill, 
                                                         tb_Person.AccountNo, tb_Person.RegisterStatus, Parameters_RegisterStatus.Name AS RegisterStatusName, 
-                                                        tb_Person.CandidateType_ID, Parameters_CandidateType_ID.Name AS CandidateTypeName, tb_Person.LastLocalPhoneTel, tb_Person.ID_Photo
+                                                        tb_Person.CandidateType_ID, Parameters_CandidateType_ID.Name AS CandidateTypeName, tb_Person.LastLocalPhoneTel, tb_Person.ID_Photo, tb_Person.HeadPortrait_Photo
                                         FROM      tb_Person INNER JOIN
                                                         Professional ON tb_Person.Professional_ID = Professional.ID INNER JOIN
                                                         Department ON tb_Person.cDepCode = Department.cDepCode INNER JOIN

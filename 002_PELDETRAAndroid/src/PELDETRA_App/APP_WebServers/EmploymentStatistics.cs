@@ -474,7 +474,7 @@ namespace APP_WebServers
                                                         "WHERE   (CreateDate =\r\n" +
                                                                             "(SELECT   MAX(CreateDate) AS CreateDate\r\n" +
                                                                             "FROM      EmploymentStatistics AS B\r\n" +
-                                                                            "WHERE   (A.CreateDate = CreateDate))) {1}) AS A ON tb_Person.isid = A.isid LEFT OUTER JOIN\r\n" +
+                                                                            "WHERE   (A.isid = isid))) {1}) AS A ON tb_Person.isid = A.isid LEFT OUTER JOIN\r\n" +
                                                     "Professional AS ClassesProfessional INNER JOIN\r\n" +
                                                     "Classes ON ClassesProfessional.ID = Classes.Professional_ID ON \r\n" +
                                                     "tb_Person.Classes_ID = Classes.ID LEFT OUTER JOIN\r\n" +

@@ -122,7 +122,7 @@ namespace APP_WebServers
 
             if (Drs.Length == 0)
             {
-                Toast.MakeText(this, string.Format("学生通门户网址没有添加，请联系管理员！", null), ToastLength.Long).Show();
+                Toast.MakeText(this, string.Format("学生通门户网址没有添加，请联系管理员！"), ToastLength.Long).Show();
                 return;
             }
 
@@ -143,7 +143,7 @@ namespace APP_WebServers
 
             Guide.vibrator.Vibrate(VibrationEffect.CreateOneShot(300, -1));
 
-            Toast.MakeText(this, string.Format("已复制，请去粘贴。", null), ToastLength.Long).Show();
+            Toast.MakeText(this, string.Format("已复制，请去粘贴。"), ToastLength.Long).Show();
         }
 
         public void ShowAlert(string message, string Title)
@@ -193,7 +193,7 @@ namespace APP_WebServers
                 StartActivity(intent1);
             }
             else
-                Toast.MakeText(this, string.Format("您的系统没有安装QQ，无法开启应用。", null), ToastLength.Long).Show();
+                Toast.MakeText(this, string.Format("您的系统没有安装QQ，无法开启应用。"), ToastLength.Long).Show();
         }
 
         private bool isAvilible()
