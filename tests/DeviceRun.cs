@@ -102,7 +102,24 @@ namespace XST.Tests
             return Phone.Screen();
         }
 
-        public string LogIn(string role, string account, string password) =>
-            Do($"pick spRole_T {role}", $"type tboxID_I {account}", $"type tboxPass_I {password}", "tap btnLogin_C", "wait 1500");
+        // Pumps the UI queue until the condition holds (background work done), at most ten seconds.
+        public string Until(Func<bool> done)
+        {
+            var end = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < end)
+            {
+                Host.RunPending();
+                System.Threading.Thread.Sleep(20);
+            }
+            Host.RunPending();
+            return Phone.Screen();
+        }
+
+        public string LogIn(string role, string account, string password)
+        {
+            System.Threading.Thread.Sleep(600);   // the app takes a tap within 500 ms of the last as a double click
+            Do($"pick spRole_T {role}", $"type tboxID_I {account}", $"type tboxPass_I {password}", "tap btnLogin_C");
+            return Until(() => Host.Top is not APP_WebServers.MainActivity || Host.Dialogs.Count > 0);
+        }
     }
 }

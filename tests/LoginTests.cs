@@ -55,7 +55,9 @@ namespace XST.Tests
             var run = new DeviceRun();
             run.Start();
             Assert.DoesNotContain("tboxPass_I", run.Do("pick spRole_T 家长"));
-            string screen = run.Do("type tboxID_I 2024001", "tap btnLogin_C", "wait 1500");
+            System.Threading.Thread.Sleep(600);
+            run.Do("type tboxID_I 2024001", "tap btnLogin_C");
+            string screen = run.Until(() => Host.Top is MenuMain);
             Assert.IsType<MenuMain>(Host.Top);
             Assert.Contains("\"学生信息查询\"", screen);
             Assert.DoesNotContain("\"寝室报修\"", screen);
@@ -78,7 +80,8 @@ namespace XST.Tests
         {
             var run = new DeviceRun();
             run.Start();
-            run.Do("pick spRole_T 教职工", "type tboxID_I t001", "type tboxPass_I 123456", "tap cboxIsSavePass_T", "tap btnLogin_C", "wait 1500");
+            run.Do("tap cboxIsSavePass_T");
+            run.LogIn("教职工", "t001", "123456");
             string screen = new DeviceRun(false, run.Storage).Start();
             Assert.Contains("tboxID_I EditText \"t001\"", screen);
             Assert.Contains("tboxPass_I EditText \"123456\"", screen);
@@ -90,9 +93,10 @@ namespace XST.Tests
         {
             var run = new DeviceRun();
             run.Start();
-            Assert.Contains("Login_Photo ImageView bitmap 40x48", run.Do("type tboxID_I 2024001", "focus tboxID_I", "blur tboxID_I", "wait 1000"));
+            run.Do("type tboxID_I 2024001", "focus tboxID_I", "blur tboxID_I");
+            Assert.Contains("Login_Photo ImageView bitmap 40x48", run.Until(() => run.Phone.Screen().Contains("bitmap")));
             Assert.Contains("Login_Photo ImageView ic_cmnphotol", run.Do("type tboxID_I "));
-            Assert.Contains("Login_Photo ImageView ic_cmnphotol", run.Do("type tboxID_I 2024002", "focus tboxID_I", "blur tboxID_I", "wait 1000"));
+            Assert.Contains("Login_Photo ImageView ic_cmnphotol", run.Do("type tboxID_I 2024002", "focus tboxID_I", "blur tboxID_I", "wait 500"));
         }
 
         [Fact]
@@ -123,7 +127,7 @@ namespace XST.Tests
                 TestDb.Exec("UPDATE Parameters SET Value = '2.0' WHERE ID = 113");
                 var forced = new DeviceRun(false, run.Storage);
                 forced.Start();
-                string screen = forced.Do("wait 1000");
+                string screen = forced.Until(() => Host.Dialogs.Count > 0);
                 Assert.Contains("当前版本已停用，请升级后使用。", screen);
                 Assert.DoesNotContain("跳过", screen);
                 Assert.Contains("btnLogin_C Button \"登录\" disabled", screen);
@@ -131,8 +135,9 @@ namespace XST.Tests
                 TestDb.Exec("UPDATE Parameters SET Value = '0.5' WHERE ID = 113");
                 var optional = new DeviceRun(false, run.Storage);
                 optional.Start();
-                Assert.Contains("有新版本，需要更新吗？", optional.Do("wait 1000"));
-                optional.Do("button 升级", "wait 3000");
+                Assert.Contains("有新版本，需要更新吗？", optional.Until(() => Host.Dialogs.Count > 0));
+                optional.Do("button 升级");
+                optional.Until(() => Host.OutsideIntents.Count > 0);
                 Assert.Single(Host.OutsideIntents, i => i.Action == "android.intent.action.INSTALL_PACKAGE");
                 Assert.Equal(256 * 1024, new FileInfo(APP_WebServers.CommonParameters.LocalUpdatefilePath_Apk).Length);
             }

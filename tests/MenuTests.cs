@@ -51,7 +51,8 @@ namespace XST.Tests
         public void AboutCopiesTheDownloadLinkVibratesAndOpensThePortal()
         {
             var run = Student();
-            Assert.Contains("tbQQ TextView \"QQ客服:10001\"", run.Do("menu action_about", "wait 1500"));
+            run.Do("menu action_about");
+            Assert.Contains("tbQQ TextView \"QQ客服:10001\"", run.Until(() => run.Phone.Screen().Contains("QQ客服:10001")));
             Assert.Contains("vibrate 300 ms", run.Do("longtap ivBarcode"));
             var clipboard = (ClipboardManager)Host.Top.GetSystemService(Context.ClipboardService);
             Assert.Equal("https://school.example/xst.apk", clipboard.PrimaryClip.Text);
