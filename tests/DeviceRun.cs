@@ -62,7 +62,7 @@ namespace XST.Tests
             if (freshData)
             {
                 TestDb.Fresh();
-                foreach (var sample in Directory.GetFiles(Path.Combine(FileServers.Repo, "stubs/Server"), "sample*.sql").OrderBy(f => f))
+                foreach (var sample in Directory.GetFiles(Path.Combine(FileServers.Repo, "stubs/Server"), "sample*.sql").OrderBy(f => !f.EndsWith("/sample.sql")).ThenBy(f => f, StringComparer.Ordinal))
                     TestDb.Exec(File.ReadAllText(sample));
             }
             Storage = storage ?? Path.Combine(Path.GetTempPath(), "xst-tests-device-" + Guid.NewGuid().ToString("N"));

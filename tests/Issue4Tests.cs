@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
-using Android.Graphics;
 using APP_WebServers;
 using CN.Jpush.Android.Api;
 using Jiguang.JPush;
@@ -20,9 +19,11 @@ namespace XST.Tests
     [Collection("phone")]
     public class Issue4Tests
     {
-        static DeviceRun Teacher()
+        static DeviceRun Teacher(params string[] sql)
         {
             var run = new DeviceRun();
+            foreach (var s in sql)
+                TestDb.Exec(s);
             run.Start();
             run.LogIn("教职工", "t001", "123456");
             return run;
@@ -32,9 +33,11 @@ namespace XST.Tests
         static string Card(DeviceRun run, string name)
         {
             string list = run.Do("tap 10", "tap ibQuery_T");
-            int row = int.Parse(Regex.Match(list, @"\[(\d+)\] \d+ \| " + name + " ").Groups[1].Value);
-            return run.Do("row lv1 " + row, "wait 1500");
+            return run.Do("row lv1 " + Row(list, @"\d+ \| " + name + " "), "wait 1500");
         }
+
+        // The number of the list row whose text begins with the pattern.
+        static int Row(string screen, string pattern) => int.Parse(Regex.Match(screen, @"\[(\d+)\] " + pattern, RegexOptions.Multiline).Groups[1].Value);
 
         static void Alias(string action, TagAliasOperatorHelper.TagAliasBean bean)
         {
@@ -85,7 +88,7 @@ namespace XST.Tests
         {
             var run = Teacher();
             string list = run.Do("tap 10", "tap ibQuery_T");
-            int Row(string name) => int.Parse(Regex.Match(list, @"\[(\d+)\] \d+ \| " + name + " ").Groups[1].Value);
+            int Row(string name) => Issue4Tests.Row(list, @"\d+ \| " + name + " ");
             Assert.Contains("孙七 | -2 | 3 | 101 |", list);
             Assert.Contains("周八 | -5 | 0 | 95 |", list);
             Assert.True(Row("孙七") < Row("吴十") && Row("吴十") < Row("周八"));
@@ -98,10 +101,6 @@ namespace XST.Tests
         [Fact]
         public void CardShowsRecordPhotosAndLastPosition()
         {
-            using (var f = File.Create(System.IO.Path.Combine(FileServers.Files, "photos/2024401.jpg")))
-                Bitmap.CreateBitmap(40, 48, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Jpeg, 90, f);
-            using (var f = File.Create(System.IO.Path.Combine(FileServers.Files, "photos/2024401_id.jpg")))
-                Bitmap.CreateBitmap(64, 40, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Jpeg, 90, f);
             var run = Teacher();
             string card = Card(run, "孙七");
             Assert.Contains("Name TextView \"姓名：孙七\"", card);
@@ -116,9 +115,9 @@ namespace XST.Tests
         {
             var run = Teacher();
             Assert.Contains("btnGetPosition", Card(run, "孙七"));
-            run.Do("back");
+            run.Do("back", "back");
             Assert.DoesNotContain("btnGetPosition", Card(run, "吴十"));   // authorised 60 days ago, for 30 days
-            run.Do("back");
+            run.Do("back", "back");
             Assert.DoesNotContain("btnGetPosition", Card(run, "周八"));   // never authorised
         }
 
@@ -131,29 +130,29 @@ namespace XST.Tests
             Assert.IsType<ToCallInfo>(Host.Top);
             Assert.Contains("rbParents_T RadioButton [x] \"家长\" disabled", talk);
             Assert.Contains("[0] 孙七的父亲", talk);
-            Assert.Equal(1L, Cell("SELECT COUNT(*) FROM ToCallInfo WHERE Cause = '拨打电话' AND CallNumber = '13900000401'"));
+            Assert.Equal(1, Convert.ToInt32(Cell("SELECT COUNT(*) FROM ToCallInfo WHERE Cause = '拨打电话' AND CallNumber = '13900000401'")));
 
             run.Do("type etConversationLocation_T 办公室", "type etProblem_T 旷课", "tap btSave_T");
             var row = TestDb.Query("SELECT * FROM ToCallInfo WHERE Problem = '旷课'").Tables[0].Rows[0];
             Assert.Equal("孙七的父亲", row["ToCallName"]);
-            Assert.Equal(-2L, row["CurrentCutSchoolHours"]);   // this term's attendance deduction
-            Assert.Equal(2L, row["Status"]);
+            Assert.Equal(-2, Convert.ToInt32(row["CurrentCutSchoolHours"]));   // this term's attendance deduction
+            Assert.Equal(2, Convert.ToInt32(row["Status"]));
         }
 
         [Fact]
         public void ScheduledTalkSavesOneRowPerChosenStudent()
         {
-            var run = Teacher();
+            var run = Teacher("UPDATE Parameters SET Value1 = Value1 || ',M13' WHERE ID = 112 AND Value = '2' AND Value1 NOT LIKE '%M13%'");   // as sample-4.sql, whichever sample loads first
             string screen = run.Do("tap 13", "tap btSave_T");
             Assert.Contains("没有选择要交谈的人！", screen);
-            var names = Regex.Matches(screen, @"\[(\d+)\] (\S+)").ToDictionary(m => m.Groups[2].Value, m => m.Groups[1].Value);
-            Assert.Contains("已经增加！", run.Do("longrow lvStudents_T " + names["孙七"], "longrow lvStudents_T " + names["周八"], "longrow lvStudents_T " + names["孙七"]));
+            int sun = Row(screen, "孙七$"), zhou = Row(screen, "周八$");
+            Assert.Contains("已经增加！", run.Do("longrow lvStudents_T " + sun, "longrow lvStudents_T " + zhou, "longrow lvStudents_T " + sun));
 
             run.Do("type etConversationLocation_T 教室", "type etProblem_T 作业", "tap btSave_T");
             var rows = TestDb.Query("SELECT Student_isid, CurrentCutSchoolHours, ToCallNames FROM ToCallInfo ORDER BY Student_isid").Tables[0].Rows;
             Assert.Equal(2, rows.Count);
-            Assert.Equal(-2L, rows[0]["CurrentCutSchoolHours"]);
-            Assert.Equal(-5L, rows[1]["CurrentCutSchoolHours"]);
+            Assert.Equal(-2, Convert.ToInt32(rows[0]["CurrentCutSchoolHours"]));
+            Assert.Equal(-5, Convert.ToInt32(rows[1]["CurrentCutSchoolHours"]));
             Assert.Equal("孙七, 周八, ", rows[0]["ToCallNames"]);
         }
 
@@ -167,7 +166,7 @@ namespace XST.Tests
             try
             {
                 run.Do("position none");
-                Assert.Contains("txt_msg TextView \"开启位置服务，获取精准定位\"", run.Do("back", "tap 11"));
+                Assert.Contains("txt_msg TextView \"开启位置服务，获取精准定位\"", run.Do("tap btn_negative", "tap 11"));
                 Assert.Contains("位置上报失败，请确认位置服务(GPS)已经打开。", run.Do("tap btn_cancel", "tap btnStep1", "wait 100"));
                 Android.Locations.LocationManager.GpsEnabled = true;
                 Assert.Contains("当前位置上报成功", run.Do("position 30.27 120.15 学院路", "tap btnStep1", "wait 100"));
@@ -195,10 +194,10 @@ namespace XST.Tests
             info.Environment["XST_HTTP_SERVER"] = FileServers.Https;
             info.Environment["XST_FTP_SERVER"] = FileServers.Ftp;
             using var student = Process.Start(info);
-            student.StandardInput.Write("position 30.31 120.09\ntype tboxID_I 2024401\ntype tboxPass_I 123456\ntap btnLogin_C\nwait 1500\nallow\nback\ntap 11\ntap btn_cancel\ntap btnStep1\nallow\nallow\nposition 30.35 120.01\nwait 20000\n");
+            student.StandardInput.Write("position 30.31 120.09\ntype tboxID_I 2024401\ntype tboxPass_I 123456\ntap btnLogin_C\nwait 1500\nallow\ntap btn_negative\ntap 11\ntap btn_cancel\ntap btnStep1\nallow\nallow\nposition 30.35 120.01\nwait 20000\n");
             student.StandardInput.Flush();
-            student.StandardOutput.ReadLine();
-            Thread.Sleep(8000);
+            student.BeginOutputReadLine();
+            Thread.Sleep(10000);
             try
             {
                 Card(run, "孙七");

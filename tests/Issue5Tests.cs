@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Android.App;
@@ -14,14 +15,18 @@ namespace XST.Tests
     {
         static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
 
+        // DeviceRun loads sample.sql after the sample-N files, so the updates of base rows in sample-5.sql are run again here.
+        static readonly string[] BaseRowUpdates = File.ReadAllLines(Path.Combine(FileServers.Repo, "stubs/Server/sample-5.sql")).Where(l => l.StartsWith("UPDATE")).ToArray();
+
         static DeviceRun Open(string role, string account, string menu, params string[] sql)
         {
             var run = new DeviceRun();
-            if (sql.Length > 0)
-                TestDb.Exec(sql);
+            TestDb.Exec(BaseRowUpdates.Concat(sql).ToArray());
             run.Start();
             run.LogIn(role, account, "123456");
-            run.Do("tap btn_negative", "tap " + menu, "wait 500");
+            if (role == "学生")
+                run.Do("wait 1000", "tap btn_negative");
+            run.Do("tap " + menu, "wait 500");
             return run;
         }
 
@@ -46,8 +51,7 @@ namespace XST.Tests
         public void LeaveRequestSavesTheRecordAndItsSections()
         {
             var run = Open("学生", "2024001", "1");
-            run.Do("tap 100", "tap 104", "tap 202", "type etCause_T 参加市技能大赛", "tap btnSave_T");
-            Assert.Equal("增加张三的考勤记载完成！", Host.Toasts.Last());
+            Assert.Contains("toast \"增加张三的考勤记载完成！\"", run.Do("tap 100", "tap 104", "tap 202", "type etCause_T 参加市技能大赛", "tap btnSave_T"));
             var id = Scalar("SELECT Value FROM SeedValue WHERE SeedKey = 'AttendClassStatus'");
             var row = TestDb.Query($"SELECT * FROM AttendClassStatus WHERE ID = {id}").Tables[0].Rows[0];
             Assert.Equal(("事假", "参加市技能大赛", 0, 1, DateTime.Parse(Today)), ((string)row["QualityTypeMaintenance_Name"], (string)row["Cause"], (int)row["AuditingStatus"], (int)row["MyUser_isid"], (DateTime)row["lessonDate"]));
@@ -76,8 +80,7 @@ namespace XST.Tests
             Assert.Contains("第2节", screen);
             screen = run.Do("tap ok", "longrow lv " + Row(screen, "lv", "病假", "同意"));
             Assert.Contains("该记录已经被审核了", screen);
-            run.Do("tap ok", "longrow lv " + Row(screen, "lv", "事假", "未审核"), "button 确定");
-            Assert.Equal("删除完成！", Host.Toasts.Last());
+            Assert.Contains("toast \"删除完成！\"", run.Do("tap ok", "longrow lv " + Row(screen, "lv", "事假", "未审核"), "button 确定"));
             Assert.Equal(0L, Count("FROM AttendClassStatus WHERE ID = 502"));
             Assert.Equal(0L, Count("FROM AttendClassStatuss WHERE ID = 502"));
         }
@@ -87,7 +90,7 @@ namespace XST.Tests
         {
             var run = Open("学生", "2024001", "5", Window(-120, -30));
             string screen = run.Do("pick spSection_T 晚自习", "type etCodes_T 2，502", "tap 400", "type etCause_T 未到教室", "tap btSave_T");
-            Assert.Equal("增加张三的考勤记载完成！", Host.Toasts.Last());
+            Assert.Contains("toast \"增加张三的考勤记载完成！\"", screen);
             Assert.Contains("李四 | 旷课 | 张三", screen);
             Assert.Contains("钱七 | 旷课 | 张三", screen);
             Assert.Equal(2L, Count($"FROM AttendClassStatus a JOIN AttendClassStatuss s ON a.ID = s.ID WHERE s.Section_ID = 5 AND a.AuditingStatus = 1 AND a.Cause = '来自干部的报告:未到教室' AND a.lessonDate = '{Today} 00:00:00'"));
@@ -117,7 +120,7 @@ namespace XST.Tests
             screen = run.Do("longrow icList_T " + Row(run.Do("screen"), "icList_T", "钱七", "迟到"));
             Assert.Contains("删除操作需要审核人张三来完成!", screen);
             screen = run.Do("tap btnOK", "longrow icList_T " + Row(screen, "icList_T", "李四", "旷课"), "button 确定");
-            Assert.Equal("删除完成！", Host.Toasts.Last());
+            Assert.Contains("toast \"删除完成！\"", screen);
             Assert.DoesNotContain("李四 | 旷课", screen);
             Assert.Equal(0L, Count("FROM AttendClassStatus WHERE ID = 507"));
         }
@@ -155,7 +158,7 @@ namespace XST.Tests
             Assert.Contains($"张三在{DateTime.Now.AddDays(1):yyyy-MM-dd}申请事假是否同意？", screen);
             screen = run.Do("tap dialog_button1", "wait 600");
             screen = run.Do("row lvStudentApplicationReview_T " + Row(screen, "lvStudentApplicationReview_T", "李四", "卫生"), "tap dialog_button2");
-            Assert.Equal("审核完成！", Host.Toasts.Last());
+            Assert.Contains("toast \"审核完成！\"", screen);
             Assert.Equal("1 同意 王老师|2 不同意 王老师", string.Join("|", TestDb.Query("SELECT AuditingStatus, AuditingStatusName, AuditingPerson FROM AttendClassStatus WHERE ID IN (502, 503) ORDER BY ID").Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]}")));
         }
 
@@ -167,16 +170,15 @@ namespace XST.Tests
             Assert.Contains("打电话给钱七:13800000502?", screen);
             run.Do("button 打电话");
             Assert.Equal("tel:13800000502", Host.OutsideIntents.Last().Data.ToString());
-            Open("教职工", "t001", "8", "UPDATE AttendClassStatus SET AuditingStatus = 1");
-            Assert.Equal("没有学生提交申请", Host.Toasts.Last());
+            Assert.Contains("toast \"没有学生提交申请\"", Open("教职工", "t001", "8", "UPDATE AttendClassStatus SET AuditingStatus = 1").Do("tap btnRefresh"));
         }
 
         [Fact]
         public void DutySavesARecordForTheStudentFound()
         {
             var run = Open("学生", "2024001", "6");
-            run.Do("type etName 李四", "tap btnNameSearch", "wait 500", "pick spRewardsAndPunishmentsType_T 日常素质", "pick spAttendClassStatus_T 卫生", "pick spLevels_T 严重", "type etCause_T 值日未打扫", "tap btnSave_T");
-            Assert.Equal("增加李四的日常素质记载完成！", Host.Toasts.Last());
+            string screen = run.Do("type etName 李四", "tap btnNameSearch", "wait 500", "pick spRewardsAndPunishmentsType_T 日常素质", "pick spAttendClassStatus_T 卫生", "pick spLevels_T 严重", "type etCause_T 值日未打扫", "tap btnSave_T");
+            Assert.Contains("toast \"增加李四的日常素质记载完成！\"", screen);
             var row = TestDb.Query("SELECT * FROM AttendClassStatus WHERE Cause = '值日未打扫'").Tables[0].Rows[0];
             Assert.Equal((2, "卫生", "严重", -3.0, 4, "张三", DateTime.Parse(Today)), ((int)row["StudentsConductType"], (string)row["QualityTypeMaintenance_Name"], (string)row["QualityTypeMaintenances_Levels"], (double)row["TotalScore"], (int)row["ConductRecordsRole"], (string)row["Maker"], (DateTime)row["lessonDate"]));
             Assert.Contains("李四 | 卫生 | 严重", run.Do("tab tabHost_Select 1"));
@@ -190,7 +192,7 @@ namespace XST.Tests
             Assert.Contains("该记录已经被审核了", run.Do("longrow lv " + Row(screen, "lv", "李四", "纪律")));
             Assert.Contains("仅限记载本条记录的人做删除操作", run.Do("tap btnAlertYes", "longrow lv " + Row(screen, "lv", "钱七", "纪律")));
             screen = run.Do("tap btnAlertYes", "longrow lv " + Row(screen, "lv", "李四", "卫生"), "button 确定");
-            Assert.Equal("删除完成！", Host.Toasts.Last());
+            Assert.Contains("toast \"删除完成！\"", screen);
             Assert.DoesNotContain("李四 | 卫生", screen);
             Assert.Equal(0L, Count("FROM AttendClassStatus WHERE ID = 503"));
         }

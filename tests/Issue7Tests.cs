@@ -22,7 +22,7 @@ namespace XST.Tests
             run.LogIn("学生", account, "123456");
             if (Host.Dialogs.Count > 0)
                 run.Do("button 取消");
-            run.Do("tap " + menu, "wait 1000");
+            run.Do("tap " + menu);
             return run;
         }
 
@@ -128,10 +128,9 @@ namespace XST.Tests
             Assert.Contains("[0] 1 | 地面 | 10 | 9.5", screen);
             Assert.Contains("[1] 2 | 讲台 | 10 | 8.5", screen);
             Assert.Contains("btnLookPhoto_T Button \"显示照片(2张)\"", screen);
-            screen = run.Do("tap btnLookPhoto_T", "wait 2000");
-            Assert.IsType<LookPhoto>(Host.Top);
-            Assert.Contains("ImageView bitmap 40x48", screen);
-            Assert.Equal(2, ((ViewPager)Host.Top.FindViewById(APP_WebServers.Resource.Id.lookphoto_viewpage)).Adapter.Count);
+            run.Do("tap btnLookPhoto_T");
+            var pager = (ViewPager)Host.Top.FindViewById(APP_WebServers.Resource.Id.lookphoto_viewpage);
+            Assert.Contains("ImageView bitmap 40x48", run.Until(() => pager.Adapter?.Count == 2));
             Assert.Contains("lookphoto_textview TextView \"返回\"", run.Do("tab lookphoto_viewpage 1"));
             run.Do("tap lookphoto_textview");
             Assert.IsType<ClassroomHealthCheck>(Host.Top);
@@ -144,7 +143,7 @@ namespace XST.Tests
             foreach (var (menu, person, kind) in new[] { ("20", 730, "黑板报"), ("21", 740, "团课"), ("26", 750, "心理课") })
             {
                 if (menu != "20")
-                    run.Do("back", "tap " + menu, "wait 1000");
+                    run.Do("back", "tap " + menu);
                 Score(run, 0, "7");
                 Score(run, 1, "6");
                 Assert.Contains($"2024级软件1班班{kind}评分成功记载！", run.Do("wait 600", "tap btnSave_T"));
@@ -180,7 +179,7 @@ namespace XST.Tests
             run.LogIn("教职工", "t001", "123456");
             if (Host.Dialogs.Count > 0)
                 run.Do("button 取消");
-            string screen = run.Do("tap 7", "wait 1000", "tap ibClassesCheck_Query_T");
+            string screen = run.Do("tap 7", "tap ibClassesCheck_Query_T");
             Assert.Contains("年级 | 班级 | 班主任 | 纪律 | 卫生 | 总分 | 名次", screen);
             Assert.Contains("[0] 2024级 | 2024级软件1班 | 王老师 | 9 | 7 | 16 | 2", screen);
             Assert.Contains("[1] 2024级 | 2024级软件2班 | 王老师 | 9 | 9 | 18 | 1", screen);

@@ -19,6 +19,8 @@ namespace XST.Tests
             var run = new DeviceRun();
             run.Start();
             run.LogIn(role, account, "123456");
+            if (Host.Dialogs.Count > 0)
+                run.Do("button 取消");   // the menu's prompt about background services
             run.Do("tap " + menu, "wait 800");
             return run;
         }
@@ -30,7 +32,7 @@ namespace XST.Tests
             return run.Do();
         }
 
-        static object Cell(string sql) => TestDb.Query(sql).Tables[0].Rows[0][0];
+        static string Cell(string sql) => TestDb.Query(sql).Tables[0].Rows[0][0].ToString();
 
         [Fact]
         public void RepairsListTheRoomsOpenOrdersAndTakeNewEditExtendAndDone()
@@ -46,10 +48,10 @@ namespace XST.Tests
             Assert.Contains("toast \"寝室报修成功更新。\"", run.Do("type etRemark_T 靠门一侧", "tap btnChange_T"));
             Assert.Equal("靠门一侧", Cell("SELECT Remark FROM PropertyManagementService WHERE ID = 801"));
             Assert.Contains("toast \"已完成确认！\"", run.Do("row lvPropertyManagementService 1", "tap btnMaintenanceCompleteConfirmation_T"));
-            Assert.Equal(2L, Cell("SELECT State FROM PropertyManagementService WHERE ID = 801"));
+            Assert.Equal("2", Cell("SELECT State FROM PropertyManagementService WHERE ID = 801"));
             Assert.Contains("toast \"寝室报修期已延长10天。\"", run.Do("row lvPropertyManagementService 0", "tap btnExtendedMaintenanceTime_T"));
-            Assert.Equal(1L, Cell("SELECT State FROM PropertyManagementService WHERE ID = 802 AND date(ConfirmDate) = date('now', 'localtime')"));
-            screen = run.Do("tab tabhost_Select llRanking", "type etProblemDescription_T 空调不制冷", "tap btnInsert_T");
+            Assert.Equal("1", Cell("SELECT State FROM PropertyManagementService WHERE ID = 802 AND date(ConfirmDate) = date('now', 'localtime')"));
+            screen = run.Do("tab tabhost_Select llRanking", "pick spRepairMethods_T 0", "type etProblemDescription_T 空调不制冷", "tap btnInsert_T");
             Assert.Contains("[1] 2 | 张三 | 校内维修 | 待维修 | 空调不制冷", screen);
             Assert.Equal("811|11|1|1|1", Cell("SELECT ID || '|' || DormitoryBuildingConfiguration_ID || '|' || Person_isid || '|' || RepairMethods || '|' || State FROM PropertyManagementService WHERE ProblemDescription = '空调不制冷'"));
         }
@@ -61,7 +63,7 @@ namespace XST.Tests
             Assert.Contains("寝室故障描述不能为空！", run.Do("tab tabhost_Select llRanking", "tap btnInsert_T"));
             run.Do("tap btn_Sure");
             Assert.Contains("请选择要更新的报修单！", run.Do("tap btnMaintenanceCompleteConfirmation_T"));
-            Assert.Equal(3L, Cell("SELECT COUNT(*) FROM PropertyManagementService"));
+            Assert.Equal("3", Cell("SELECT COUNT(*) FROM PropertyManagementService"));
         }
 
         [Fact]
@@ -113,7 +115,7 @@ namespace XST.Tests
             Assert.Equal(ViewStates.Invisible, Host.Top.FindViewById<Button>(Resource.Id.btnRecord).Visibility);
             Start(run, typeof(ClassExpenses), "0", "7", DateTime.Today.AddDays(-30).ToShortDateString(), DateTime.Today.ToShortDateString(), "0");
             Assert.DoesNotContain("确定删除", run.Do("longrow lvList_T 0"));
-            Assert.Equal(3L, Cell("SELECT COUNT(*) FROM ClassExpenses"));
+            Assert.Equal("3", Cell("SELECT COUNT(*) FROM ClassExpenses"));
         }
 
         [Fact]
@@ -122,8 +124,8 @@ namespace XST.Tests
             var run = Open("学生", "2024001", "14");
             Assert.Contains("确定删除支出:购买拖把 金额:80的记录吗？", run.Do("tap tvSpending_T", "longrow lvList_T 0"));
             Assert.Contains("toast \"删除完成\"", run.Do("button 确定"));
-            Assert.Equal(40.0, Cell("SELECT Spending FROM ClassExpense WHERE Classes_ID = 7"));
-            Assert.Equal(0L, Cell("SELECT COUNT(*) FROM ClassExpenses WHERE IDs = 802"));
+            Assert.Equal("40", Cell("SELECT Spending FROM ClassExpense WHERE Classes_ID = 7"));
+            Assert.Equal("0", Cell("SELECT COUNT(*) FROM ClassExpenses WHERE IDs = 802"));
             Assert.Contains("tvSpending_T TextView \"40\"", run.Do("back", "tap ibtnSearch"));
         }
 
@@ -131,11 +133,11 @@ namespace XST.Tests
         public void FundRecordAddsToTheTotalsAndWritesTheDetail()
         {
             var run = Open("学生", "2024001", "14");
-            run.Do("tap btnRecord", "wait 600", "tap rbIncome_T", "pick spProject_T 1", "type etPrice_T 100", "type etRemarks_T 活动剩余", "tap btnSave_T");
-            Assert.Equal("班费收支记载完成！", Host.Toasts.Last());
+            string screen = run.Do("tap btnRecord", "wait 600", "tap rbIncome_T", "pick spProject_T 1", "type etPrice_T 100", "type etRemarks_T 活动剩余", "tap btnSave_T");
+            Assert.Contains("toast \"班费收支记载完成！\"", screen);
             run.Do("wait 600", "tap rbSpending_T", "type etPrice_T 25.5", "type etRemarks_T 买垃圾袋", "tap btnSave_T");
-            Assert.Equal("600|145.5", Cell("SELECT Income || '|' || Spending FROM ClassExpense WHERE Classes_ID = 7"));
-            Assert.Equal("1|2|活动剩余|100|张三", Cell("SELECT Type || '|' || Project || '|' || Remarks || '|' || Price || '|' || Maker FROM ClassExpenses WHERE Remarks = '活动剩余'"));
+            Assert.Equal("600.0|145.5", Cell("SELECT Income || '|' || Spending FROM ClassExpense WHERE Classes_ID = 7"));
+            Assert.Equal("1|2|活动剩余|100.0|张三", Cell("SELECT Type || '|' || Project || '|' || Remarks || '|' || Price || '|' || Maker FROM ClassExpenses WHERE Remarks = '活动剩余'"));
             Assert.Contains("tvSpending_T TextView \"145.5\"", run.Do("back", "tap ibtnSearch"));
         }
 
@@ -145,7 +147,7 @@ namespace XST.Tests
             var run = Open("学生", "2024001", "14");
             Start(run, typeof(ClassExpenseRecord), "8");
             run.Do("wait 600", "type etPrice_T 12", "type etRemarks_T 扫帚", "tap btnSave_T");
-            Assert.Equal("0|12", Cell("SELECT Income || '|' || Spending FROM ClassExpense WHERE Classes_ID = 8"));
+            Assert.Equal("0.0|12.0", Cell("SELECT Income || '|' || Spending FROM ClassExpense WHERE Classes_ID = 8"));
         }
 
         [Theory]
@@ -157,17 +159,15 @@ namespace XST.Tests
         public void FundRecordRefusesBadAmountOrNoRemarks(string price, string remarks, string message)
         {
             var run = Open("学生", "2024001", "14");
-            run.Do("tap btnRecord", "wait 600", $"type etPrice_T {price}", $"type etRemarks_T {remarks}", "tap btnSave_T");
-            Assert.Equal(message, Host.Toasts.Last());
-            Assert.Equal(3L, Cell("SELECT COUNT(*) FROM ClassExpenses"));
+            Assert.Contains($"toast \"{message}\"", run.Do("tap btnRecord", "wait 600", $"type etPrice_T {price}", $"type etRemarks_T {remarks}", "tap btnSave_T"));
+            Assert.Equal("3", Cell("SELECT COUNT(*) FROM ClassExpenses"));
         }
 
         [Fact]
         public void FundRecordQQLinkOpensQQOnlyWhenInstalled()
         {
             var run = Open("学生", "2024001", "14");
-            run.Do("tap btnRecord", "tap QQ");
-            Assert.Equal("您的系统没有安装QQ，无法开启应用。", Host.Toasts.Last());
+            Assert.Contains("toast \"您的系统没有安装QQ，无法开启应用。\"", run.Do("tap btnRecord", "tap QQ"));
             Host.InstalledPackages.Add("com.tencent.mobileqq");
             run.Do("tap QQ");
             Assert.Equal("mqqwpa://im/chat?chat_type=wpa&uin=10001", Host.OutsideIntents.Single(i => i.Action == Intent.ActionView).Data.ToString());
@@ -179,10 +179,9 @@ namespace XST.Tests
             var run = Open("学生", "2024001", "19");
             string screen = run.Do("wait 500");
             Assert.Contains("Employment_unit1 EditText \"杭州软件公司\"", screen);
-            run.Do("type Employment_unit1 西湖科技公司", "type Tel1 13800001111", "tap btnSave1");
-            Assert.Equal("张三的工作信息登记完成！", Host.Toasts.Last());
+            Assert.Contains("toast \"张三的工作信息登记完成！\"", run.Do("type Employment_unit1 西湖科技公司", "type Tel1 13800001111", "tap btnSave1"));
             Assert.Equal("811|西湖科技公司", Cell("SELECT ID || '|' || Employment_unit FROM EmploymentStatistics WHERE isid = 1 ORDER BY CreateDate DESC"));
-            Assert.Equal(3L, Cell("SELECT COUNT(*) FROM EmploymentStatistics WHERE isid = 1"));
+            Assert.Equal("3", Cell("SELECT COUNT(*) FROM EmploymentStatistics WHERE isid = 1"));
             Assert.Equal("13800001111", Cell("SELECT Tel FROM tb_Person WHERE isid = 1"));
         }
 
@@ -217,13 +216,12 @@ namespace XST.Tests
             Assert.Contains("tvFree2_T TextView \"年收入:\"", screen);
             string file = Path.Combine(Path.GetTempPath(), "i8-proof-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(file, "收入证明");
-            run.Do("type etFree1_T 4", "type etFree2_T 30000", "tap btUpLoadFile_T", $"picture {file}", "wait 500");
-            Assert.Equal("附件已上传", Host.Toasts.Last());
+            Assert.Contains("toast \"附件已上传\"", run.Do("type etFree1_T 4", "type etFree2_T 30000", "tap btUpLoadFile_T", $"picture {file}", "wait 500"));
             run.Do("wait 600", "tap btSave_T");
             Assert.IsType<MenuMain>(Host.Top);
-            string name = (string)Cell("SELECT UpLoadFileName FROM ClassStudentListReport_Person WHERE IDs = 8011 AND Student_isid = 1 AND Free1 = '4' AND Free2 = '30000'");
+            string name = Cell("SELECT UpLoadFileName FROM ClassStudentListReport_Person WHERE IDs = 8011 AND Student_isid = 1 AND Free1 = '4' AND Free2 = '30000'");
             Assert.Equal("收入证明", File.ReadAllText(Path.Combine(FileServers.Files, name)));
-            Assert.Equal(1L, Cell("SELECT RealityNumberOfPeople FROM ClassStudentListReport_Class WHERE IDs = 8011"));
+            Assert.Equal("1", Cell("SELECT RealityNumberOfPeople FROM ClassStudentListReport_Class WHERE IDs = 8011"));
         }
 
         [Fact]

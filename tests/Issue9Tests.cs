@@ -104,7 +104,6 @@ namespace XST.Tests
         [Fact]
         public void StudyCommitteeMemberUploadsTheTimetable()
         {
-            Picture("photos/curriculum7.jpg", 96, 64);
             var run = Open("学生", "2024901", "12");
             Assert.Contains("tvLabel TextView \" 课程表上传 \"", run.Do());
             string screen = run.Do("tap btn_pick_photo", "picture " + Picture("camera/timetable.jpg", 200, 150), "picture", "wait 1500");
@@ -118,7 +117,6 @@ namespace XST.Tests
         [Fact]
         public void OtherStudentsOnlySeeTheTimetable()
         {
-            Picture("photos/curriculum7.jpg", 96, 64);
             string screen = Open("学生", "2024001", "12").Do();
             Assert.Contains("tvLabel TextView \" 课程表 - 由学习委员更新 \"", screen);
             Assert.Contains("ivCurriculumTable_T ImageView bitmap 96x64", screen);
@@ -143,6 +141,19 @@ namespace XST.Tests
             Assert.Contains("dialog: \"打电话给张三?\"", run.Do("row AddressBookTheme 0"));
             run.Do("button 打电话");
             Assert.Equal("tel:13800000001", Host.OutsideIntents.Last().Data.ToString());
+        }
+
+        [Fact]
+        public void CadreAddressBookWithoutCallPermissionOrOfficesSaysSo()
+        {
+            var run = Open("学生", "2024901", "17");
+            run.Allow = false;
+            Assert.Contains("toast \"需要打电话权限，请重试并允许授权。\"", run.Do("row AddressBookTheme 0", "button 打电话"));
+            run = new DeviceRun();
+            TestDb.Exec("UPDATE Parameters SET Value2 = NULL WHERE ID = 40");
+            run.Start();
+            run.LogIn("教职工", "t001", "123456");
+            Assert.Contains("toast \"没有学生干部职位，请与管理员联系！\"", run.Do("tap 17"));
         }
 
         [Fact]

@@ -197,12 +197,12 @@ namespace APP_WebServers
         {
             if (DT_Grade.Rows.Count == 0)
             {
-                Toast.MakeText(this, string.Format("没有年级，请与管理员联系！", null), ToastLength.Long).Show();
+                Toast.MakeText(this, string.Format("没有年级，请与管理员联系！"), ToastLength.Long).Show();
                 return;
             }
             if (DT_Office.Rows.Count == 0)
             {
-                Toast.MakeText(this, string.Format("没有学生干部职位，请与管理员联系！", null), ToastLength.Long).Show();
+                Toast.MakeText(this, string.Format("没有学生干部职位，请与管理员联系！"), ToastLength.Long).Show();
                 return;
             }
             str = "WHERE  (Classes.Status = 1) AND (Parameters.ID = 37) AND  (Parameters.Value2 = N'1')";
@@ -302,7 +302,7 @@ namespace APP_WebServers
                         StartActivity(intent);
                     }
                     else
-                        Toast.MakeText(this, string.Format("需要打电话权限，请重试并允许授权。", null), ToastLength.Long).Show();
+                        Toast.MakeText(this, string.Format("需要打电话权限，请重试并允许授权。"), ToastLength.Long).Show();
                 }
             }
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
