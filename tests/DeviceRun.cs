@@ -115,6 +115,29 @@ namespace XST.Tests
             return Phone.Screen();
         }
 
+        // Logs in with the sample password, closes the menu's prompt about background services and opens a menu entry.
+        public static DeviceRun Open(string role, string account, string menu, params string[] sql)
+        {
+            var run = new DeviceRun();
+            TestDb.Exec(sql);
+            run.Start();
+            run.LogIn(role, account, "123456");
+            if (Host.Dialogs.Count > 0)
+                run.Do("button 取消");
+            run.Do("tap " + menu, "wait 800");
+            return run;
+        }
+
+        // The number n of the row "[n] ..." of a screen's list that shows all the given texts.
+        public static string Row(string screen, string list, params string[] texts)
+        {
+            var lines = screen.Split('\n');
+            int at = Array.FindIndex(lines, l => l.TrimStart().StartsWith(list + " ListView"));
+            int indent = lines[at].Length - lines[at].TrimStart().Length;
+            var row = lines.Skip(at + 1).TakeWhile(l => l.Length - l.TrimStart().Length > indent).FirstOrDefault(l => l.TrimStart().StartsWith("[") && texts.All(l.Contains)) ?? throw new Exception(screen);
+            return row.TrimStart().Substring(1, row.TrimStart().IndexOf(']') - 1);
+        }
+
         public string LogIn(string role, string account, string password)
         {
             System.Threading.Thread.Sleep(600);   // the app takes a tap within 500 ms of the last as a double click

@@ -47,7 +47,7 @@ namespace XST.Tests
             Host.RunPending();
         }
 
-        static object Cell(string sql) => TestDb.Query(sql).Tables[0].Rows[0][0];
+        static object Cell(string sql) => TestDb.Cell(sql);
 
         [Fact]
         public void PushIsSetUpThroughJCoreAndAliasResultsReachTheHelper()

@@ -15,31 +15,11 @@ namespace XST.Tests
     {
         static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
 
-        // DeviceRun loads sample.sql after the sample-N files, so the updates of base rows in sample-5.sql are run again here.
-        static readonly string[] BaseRowUpdates = File.ReadAllLines(Path.Combine(FileServers.Repo, "stubs/Server/sample-5.sql")).Where(l => l.StartsWith("UPDATE")).ToArray();
+        static DeviceRun Open(string role, string account, string menu, params string[] sql) => DeviceRun.Open(role, account, menu, sql);
 
-        static DeviceRun Open(string role, string account, string menu, params string[] sql)
-        {
-            var run = new DeviceRun();
-            TestDb.Exec(BaseRowUpdates.Concat(sql).ToArray());
-            run.Start();
-            run.LogIn(role, account, "123456");
-            if (role == "学生")
-                run.Do("wait 1000", "tap btn_negative");
-            run.Do("tap " + menu, "wait 500");
-            return run;
-        }
+        static string Row(string screen, string list, params string[] texts) => DeviceRun.Row(screen, list, texts);
 
-        // The index n of the row "[n] ..." of a list that shows all the given texts.
-        static string Row(string screen, string list, params string[] texts)
-        {
-            var lines = screen.Split('\n');
-            int at = Array.FindIndex(lines, l => l.TrimStart().StartsWith(list + " ListView"));
-            var row = lines.Skip(at + 1).FirstOrDefault(l => l.TrimStart().StartsWith("[") && texts.All(l.Contains)) ?? throw new Exception(screen);
-            return Regex.Match(row, @"\[(\d+)\]").Groups[1].Value;
-        }
-
-        static object Scalar(string sql) => TestDb.Query(sql).Tables[0].Rows[0][0];
+        static object Scalar(string sql) => TestDb.Cell(sql);
 
         static long Count(string sql) => Convert.ToInt64(Scalar("SELECT COUNT(*) " + sql));
 

@@ -12,24 +12,9 @@ namespace XST.Tests
     [Collection("phone")]
     public class Issue6Tests
     {
-        // The list row (as "[n] ...") of a screen's list that shows all the given texts.
-        static string Row(string screen, string list, params string[] texts)
-        {
-            var lines = screen.Split('\n');
-            int at = Array.FindIndex(lines, l => l.TrimStart().StartsWith(list + " ListView"));
-            int indent = lines[at].Length - lines[at].TrimStart().Length;
-            var row = lines.Skip(at + 1).TakeWhile(l => l.Length - l.TrimStart().Length > indent).FirstOrDefault(l => l.TrimStart().StartsWith("[") && texts.All(l.Contains)) ?? throw new Exception(screen);
-            return Regex.Match(row, @"\[(\d+)\]").Groups[1].Value;
-        }
+        static string Row(string screen, string list, params string[] texts) => DeviceRun.Row(screen, list, texts);
 
-        static DeviceRun Student(string menu)
-        {
-            var run = new DeviceRun();
-            run.Start();
-            run.LogIn("学生", "2024001", "123456");
-            run.Do("button 取消", "tap " + menu);
-            return run;
-        }
+        static DeviceRun Student(string menu) => DeviceRun.Open("学生", "2024001", menu);
 
         static int Count(string sql) => TestDb.Query(sql).Tables[0].Rows.Count;
 

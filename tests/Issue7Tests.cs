@@ -15,16 +15,7 @@ namespace XST.Tests
     public class Issue7Tests
     {
         // 2024701 is today's scorer of every kind; 2024702 has the same menu but scores nothing today.
-        static DeviceRun Open(string menu, string account = "2024701")
-        {
-            var run = new DeviceRun();
-            run.Start();
-            run.LogIn("学生", account, "123456");
-            if (Host.Dialogs.Count > 0)
-                run.Do("button 取消");
-            run.Do("tap " + menu);
-            return run;
-        }
+        static DeviceRun Open(string menu, string account = "2024701") => DeviceRun.Open("学生", account, menu);
 
         static string Score(DeviceRun run, int row, string value) => run.Do("wait 600", $"row lvRecord {row}", "type - " + value, "button 确定");
 

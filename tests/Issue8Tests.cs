@@ -14,16 +14,7 @@ namespace XST.Tests
     [Collection("phone")]
     public class Issue8Tests
     {
-        static DeviceRun Open(string role, string account, string menu)
-        {
-            var run = new DeviceRun();
-            run.Start();
-            run.LogIn(role, account, "123456");
-            if (Host.Dialogs.Count > 0)
-                run.Do("button 取消");   // the menu's prompt about background services
-            run.Do("tap " + menu, "wait 800");
-            return run;
-        }
+        static DeviceRun Open(string role, string account, string menu) => DeviceRun.Open(role, account, menu);
 
         // Starts a screen the way its caller does, with the caller's Values.
         static string Start(DeviceRun run, Type screen, params string[] values)
@@ -32,7 +23,7 @@ namespace XST.Tests
             return run.Do();
         }
 
-        static string Cell(string sql) => TestDb.Query(sql).Tables[0].Rows[0][0].ToString();
+        static string Cell(string sql) => TestDb.Cell(sql).ToString();
 
         [Fact]
         public void RepairsListTheRoomsOpenOrdersAndTakeNewEditExtendAndDone()

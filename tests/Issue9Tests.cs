@@ -13,14 +13,7 @@ namespace XST.Tests
     [Collection("phone")]
     public class Issue9Tests
     {
-        static DeviceRun Open(string role, string account, string menu)
-        {
-            var run = new DeviceRun();
-            run.Start();
-            run.LogIn(role, account, "123456");
-            run.Do("tap " + menu, "wait 800");
-            return run;
-        }
+        static DeviceRun Open(string role, string account, string menu) => DeviceRun.Open(role, account, menu);
 
         // A JPEG of the given size: under the file server's root when name is relative, else at the path.
         static string Picture(string name, int width, int height)
@@ -32,7 +25,7 @@ namespace XST.Tests
             return path;
         }
 
-        static object Cell(string sql) => TestDb.Query(sql).Tables[0].Rows[0][0];
+        static object Cell(string sql) => TestDb.Cell(sql);
 
         [Fact]
         public void StudentProfileShowsTheRecordAndSavesIt()

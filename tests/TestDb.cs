@@ -25,5 +25,7 @@ namespace XST.Tests
         }
 
         public static DataSet Query(string sql) => ZipTools.DecompressionDataSet(WS.GetDataSet(new Loginer(), sql));
+
+        public static object Cell(string sql) => Query(sql).Tables[0].Rows[0][0];
     }
 }
