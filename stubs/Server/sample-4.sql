@@ -1,17 +1,4 @@
 -- Issue 4 (push, student query and card, talk records, position reports).
--- Shared parameters, added once whoever adds them first: sex, review, candidate type, register status, religion, psychology, class status,
--- school terms (46: start month, length in months) and the calendar (114) around today.
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '男', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '女', '0', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 39, '审核中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 39 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 42, '普通高中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 42 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 43, '已注册', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 43 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 96, '无', '0', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 96 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 97, '无', '0', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 97 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 50, '正常', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 50 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第一学期', '9', '5', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46);
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第二学期', '2', '7', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46 AND Sort = 2);
-INSERT INTO Parameters (ID, Name, Value1, Value2, Value3, Sort, IsDelete, Status) SELECT 114, '本学期', date('now', 'localtime', '-30 days'), date('now', 'localtime', '+60 days'), '本学期', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 114);
 -- JPush account (122): app key, master secret, seconds to wait for a position, minutes a position stays recent, days of authorisation.
 INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES
  (122, 'AppKey', 'xst-app-key', 1, 0, 1), (122, 'MasterSecret', 'xst-master-secret', 2, 0, 1), (122, '指令等待时间', '3', 3, 0, 1),

@@ -1,6 +1,5 @@
 -- Issue 5 (attendance: leave requests, lesson records, statistics, application review, daily duty). Dates relative to today.
 -- Timetable (44: which times apply; 45: sections with their times), attendance types (47), duty types (48), school status (61).
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 44, '作息时间', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 44);
 INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Sort, IsDelete, Status) VALUES
  (45, '第1节', '1', '08:00-08:45', '08:10-08:55', 1, 0, 1), (45, '第2节', '2', '08:55-09:40', '09:05-09:50', 2, 0, 1),
  (45, '第3节', '3', '10:00-10:45', '10:10-10:55', 3, 0, 1), (45, '第4节', '4', '14:00-14:45', '14:30-15:15', 4, 0, 1),
@@ -9,15 +8,6 @@ INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Sort, IsDelete, Status)
 INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Value3, Value4, Value5, Sort, IsDelete, Status) VALUES
  (47, '旷课', '501', '-2', ',501,502,503,', '1', '1', '1', 501, 0, 1), (47, '病假', '502', '0', ',501,502,503,', '1', '1', '1', 502, 0, 1),
  (47, '事假', '503', '5:-1,default:-0.5', ',501,502,503,', '1', '1', '1', 503, 0, 1), (47, '迟到', '504', '-0.5', ',504,', '1', '0', '0', 504, 0, 1);
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 48, '日常素质', '2', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 48 AND Value = '2');
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 61, '在校', '1', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 61 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 61, '请假离校', '2', '0', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 61 AND Value = '2');
--- The profile parameters the duty screen's student search joins (as in sample-9.sql; rows added once, whoever adds them first).
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '男', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '女', '0', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 39, '审核中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 39 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 42, '普通高中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 42 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 43, '已注册', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 43 AND Value = '1');
 -- Base rows: the grade offered for records (Value2 1), students in school, sex coded, a candidate type.
 UPDATE Parameters SET Value2 = '1' WHERE ID = 37 AND Value2 IS NULL;
 UPDATE tb_Person SET CurrentStatus = 1 WHERE CurrentStatus IS NULL;

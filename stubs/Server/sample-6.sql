@@ -1,29 +1,6 @@
 -- Issue 6 (conduct grades, declarations, classroom events, dormitory information, conduct records).
--- Shared parameter rows (added once, whoever adds them first): sex, review status, candidate type, register status,
--- current status (61), class status (50), the term calendar (114, the term around today) and the dormitory time windows (115).
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '男', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '女', '0', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 39, '审核中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 39 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 42, '普通高中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 42 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 43, '已注册', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 43 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 61, '在校', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 61 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 61, '休学', '2', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 61 AND Value = '2');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 50, '在读', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 50 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value1, Value2, Sort, IsDelete, Status)
- SELECT 114, CASE WHEN m BETWEEN 3 AND 8 THEN '第二学期' ELSE '第一学期' END, s, date(s, '+6 months', '-1 day'), 1, 0, 1
- FROM (SELECT m, CASE WHEN m >= 9 THEN y || '-09-01' WHEN m < 3 THEN (y - 1) || '-09-01' ELSE y || '-03-01' END AS s
-       FROM (SELECT CAST(strftime('%m', 'now', 'localtime') AS INTEGER) AS m, CAST(strftime('%Y', 'now', 'localtime') AS INTEGER) AS y))
- WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 114);
-INSERT INTO Parameters (ID, Name, Value1, Value2, Sort, IsDelete, Status) SELECT 115, '晨练', '00:00:00', '23:59:59', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 115);
+-- The dormitory's second time window (115).
 INSERT INTO Parameters (ID, Name, Value1, Value2, Sort, IsDelete, Status) SELECT 115, '晚归', '00:00:00', '23:59:59', 2, 0, 1 WHERE (SELECT COUNT(*) FROM Parameters WHERE ID = 115) = 1;
--- Terms (46: start month, months), attendance types (47, as sample-5.sql codes them), reward/punishment types (48).
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第一学期', '9', '5', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46);
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第二学期', '2', '7', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46 AND Sort = 2);
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 47, '旷课', '501', 501, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 47 AND Value = '501');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 47, '病假', '502', 502, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 47 AND Value = '502');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 47, '迟到', '504', 504, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 47 AND Value = '504');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 48, '奖励', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 48 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 48, '日常素质', '2', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 48 AND Value = '2');
 -- Conduct items and their levels; 未归 and 未晨练 are the dormitory's items.
 INSERT INTO QualityTypeMaintenance (ID, cDepCode, DataSetID, IsDelete, IsSysParameter, Name, RewardsAndPunishmentsType, Status) VALUES
  (611, '101', '1', 0, 0, '好人好事', 1, 1), (612, '101', '1', 0, 0, '志愿服务', 1, 1), (613, '101', '1', 0, 0, '违纪', 2, 1),

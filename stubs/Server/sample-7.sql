@@ -42,10 +42,6 @@ INSERT INTO HealthExaminationScores (ID, HealthExaminationPerson_ID, Classes_ID,
 -- Quantified class evaluation (M7): check items, terms (46), weeks (98) and this month's audited checks of the two classes.
 INSERT INTO CheckTypeMaintenance (ID, cDepCode, DataSetID, IsDelete, IsSysParameter, Sort, Status) VALUES (701, '101', '1', 0, 0, 701, 1);
 INSERT INTO CheckTypeMaintenances (ID, IDs, cDepCode, IsDelete, IsSysParameter, Levels, Sort, Status) VALUES (701, 7011, '101', 0, 0, '纪律', 1, 1), (701, 7012, '101', 0, 0, '卫生', 2, 1);
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第一学期', '9', '5', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46);
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第二学期', '2', '5', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46 AND Sort = 2);
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 98, '第一周', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 98 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 98, '第二周', '2', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 98 AND Value = '2');
 INSERT INTO ClassesCheck (AuditingStatus, cDepCode, CheckTypeMaintenance_ID, CheckTypeMaintenances_IDs, Classes_ID, Classes_Name, DataSetID, Grade_ID, Grade_Name, Month, MyUser_Name, Score, Weeks, Year)
  SELECT a, '101', 701, t, c, n, '1', 3, '2024级', CAST(strftime('%m', 'now', 'localtime') AS INTEGER), '王老师', s, 1, CAST(strftime('%Y', 'now', 'localtime') AS INTEGER)
  FROM (SELECT 1 a, 7011 t, 7 c, '2024级软件1班' n, 8 s UNION ALL SELECT 1, 7011, 7, '2024级软件1班', 10 UNION ALL SELECT 1, 7012, 7, '2024级软件1班', 7

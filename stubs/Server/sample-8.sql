@@ -1,22 +1,7 @@
 -- Issue 8 (dormitory repairs, class fund, employment, material reports). Dates relative to today.
--- Shared rows, added once whoever adds them first: sex (38), terms (46), the calendar (114), room 101 (Dormitorys 11, 张三's).
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '男', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '女', '0', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 39, '审核中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 39 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 42, '普通高中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 42 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 43, '已注册', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 43 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 50, '正常', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 50 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 61, '在校', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 61 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 96, '无', '0', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 96 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 97, '无', '0', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 97 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第一学期', '9', '5', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46);
-INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) SELECT 46, '第二学期', '2', '7', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 46 AND Sort = 2);
-INSERT INTO Parameters (ID, Name, Value1, Value2, Value3, Sort, IsDelete, Status) SELECT 114, '本学期', date('now', 'localtime', '-30 days'), date('now', 'localtime', '+60 days'), '本学期', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 114);
+-- Room 101 (Dormitorys 11, 张三's), added once whoever adds it first.
 INSERT INTO Dormitorys (ID, ActualNumber, cDepCode, Classes_ID, DataSetID, Name, Sex, Sort) SELECT 11, 2, '101', 7, '1', '101', '1', 1 WHERE NOT EXISTS (SELECT 1 FROM Dormitorys WHERE ID = 11);
--- Yes/no (2: resident, obtained status), student source (85); the teacher's menu gets employment (M19), the student's material reports (M23).
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 2, '否', '0', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 2 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 2, '是', '1', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 2 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 85, '应届', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 85 AND Value = '1');
+-- The teacher's menu gets employment (M19), the student's material reports (M23).
 UPDATE Parameters SET Value1 = Value1 || ',M19' WHERE ID = 112 AND Value = '2' AND Value1 NOT LIKE '%M19%';
 UPDATE Parameters SET Value1 = Value1 || ',M23' WHERE ID = 112 AND Value = '1' AND Value1 NOT LIKE '%M23%';
 -- Base students 张三 and 李四: the profile fields the employment SQL joins.

@@ -1,12 +1,4 @@
 -- Issue 9 (profiles, timetable, address books, department phones, video monitoring).
--- Sex, review status, candidate type and register status as the profile SQL joins them (rows added once, whoever adds them first).
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '男', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 38, '女', '0', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 38 AND Value = '0');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 39, '审核中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 39 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 39, '审核通过', '2', 2, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 39 AND Value = '2');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 42, '普通高中', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 42 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 43, '已注册', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 43 AND Value = '1');
-INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) SELECT 36, '讲师', '1', 1, 0, 1 WHERE NOT EXISTS (SELECT 1 FROM Parameters WHERE ID = 36 AND Value = '1');
 -- Base rows: sex coded as the profiles read it (1 男, 0 女); a candidate type; the grade in the address book (Value2 1).
 UPDATE tb_Person SET Sex = CASE Sex WHEN '男' THEN '1' WHEN '女' THEN '0' ELSE Sex END, CandidateType_ID = IFNULL(CandidateType_ID, 1);
 UPDATE tb_MyUser SET Sex = '1', JobTitleID = 1 WHERE isid = 1;

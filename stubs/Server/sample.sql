@@ -37,3 +37,30 @@ INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Value3, cDepCode, Sort,
  (117, 'App下载地址', 'https://school.example/xst.apk', NULL, NULL, NULL, NULL, 9, 0, 1),
  (120, 'FTP账户', 'xst', 'xst', NULL, NULL, NULL, 1, 0, 1),
  (92, '学生通门户', '3', 'https://school.example/portal', '1', '1', NULL, 1, 0, 1);
+-- Parameters several screens join: sex (38), review (39), candidate type (42), register status (43), religion (96), psychology (97),
+-- class status (50), terms (46: start month, months), the calendar (114) around today, timetable (44), duty types (48), school
+-- status (61), the dormitory's morning window (115), weeks (98), yes/no (2), student source (85), job title (36).
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (38, '男', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (38, '女', '0', 2, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (39, '审核中', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (42, '普通高中', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (43, '已注册', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (96, '无', '0', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (97, '无', '0', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (50, '正常', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) VALUES (46, '第一学期', '9', '5', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) VALUES (46, '第二学期', '2', '7', 2, 0, 1);
+INSERT INTO Parameters (ID, Name, Value1, Value2, Value3, Sort, IsDelete, Status) VALUES (114, '本学期', date('now', 'localtime', '-30 days'), date('now', 'localtime', '+60 days'), '本学期', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (44, '作息时间', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (48, '日常素质', '2', 2, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) VALUES (61, '在校', '1', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Value1, Sort, IsDelete, Status) VALUES (61, '请假离校', '2', '0', 2, 0, 1);
+INSERT INTO Parameters (ID, Name, Value1, Value2, Sort, IsDelete, Status) VALUES (115, '晨练', '00:00:00', '23:59:59', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (48, '奖励', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (98, '第一周', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (98, '第二周', '2', 2, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (2, '否', '0', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (2, '是', '1', 2, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (85, '应届', '1', 1, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (39, '审核通过', '2', 2, 0, 1);
+INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES (36, '讲师', '1', 1, 0, 1);
