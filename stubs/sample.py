@@ -6,6 +6,8 @@ here = os.path.dirname(os.path.abspath(__file__))
 con = sqlite3.connect(db)
 for name in [os.path.join(here, "Server/schema.sql")] + sorted(glob.glob(os.path.join(here, "Server/sample*.sql")), key=lambda f: (not f.endswith("/sample.sql"), f)):
     con.executescript(open(name, encoding="utf-8").read())
+# the sample camera C901 plays from the run's own HTTPS file server
+con.execute("UPDATE RemoteMonitoring_Camera SET BroadcastAddress = replace(BroadcastAddress, ':8443/', ?)", (":" + os.environ.get("XST_HTTPS_PORT", "8443") + "/",))
 con.commit()
 
 def picture(path, rgb, w=40, h=48):
@@ -26,3 +28,5 @@ update = os.path.join(files, "DownLoad/SELTEFEN_Update")
 os.makedirs(update, exist_ok=True)
 open(os.path.join(update, "SELTEFEN_Android_Version.xml"), "w").write("<update><version>1.0</version></update>\n")
 open(os.path.join(update, "taldefen.XST-Signed.apk"), "wb").write(os.urandom(256 * 1024))
+os.makedirs(os.path.join(files, "video"), exist_ok=True)
+open(os.path.join(files, "video/gate.mp4"), "wb").write(b"\0\0\0\x18ftypmp42" + os.urandom(64 * 1024))

@@ -175,7 +175,7 @@ namespace XST.Tests
             finally
             {
                 Android.Locations.LocationManager.GpsEnabled = true;
-                run.Do("position 39.915 116.404");
+                run.Do("position none");
             }
         }
 

@@ -137,9 +137,10 @@ namespace XST.Tests
             screen = run.Do("row lvStudentApplicationReview_T " + Row(screen, "lvStudentApplicationReview_T", "张三", "事假"));
             Assert.Contains($"张三在{DateTime.Now.AddDays(1):yyyy-MM-dd}申请事假是否同意？", screen);
             screen = run.Do("tap dialog_button1", "wait 600");
+            TestDb.Exec("UPDATE AttendClassStatus SET AuditingPerson = '李老师' WHERE ID = 502");   // changed meanwhile: the next decision leaves it
             screen = run.Do("row lvStudentApplicationReview_T " + Row(screen, "lvStudentApplicationReview_T", "李四", "卫生"), "tap dialog_button2");
             Assert.Contains("toast \"审核完成！\"", screen);
-            Assert.Equal("1 同意 王老师|2 不同意 王老师", string.Join("|", TestDb.Query("SELECT AuditingStatus, AuditingStatusName, AuditingPerson FROM AttendClassStatus WHERE ID IN (502, 503) ORDER BY ID").Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]}")));
+            Assert.Equal("1 同意 李老师|2 不同意 王老师", string.Join("|", TestDb.Query("SELECT AuditingStatus, AuditingStatusName, AuditingPerson FROM AttendClassStatus WHERE ID IN (502, 503) ORDER BY ID").Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]}")));
         }
 
         [Fact]

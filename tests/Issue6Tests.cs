@@ -95,7 +95,7 @@ namespace XST.Tests
         {
             var run = Student("25");
             run.Do("tap btnSearch_T");
-            Assert.Contains(Host.Dialogs, d => d.Window.DecorView.FindViewById<TextView>(APP_WebServers.Resource.Id.AlertDialogTitle)?.Text == "寝室号不能为空");
+            Assert.Contains(Host.Dialogs, d => d.Window.DecorView.FindViewById<TextView>(APP_WebServers.Resource.Id.AlertDialogMessage)?.Text == "寝室号不能为空");
             string screen = run.Do("back", "type etDormitory_Name_T 101", "tap btnSearch_T");
             Assert.Contains("班级:软件1班   寝室号:101", screen);
             Assert.Contains("软件1班 | 冯一 | 101 | 早自习", screen);

@@ -27,9 +27,11 @@ namespace XST.Tests
         public void StudentLogsInToMenuBuiltFromRoleAndCadreRoles()
         {
             var run = new DeviceRun();
+            TestDb.Exec("UPDATE Parameters SET Value1 = 'M11,M12,M19,M22' WHERE ID = 112 AND Value = '1'", "UPDATE Parameters SET Value1 = Value1 || ',M1' WHERE ID = 41");
             run.Start();
             string screen = run.LogIn("学生", "2024001", "123456");
             Assert.IsType<MenuMain>(Host.Top);
+            Assert.Contains("\"课堂请假\"", screen);    // M1 from the class role, though the menu holds M11
             Assert.Contains("本周五下午开展消防演练。", screen);
             Assert.DoesNotContain("上学期的公告。", screen);
             Assert.Contains("\"寝室报修\"", screen);      // M22: the student has a residential address

@@ -396,6 +396,19 @@ namespace Android.Content
 
     public class ClipboardManager : Java.Lang.Object
     {
-        public ClipData PrimaryClip { get; set; }
+        ClipData clip;
+
+        // The text last copied, until the device's screen has shown it.
+        public static string Copied;
+
+        public ClipData PrimaryClip
+        {
+            get => clip;
+            set
+            {
+                clip = value;
+                Copied = value?.Text;
+            }
+        }
     }
 }

@@ -524,6 +524,11 @@ namespace Android.Widget
                 var u = new System.Uri(uri.ToString());
                 if (u.IsFile)
                     return System.IO.File.Exists(u.LocalPath) ? null : Android.Media.MediaError.Io;
+                if (u.Scheme == "http" || u.Scheme == "https")
+                {
+                    new Java.Net.URL(u.ToString()).OpenConnection().Connect();
+                    return null;
+                }
                 int port = u.Port > 0 ? u.Port : u.Scheme == "rtsp" ? 554 : u.Scheme == "rtmp" ? 1935 : 80;
                 using var tcp = new System.Net.Sockets.TcpClient();
                 return tcp.ConnectAsync(u.Host, port).Wait(5000) ? null : Android.Media.MediaError.TimedOut;

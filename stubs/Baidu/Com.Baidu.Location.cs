@@ -8,10 +8,10 @@ namespace Com.Baidu.Location
 {
     public static class LocationDevice
     {
-        public static bool HasFix = true;
+        public static bool HasFix;
         public static int FailType = BDLocation.TypeCriteriaException;
-        public static double Latitude = 39.915;
-        public static double Longitude = 116.404;
+        public static double Latitude;
+        public static double Longitude;
         public static double Altitude;
         public static float Radius = 30f;
         public static string Address = "";

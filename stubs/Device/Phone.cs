@@ -21,6 +21,7 @@ namespace XST.Device
   row <listId> <n> / longrow <listId> <n>
   button <positive|negative|neutral|text>   press a button of the open dialog
   item <n|text>             tap a row of the list in the open dialog
+  date <yyyy-MM-dd>         set the date picker of the open dialog (press its button after)
   menu <itemId>             choose a toolbar/menu item
   tab <tabhostId> <n|tag>   switch a tab (or a ViewPager's page: tab <pagerId> <n>)
   focus <id> / blur <id>    give or take away a field's focus
@@ -32,7 +33,8 @@ namespace XST.Device
   notification <n>          open the n-th notification of the status bar (the screen lists them)
   gps on|off                the phone's location switch
   position <lat> <lon> [address] / position none   where the phone is (none: no fix)
-  screen / help / quit";
+  screen / help / quit
+start arguments: vpn on, proxy <host:port>   the phone's network before the app starts";
 
         readonly TextReader input;
         readonly TextWriter output;
@@ -119,12 +121,12 @@ namespace XST.Device
                     Find<TextView>(args[0]).Text = arg2;
                     break;
                 case "tap":
-                    var tapped = Find<View>(rest);
+                    var tapped = Reachable(Find<View>(rest), rest);
                     if (!tapped.DispatchTouchEvent(new MotionEvent { Action = MotionEventActions.Down }))
                         tapped.PerformClick();
                     break;
                 case "longtap":
-                    Find<View>(rest).PerformLongClick();
+                    Reachable(Find<View>(rest), rest).PerformLongClick();
                     break;
                 case "pick":
                     var spinner = Find<Spinner>(args[0]);
@@ -132,7 +134,7 @@ namespace XST.Device
                     break;
                 case "row":
                 case "longrow":
-                    var list = Find<View>(args[0]);
+                    var list = Reachable(Find<View>(args[0]), args[0]);
                     int n = Number(arg2);
                     if (list is DSoft.UI.Grid.DSGridView grid && parts[0] == "row")
                         grid.SelectRow(n >= 0 && n < (grid.DataSource?.Rows.Count ?? 0) ? n : throw new UsageException("no row " + n));
@@ -150,6 +152,10 @@ namespace XST.Device
                     break;
                 case "menu":
                     ChooseMenu(rest);
+                    break;
+                case "date":
+                    var picker = All(TopDialog()?.Window.DecorView ?? Host.Top.Window.DecorView).OfType<DatePicker>().FirstOrDefault() ?? throw new UsageException("no date picker on the screen");
+                    picker.DateTime = DateTime.TryParseExact(rest, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out DateTime date) ? date : throw new UsageException("not a date: " + rest);
                     break;
                 case "tab":
                     var tabs = Find<View>(args[0]);
@@ -242,6 +248,17 @@ namespace XST.Device
             if (view == null)
                 throw new UsageException("no view " + name + " on the screen");
             return view as T ?? throw new UsageException(name + " is a " + view.GetType().Name + ", not a " + typeof(T).Name);
+        }
+
+        // A touch reaches only a view the phone shows (it and its parents visible) and that is enabled.
+        static View Reachable(View view, string name)
+        {
+            if (!view.Enabled)
+                throw new UsageException("nothing happened: " + name + " is disabled");
+            for (var v = view; v != null; v = v.Parent as View)
+                if (v.Visibility != ViewStates.Visible)
+                    throw new UsageException("nothing happened: " + name + " is not shown");
+            return view;
         }
 
         static Dialog TopDialog()

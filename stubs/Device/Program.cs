@@ -28,8 +28,16 @@ namespace XST.Device
             int exit = 0;
             try
             {
+                // Start arguments set the phone's network before the launcher runs: vpn on, proxy <host:port>.
+                for (int i = 0; i < args.Length; i += 2)
+                    phone.Do(args[i] is "vpn" or "proxy" && i + 1 < args.Length ? args[i] + " " + args[i + 1] : throw new UsageException("start arguments: vpn on, proxy <host:port>"));
                 phone.Start(typeof(APP_WebServers.Resource).Assembly);
                 phone.Run();
+            }
+            catch (UsageException e)
+            {
+                Console.Out.WriteLine("? " + e.Message);
+                exit = 2;
             }
             catch (Exception e)
             {

@@ -46,6 +46,9 @@ namespace XST.Device
                     sb.AppendLine("toast " + Quote(t));
                 Host.Toasts.Clear();
             }
+            if (ClipboardManager.Copied != null)
+                sb.AppendLine("clipboard " + Quote(ClipboardManager.Copied));
+            ClipboardManager.Copied = null;
             lock (Host.Vibrations)
             {
                 foreach (var ms in Host.Vibrations)
@@ -77,7 +80,7 @@ namespace XST.Device
             if (v.Visibility != ViewStates.Visible)
                 return;
             var name = IdName(v.Id);
-            if (name != null || v is TextView { Text.Length: > 0 } || v is EditText || v is ImageView { Shown: not null })
+            if (name != null || v is TextView { Text.Length: > 0 } || v is EditText || v is ImageView { Shown: not null } || v is DatePicker)
             {
                 sb.Append(' ', depth * 2).Append(name ?? "-").Append(' ').Append(v.GetType().Name).Append(State(v)).AppendLine();
                 depth++;
@@ -131,6 +134,8 @@ namespace XST.Device
                 s.Append(' ').Append(grid.DataSource?.Rows.Count ?? 0).Append(" rows").Append(grid.SelectedRow < 0 ? "" : ", row " + grid.SelectedRow + " selected");
             if (v is ImageView img && img.Shown != null)
                 s.Append(' ').Append(img.Shown);
+            if (v is DatePicker date)
+                s.Append(' ').Append(date.DateTime.ToString("yyyy-MM-dd"));
             if (v is Android.Webkit.WebView web && web.Url != null)
                 s.Append(' ').Append(web.Url);
             if (v is ProgressBar bar && bar.Max > 0)

@@ -1,9 +1,9 @@
 -- Issue 7 (classroom, dormitory, blackboard, league class and psychology course scoring; quantified class evaluation).
 -- A scorer role (college role 701) opening the five scoring screens; 2024701 is today's scorer of each kind, 2024702 is not.
 INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Sort, IsDelete, Status) VALUES (40, '卫生检查员', '701', 'M18,M20,M21,M26,M27', '1', 701, 0, 1);
-INSERT INTO tb_Person (isid, StudentID, Code, Name, Sex, Password, Tel, cDepCode, Grade_ID, Professional_ID, Classes_ID, Classes_Role, College_Role, IsDele, RegisterStatus, AuditingStatus, DataSetID, ResidentialAddress, ResidentialAddressName) VALUES
- (701, '2024701', 701, '孙七', '1', '123456', '13800000701', '101', 3, 5, 7, '', '701,', 0, 1, 1, '1', 701, '东校区1号楼101'),
- (702, '2024702', 702, '周八', '1', '123456', '13800000702', '101', 3, 5, 701, '', '701,', 0, 1, 1, '1', 702, '东校区1号楼102');
+INSERT INTO tb_Person (isid, StudentID, Code, Name, Sex, Password, Tel, cDepCode, Grade_ID, Professional_ID, Classes_ID, Classes_Role, College_Role, IsDele, RegisterStatus, AuditingStatus, CurrentStatus, DataSetID, ResidentialAddress, ResidentialAddressName) VALUES
+ (701, '2024701', 701, '孙七', '1', '123456', '13800000701', '101', 3, 5, 7, '', '701,', 0, 1, 1, 1, '1', 701, '东校区1号楼101'),
+ (702, '2024702', 702, '周八', '1', '123456', '13800000702', '101', 3, 5, 701, '', '701,', 0, 1, 1, 1, '1', 702, '东校区1号楼102');
 INSERT INTO Classes (ID, cDepCode, Grade_ID, IsDele, MyUser_ID, Name, Professional_ID, SimpleName, Status, HideStatistics) VALUES (701, '101', 3, 0, 1, '2024级软件2班', 5, '软件2班', 1, 0);
 UPDATE Classes SET HideStatistics = 0 WHERE HideStatistics IS NULL;
 UPDATE Parameters SET Value2 = '1' WHERE ID = 37 AND Value2 IS NULL;

@@ -13,7 +13,7 @@ INSERT INTO tb_Person (isid, StudentID, Code, Name, Sex, Password, Tel, Email, c
  IsNonresidential, IsObtainStatus, SourceTypesID, ReligiousBeliefs, PsychologicalProblems, DataSetID, ResidentialAddress, ResidentialAddressName) VALUES
  (801, '2024801', 801, '郑八', '1', '123456', '13800000801', 'zb@school.example', '101', 3, 5, 7, '', '', 0, 1, 1, 1, 1, 0, 1, 1, 0, 0, '1', 11, '1号楼101'),
  (802, '2024802', 802, '冯九', '0', '123456', '1380000080', NULL, '101', 3, 5, 7, '', '', 0, 1, 1, 1, 1, 0, 1, 1, 0, 0, '1', NULL, NULL);
-INSERT INTO SeedValue (SeedKey, Value) VALUES ('PropertyManagementService', 810), ('EmploymentStatistics', 810), ('ClassStudentListReport_Person', 810);
+INSERT INTO SeedValue (SeedKey, Value) VALUES ('PropertyManagementService', 810), ('EmploymentStatistics', 810), ('ClassStudentListReport_Person', 810), ('AttendClassStatus', 1000);
 -- Dormitory repairs: states (99), methods (100: Value1 1 offered, Value2 1 off campus and paid, Value3 the instructions, '#' a new line),
 -- the off-campus price list (101), the repairman of department 101 (103).
 INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Value3, cDepCode, Sort, IsDelete, Status) VALUES

@@ -17,8 +17,8 @@ INSERT INTO Parameters (ID, Name, Value, Value1, cDepCode, Sort, IsDelete, Statu
  (63, '系办公室', '0571-00000901', '李主任', '101', 1, 0, 1),
  (63, '学工办', '0571-00000902', '周老师', '101', 2, 0, 1);
 -- A reviewed student: study committee member and college cadre.
-INSERT INTO tb_Person (isid, StudentID, Code, Name, Sex, Password, Tel, cDepCode, Grade_ID, Professional_ID, Classes_ID, Classes_Role, College_Role, IsDele, RegisterStatus, AuditingStatus, CandidateType_ID, DataSetID, DateOfBirth, Nationality, ID_Number, HomeAddress, ZipCode, HouseholdRegister) VALUES
- (901, '2024901', 3, '陈九', '0', '123456', '13800000901', '101', 3, 5, 7, '901,', '902,', 0, 1, 2, 1, '1', '2006-05-01 00:00:00', '汉族', '330100200605010021', '杭州市西湖区', '310000', '0');
+INSERT INTO tb_Person (isid, StudentID, Code, Name, Sex, Password, Tel, cDepCode, Grade_ID, Professional_ID, Classes_ID, Classes_Role, College_Role, IsDele, RegisterStatus, AuditingStatus, CandidateType_ID, CurrentStatus, DataSetID, DateOfBirth, Nationality, ID_Number, HomeAddress, ZipCode, HouseholdRegister) VALUES
+ (901, '2024901', 3, '陈九', '0', '123456', '13800000901', '101', 3, 5, 7, '901,', '902,', 0, 1, 2, 1, 1, '1', '2006-05-01 00:00:00', '汉族', '330100200605010021', '杭州市西湖区', '310000', '0');
 UPDATE Classes SET CurriculumTable = 'photos/curriculum7.jpg' WHERE ID = 7 AND CurriculumTable IS NULL;
 -- Video monitoring: the teacher's camera group and its cameras (the first plays from the file server, the second's server is down, the third has no address).
 UPDATE Parameters SET Value1 = Value1 || ',M28' WHERE ID = 112 AND Value = '2' AND Value1 NOT LIKE '%M28%';

@@ -14,11 +14,11 @@ INSERT INTO tb_Person (isid, StudentID, Code, Name, Sex, Password, Tel, cDepCode
  (3, '2024101', 1, '赵六', '男', '123456', '13800000003', '102', 3, 6, 8, '', '', 0, 1, 1, '1', NULL, NULL, NULL, NULL);
 INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Value3, cDepCode, Sort, IsDelete, Status) VALUES
  (112, '学生', '1', 'M1,M2,M3,M4,M11,M12,M19,M22', NULL, NULL, NULL, 1, 0, 1),
- (112, '教职工', '2', 'M3,M7,M8,M9,M10,M15,M17,M30,M35', NULL, NULL, NULL, 2, 0, 1),
+ (112, '教职工', '2', 'M7,M8,M9,M10,M15,M17,M30,M35', NULL, NULL, NULL, 2, 0, 1),
  (112, '家长', '3', 'M3,M10', NULL, NULL, NULL, 3, 0, 1),
  (37, '2024级', '3', NULL, NULL, NULL, NULL, 1, 0, 1),
  (55, '课堂考勤记载角色', '3', NULL, NULL, NULL, '101', 1, 0, 1),
- (40, '系学生会主席', '1', 'M9,M25', NULL, NULL, NULL, 1, 0, 1),
+ (40, '系学生会主席', '1', 'M25', NULL, NULL, NULL, 1, 0, 1),
  (41, '班长', '1', 'M5,M6,M14,M34', NULL, NULL, NULL, 1, 0, 1),
  (116, '学生公告', NULL, '本周五下午开展消防演练。', '2099-12-31', '1', NULL, 1, 0, 1),
  (116, '教师公告', NULL, '周三例会改到报告厅。', '2099-12-31', '2', NULL, 2, 0, 1),

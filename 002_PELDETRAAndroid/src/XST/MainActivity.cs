@@ -903,7 +903,7 @@ namespace APP_WebServers
                                 {
                                     Guide.DailyDutyStatusRecordRoleType = "2";
                                 }
-                                if (Guide.Menu.IndexOf(AttendClassStatusRecordRole[j]) == -1)
+                                if (Array.IndexOf(Guide.Menu.Split(','), AttendClassStatusRecordRole[j]) == -1)
                                 {
                                     Guide.Menu = Guide.Menu + "," + AttendClassStatusRecordRole[j];
                                 }
@@ -933,7 +933,7 @@ namespace APP_WebServers
                                 {
                                     Guide.DailyDutyStatusRecordRoleType = "1";
                                 }
-                                if (Guide.Menu.IndexOf(AttendClassStatusRecordRole[j]) == -1)
+                                if (Array.IndexOf(Guide.Menu.Split(','), AttendClassStatusRecordRole[j]) == -1)
                                 {
                                     Guide.Menu = Guide.Menu + "," + AttendClassStatusRecordRole[j];
                                 }

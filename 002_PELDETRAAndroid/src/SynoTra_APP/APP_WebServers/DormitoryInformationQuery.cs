@@ -352,8 +352,8 @@ namespace APP_WebServers
             Button bntSubmit = (Button)view.FindViewById(Resource.Id.AlertDialogYes);
             Button bntCancle = (Button)view.FindViewById(Resource.Id.AlertDialogNo);
 
-            tvMessage.Text = Title;
-            tvTitle.Text = message;
+            tvMessage.Text = message;
+            tvTitle.Text = Title;
             bntSubmit.Click += (object sender, EventArgs e) =>
             {
                 alertDialog.Dismiss();

@@ -72,6 +72,7 @@ namespace APP_WebServers
                 strsql = $@"UPDATE  AttendClassStatus
                                         SET         AuditingStatus = 1, AuditingStatusName = '同意', AuditingPerson = '{DoWebService.CurrentUser.AccountName?.Replace("'", "''")}'
                                         WHERE   (ID = {ID})";
+                L.Clear();
                 L.Add(strsql);
                 if (DoWebService.ExecSqlCommandExt(DoWebService.CurrentUser, L.ToArray(), out Error) == -1)
                 {
@@ -93,6 +94,7 @@ namespace APP_WebServers
                 strsql = $@"UPDATE  AttendClassStatus
                                         SET         AuditingStatus = 2, AuditingStatusName = '不同意', AuditingPerson = '{DoWebService.CurrentUser.AccountName?.Replace("'", "''")}'
                                         WHERE   (ID = {ID})";
+                L.Clear();
                 L.Add(strsql);
 
                 if (DoWebService.ExecSqlCommandExt(DoWebService.CurrentUser, L.ToArray(), out Error) == -1)
