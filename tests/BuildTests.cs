@@ -1,6 +1,3 @@
-using System;
-using System.Data;
-using System.Globalization;
 using APP_WebServers;
 using CN.Jiguang.Api;
 using Xunit;

@@ -154,7 +154,7 @@ start arguments: vpn on, proxy <host:port>   the phone's network before the app 
                     ChooseMenu(rest);
                     break;
                 case "date":
-                    var picker = All(TopDialog()?.Window.DecorView ?? Host.Top.Window.DecorView).OfType<DatePicker>().FirstOrDefault() ?? throw new UsageException("no date picker on the screen");
+                    var picker = All(Front).OfType<DatePicker>().FirstOrDefault() ?? throw new UsageException("no date picker on the screen");
                     picker.DateTime = DateTime.TryParseExact(rest, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out DateTime date) ? date : throw new UsageException("not a date: " + rest);
                     break;
                 case "tab":
@@ -174,7 +174,7 @@ start arguments: vpn on, proxy <host:port>   the phone's network before the app 
                 case "blur":
                     var blurred = Find<View>(rest);
                     if (blurred.IsFocused)
-                        (TopDialog()?.Window ?? Host.Top.Window).DecorView.RequestFocus();
+                        Front.RequestFocus();
                     break;
                 case "back":
                     Host.Back();
@@ -240,7 +240,7 @@ start arguments: vpn on, proxy <host:port>   the phone's network before the app 
         static T Find<T>(string name) where T : View
         {
             if (name == "-")
-                return All(TopDialog()?.Window.DecorView ?? Host.Top.Window.DecorView).OfType<EditText>().FirstOrDefault(v => v.Id <= 0) as T ?? throw new UsageException("no field without id on the screen");
+                return All(Front).OfType<EditText>().FirstOrDefault(v => v.Id <= 0) as T ?? throw new UsageException("no field without id on the screen");
             int id = int.TryParse(name, out int n) ? n : Host.ResourceId("Id", name);
             if (id == 0)
                 throw new UsageException("no id named " + name);
@@ -260,6 +260,9 @@ start arguments: vpn on, proxy <host:port>   the phone's network before the app 
                     throw new UsageException("nothing happened: " + name + " is not shown");
             return view;
         }
+
+        // What the user looks at: the open dialog, else the top activity.
+        static View Front => (TopDialog()?.Window ?? Host.Top.Window).DecorView;
 
         static Dialog TopDialog()
         {
