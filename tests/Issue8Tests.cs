@@ -159,8 +159,7 @@ namespace XST.Tests
         {
             var run = Open("学生", "2024001", "14");
             Assert.Contains("toast \"您的系统没有安装QQ，无法开启应用。\"", run.Do("tap btnRecord", "tap QQ"));
-            Host.InstalledPackages.Add("com.tencent.mobileqq");
-            run.Do("tap QQ");
+            run.Do("install com.tencent.mobileqq", "tap QQ");
             Assert.Equal("mqqwpa://im/chat?chat_type=wpa&uin=10001", Host.OutsideIntents.Single(i => i.Action == Intent.ActionView).Data.ToString());
         }
 

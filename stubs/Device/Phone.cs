@@ -33,6 +33,9 @@ namespace XST.Device
   notification <n>          open the n-th notification of the status bar (the screen lists them)
   gps on|off                the phone's location switch
   position <lat> <lon> [address] / position none   where the phone is (none: no fix)
+  notifications on|off      whether the app may show notifications
+  whitelist on|off          whether the app is on the battery-optimisation white list
+  install <package>         an app installed on the phone (QQ: com.tencent.mobileqq, maps: com.baidu.searchbox, com.autonavi.minimap)
   screen / help / quit
 start arguments: vpn on, proxy <host:port>   the phone's network before the app starts";
 
@@ -203,6 +206,19 @@ start arguments: vpn on, proxy <host:port>   the phone's network before the app 
                     break;
                 case "gps":
                     Android.Locations.LocationManager.GpsEnabled = rest == "on";
+                    break;
+                case "notifications":
+                    Host.NotificationsEnabled = rest == "on";
+                    break;
+                case "whitelist":
+                    var app = (string)Android.Content.PM.PackageManager.Manifest.Root.Attribute("package");
+                    if (rest == "on")
+                        Android.OS.PowerManager.IgnoredPackages.Add(app);
+                    else
+                        Android.OS.PowerManager.IgnoredPackages.Remove(app);
+                    break;
+                case "install":
+                    Host.InstalledPackages.Add(rest);
                     break;
                 case "position":
                     var where = rest.Split(' ', 3);
