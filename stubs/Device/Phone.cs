@@ -211,11 +211,10 @@ start arguments: vpn on, proxy <host:port>   the phone's network before the app 
                     Host.NotificationsEnabled = rest == "on";
                     break;
                 case "whitelist":
-                    var app = (string)Android.Content.PM.PackageManager.Manifest.Root.Attribute("package");
                     if (rest == "on")
-                        Android.OS.PowerManager.IgnoredPackages.Add(app);
+                        Android.OS.PowerManager.IgnoredPackages.Add(Host.Application.PackageName);
                     else
-                        Android.OS.PowerManager.IgnoredPackages.Remove(app);
+                        Android.OS.PowerManager.IgnoredPackages.Remove(Host.Application.PackageName);
                     break;
                 case "install":
                     Host.InstalledPackages.Add(rest);
