@@ -519,7 +519,7 @@ namespace APP_WebServers
             string strWhere = "";
             strWhere = strWhere + string.Format(" WHERE (StudentsConductType = 2)");
             strWhere = strWhere + string.Format(" AND (DataSetID = '{0}')", DoWebService.CurrentUser.DataSetID);
-            strWhere = strWhere + string.Format(" AND (lessonDate = '{0}')", DateTime.Now.ToShortDateString());
+            strWhere = strWhere + string.Format(" AND (lessonDate >= '{0}' AND lessonDate < '{1}')", DateTime.Now.ToShortDateString(), DateTime.Now.AddDays(1).ToShortDateString());
             if(Guide.DailyDutyStatusRecordRoleType == "1")
             {
                 strWhere = strWhere + string.Format(" AND (Classes_ID =  {0})", DT_Classes.Rows[spClasses_T.SelectedItemPosition]["ID"].ToString());
