@@ -128,8 +128,8 @@ namespace APP_WebServers {
         private void CheckAppPermissions() {
             //判断Android 在6.0及以上版本中是否拥有相关权限
             int versionCode = (int)global::Android.OS.Build.VERSION.SdkInt;    //当前的系统版本
-            if (versionCode < 24) {
-                //  小于24，启动定位服务
+            if (versionCode < 23) {
+                //  小于23，启动定位服务
                 /*针对于Android6.0 动态权限的处理*/
 
                 mLocationClient.Start();
