@@ -435,7 +435,13 @@ namespace APP_WebServers
                                      FROM      tb_Person
                                      {0}
                                      ORDER BY Name ", s0);
-            DT_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Students = Ds.Tables[0];
 
             DT_ToCallNames = DT_Students.Clone();
 
