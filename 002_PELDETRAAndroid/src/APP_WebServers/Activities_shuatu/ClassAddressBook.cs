@@ -93,7 +93,13 @@ namespace APP_WebServers
                                                     Classes ON tb_Person.Classes_ID = Classes.ID
                                    {0}
                                     ORDER BY tb_Person.Code", SqlWhere);
-            DT_ClassCommittee = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_ClassCommittee = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_ClassCommittee = DS_ClassCommittee.Tables[0];
             int NumClassRole = 0;
             //查找班委的角色
             for (int i = 0; i < DT_ClassCommittee.Rows.Count; i++)//遍历班级的学生
@@ -192,7 +198,7 @@ namespace APP_WebServers
         {
             if (requestCode == 1)  //判断是否有电话打入权限
             {
-                if ((int)Build.VERSION.SdkInt < 24)
+                if ((int)Build.VERSION.SdkInt < 23)
                 {
                     Intent intent = new Intent(Intent.ActionCall);
                     intent.SetData(CurrentCallTel);
