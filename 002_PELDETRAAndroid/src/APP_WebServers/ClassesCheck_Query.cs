@@ -357,6 +357,10 @@ namespace APP_WebServers
             // ------------------------------------------------------------------------------------------
             // 查询考核项
             // ------------------------------------------------------------------------------------------
+            if (spWeeks == null)
+            {
+                return;
+            }
             strsql = string.Format(@"SELECT   CheckTypeMaintenances.IDs, CheckTypeMaintenances.Levels
                                     FROM      CheckTypeMaintenance INNER JOIN
                                                     CheckTypeMaintenances ON CheckTypeMaintenance.ID = CheckTypeMaintenances.ID
@@ -364,7 +368,13 @@ namespace APP_WebServers
                                                     (CheckTypeMaintenance.Status = 1) AND (CheckTypeMaintenances.Status = 1) AND 
                                                     (CheckTypeMaintenances.cDepCode = '{0}' OR CheckTypeMaintenances.IsSysParameter = 1) AND (CheckTypeMaintenance.DataSetID = '{1}')
                                     ORDER BY CheckTypeMaintenance.Sort, CheckTypeMaintenances.Sort", DoWebService.CurrentUser.LogincDepCode, DoWebService.CurrentUser.DataSetID);
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Check = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS_Check == null || DS_Check.Tables.Count == 0)
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = DS_Check.Tables[0];
 
             string Temp_SQL = "";
             for (Int32 i = 0; i < DT.Rows.Count; i++)
@@ -413,7 +423,13 @@ namespace APP_WebServers
                                      GROUP BY ClassesCheck.Classes_ID, ClassesCheck.Classes_Name, ClassesCheck.Grade_Name, ClassesCheck.MyUser_Name
                                      ORDER BY 年级, 班级
                                     ", WhereSQL, Temp_SQL);
-            DT_ClassesCheck = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_ClassesCheck = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS_ClassesCheck == null || DS_ClassesCheck.Tables.Count == 0)
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_ClassesCheck = DS_ClassesCheck.Tables[0];
 
             Double Score = 0;
             for (Int32 i = 0; i < DT_ClassesCheck.Rows.Count; i++)
