@@ -99,6 +99,8 @@ namespace Android.Widget
         internal IAdapter RawAdapter { get; private set; }
         public int Count => RawAdapter?.Count ?? 0;
         public int SelectedItemPosition { get; protected set; } = InvalidPosition;
+        // The device lays out every row, so the first one is always the first shown.
+        public int FirstVisiblePosition => 0;
         public Java.Lang.Object SelectedItem => SelectedItemPosition < 0 ? null : RawAdapter.GetItem(SelectedItemPosition);
 
         public event EventHandler<ItemClickEventArgs> ItemClick;

@@ -356,9 +356,9 @@ namespace APP_WebServers
             for (int i = 0; i < PotoList.Count; i++)
             {
                 Photo = Photo + PotoList[i].ToString() + ", ";
-                intent.PutExtra("Values", Photo);
-                StartActivity(intent);
             }
+            intent.PutExtra("Values", Photo);
+            StartActivity(intent);
         }
 
         private void _lvDetail_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
@@ -514,6 +514,10 @@ namespace APP_WebServers
             }
 
 
+            if (DT_Record == null)
+            {
+                return;
+            }
             string SaveSql = "", ItemValues = "";
             for (int i = 0; i < DT_Record.Rows.Count; i++)
             {
@@ -621,7 +625,11 @@ namespace APP_WebServers
                         for (int j = 0; j < Value2.Length - 1; j++)
                         {
                             DT_Record.Rows[Convert.ToInt32(Value2[j]) - 1]["Results"] = "";
-                            _lvRecord.GetChildAt(Convert.ToInt32(Value2[j])).SetBackgroundColor(Android.Graphics.Color.Transparent);
+                            View child = _lvRecord.GetChildAt(Convert.ToInt32(Value2[j]) - _lvRecord.FirstVisiblePosition);
+                            if (child != null)
+                            {
+                                child.SetBackgroundColor(Android.Graphics.Color.Transparent);
+                            }
                         }
                     }
                 }
