@@ -223,6 +223,11 @@ namespace APP_WebServers
                     case 1:
                         Android.Net.Uri uri = data.Data;
                         string filePath = GetActualPathFromFile(uri);
+                        if (filePath == null)
+                        {
+                            ShowAlert("无法读取所选文件，请重新选择。", "提示");
+                            break;
+                        }
                         FileToString(filePath);
                         break;
                 }
@@ -237,9 +242,9 @@ namespace APP_WebServers
                 ShowAlert("文件大小需要在10M以内，建议压缩后上传。", "提示");
                 return;
             }
-            UpLoadFileName = "Attachment_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + Path.GetExtension(fi.Name);
+            string newFileName = "Attachment_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + Path.GetExtension(fi.Name);
 
-            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create("ftp://" + CommonParameters.ftpServerIP + "/" + UpLoadFileName);
+            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create("ftp://" + CommonParameters.ftpServerIP + "/" + newFileName);
             if (Guide.FTP_User == null)
             {
                 DoWebService.GetFTP(DoWebService.CurrentUser, "120", out Guide.FTP_User, out Guide.FTP_Pass, out Error);
@@ -279,6 +284,7 @@ namespace APP_WebServers
                 ShowAlert(ex.Message, "上传出错，请重试。");
                 return;
             }
+            UpLoadFileName = newFileName;
             btUpLoadFile_T.Text = "附件已上传";
             Toast.MakeText(this, string.Format("附件已上传"), ToastLength.Long).Show();
         }
@@ -308,6 +314,7 @@ namespace APP_WebServers
             }
             else
             {
+                UpLoadFileName = null;
                 btUpLoadFile_T.Text = "附件上传";
                 Insert_OR_Update = "Insert";
             }
@@ -464,8 +471,13 @@ namespace APP_WebServers
                 else if (isDownloadsDocument(uri))
                 {
                     string id = DocumentsContract.GetDocumentId(uri);
+                    long numericId;
+                    if (!long.TryParse(id, out numericId))
+                    {
+                        return null;
+                    }
                     Android.Net.Uri contentUri = ContentUris.WithAppendedId(
-                             Android.Net.Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                             Android.Net.Uri.Parse("content://downloads/public_downloads"), numericId);
 
                     return getDataColumn(this, contentUri, null, null);
                 }
