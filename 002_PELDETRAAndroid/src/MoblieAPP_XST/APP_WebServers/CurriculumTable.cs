@@ -369,8 +369,13 @@ namespace APP_WebServers
                 else if (isDownloadsDocument(uri))
                 {
                     string id = DocumentsContract.GetDocumentId(uri);
+                    long numericId;
+                    if (!long.TryParse(id, out numericId))
+                    {
+                        return null;
+                    }
                     Uri contentUri = ContentUris.WithAppendedId(
-                            Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                            Uri.Parse("content://downloads/public_downloads"), numericId);
 
                     return getDataColumn(context, contentUri, null, null);
                 }
