@@ -48,6 +48,7 @@ namespace APP_WebServers
 
         public static Thread thListenFingerprint = null;
         public static bool thListenSignFingerprint = false;
+        private volatile bool isClosing = false;
         public static int SenseSeparate = 1000;    //SenseSeparate:身份证指纹采集间隔为1000ms
         private ProgressBar pbLoadWait_ProgressBar;
 
@@ -258,7 +259,7 @@ namespace APP_WebServers
         /// </summary>
         private void SafetyInspection()
         {
-            while (true)
+            while (!isClosing)
             {
                 if (thListenSignFingerprint)
                 {
@@ -331,7 +332,8 @@ namespace APP_WebServers
         protected override void OnDestroy()
         {
             thListenSignFingerprint = false;
-            myVideoView.StopPlayback();
+            isClosing = true;
+            myVideoView?.StopPlayback();
             base.OnDestroy();
         }
         public bool OnError(MediaPlayer mp, [GeneratedEnum] MediaError what, int extra)
