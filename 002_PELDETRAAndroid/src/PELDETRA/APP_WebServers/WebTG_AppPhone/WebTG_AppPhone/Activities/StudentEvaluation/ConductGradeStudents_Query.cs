@@ -373,7 +373,9 @@ namespace APP_WebServers
                                                     QualityTypeMaintenances_IDs, QualityTypeMaintenances_Levels
                                     ORDER BY StudentCode, StudentsConductType, QualityTypeMaintenance_ID", WhereStr);
 
-            DT_AttendClassStatus = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataTable dt = GetQueryTable(strsql);
+            if (dt == null) return;
+            DT_AttendClassStatus = dt;
 
             adapter_2 = new Adapter_ConductGradeStudents_Query_2(this, DT_AttendClassStatus);
             _lv2.Adapter = adapter_2;
@@ -440,7 +442,9 @@ namespace APP_WebServers
                                     {0}
                                     ORDER BY StudentCode, StudentsConductType, QualityTypeMaintenance_ID", WhereStr);
 
-            DT_ConductDetailed = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataTable dt = GetQueryTable(strsql);
+            if (dt == null) return;
+            DT_ConductDetailed = dt;
 
             adapter_3 = new Adapter_ConductGradeStudents_Query_3(this, DT_ConductDetailed);
             _lv3.Adapter = adapter_3;
@@ -521,7 +525,9 @@ namespace APP_WebServers
                                     ORDER BY AttendClassStatus.StudentCode, AttendClassStatus.StudentsConductType, 
                                                     AttendClassStatus.QualityTypeMaintenance_ID, AttendClassStatus.lessonDate", WhereStr);
 
-            DT_CheckOnWorkAttendanceDetailed = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataTable dt = GetQueryTable(strsql);
+            if (dt == null) return;
+            DT_CheckOnWorkAttendanceDetailed = dt;
 
             adapter_4 = new Adapter_ConductGradeStudents_Query_4(this, DT_CheckOnWorkAttendanceDetailed);
             _lv4.Adapter = adapter_4;
@@ -665,7 +671,9 @@ namespace APP_WebServers
 
             string SortSql = string.Format(@"select a.*, RANK() over(order by 100 + ConductGrade DESC) as Sort from ({0}) as a ORDER BY ConductGrade DESC", strsql);
 
-            DT_Student = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, SortSql, out Error).Tables[0];
+            DataTable dt = GetQueryTable(SortSql);
+            if (dt == null) return;
+            DT_Student = dt;
 
             adapter_1 = new Adapter_ConductGradeStudents_Query_1(this, DT_Student);
             _lv1.Adapter = adapter_1;
@@ -720,7 +728,9 @@ namespace APP_WebServers
                                                     QualityTypeMaintenances_IDs, QualityTypeMaintenances_Levels
                                     ORDER BY StudentCode, StudentsConductType, QualityTypeMaintenance_ID", WhereStr);
 
-            DT_AttendClassStatus = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataTable dt = GetQueryTable(strsql);
+            if (dt == null) return;
+            DT_AttendClassStatus = dt;
 
             adapter_2 = new Adapter_ConductGradeStudents_Query_2(this, DT_AttendClassStatus);
             _lv2.Adapter = adapter_2;
@@ -774,7 +784,9 @@ namespace APP_WebServers
                                     {0}
                                     ORDER BY StudentCode, StudentsConductType, QualityTypeMaintenance_ID", WhereStr);
 
-            DT_ConductDetailed = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataTable dt = GetQueryTable(strsql);
+            if (dt == null) return;
+            DT_ConductDetailed = dt;
             adapter_3 = new Adapter_ConductGradeStudents_Query_3(this, DT_ConductDetailed);
             _lv3.Adapter = adapter_3;
 
@@ -843,13 +855,26 @@ namespace APP_WebServers
                                     ORDER BY AttendClassStatus.StudentCode, AttendClassStatus.lessonDate, AttendClassStatus.StudentsConductType, 
                                                     AttendClassStatus.QualityTypeMaintenance_ID", WhereStr);
 
-            DT_CheckOnWorkAttendanceDetailed = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataTable dt = GetQueryTable(strsql);
+            if (dt == null) return;
+            DT_CheckOnWorkAttendanceDetailed = dt;
 
             adapter_4 = new Adapter_ConductGradeStudents_Query_4(this, DT_CheckOnWorkAttendanceDetailed);
             _lv4.Adapter = adapter_4;
 
             //---------------------------------------------------------
             FooterView4.FindViewById<TextView>(Resource.Id.tvList_LogInfo).Text = "分值合计:" + DT_CheckOnWorkAttendanceDetailed.Compute("sum(Score)", "1=1").ToString();
+        }
+
+        private DataTable GetQueryTable(string sql)
+        {
+            DataSet ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, sql, out Error);
+            if (Error != "没有错误!" || ds == null || ds.Tables.Count == 0)
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return null;
+            }
+            return ds.Tables[0];
         }
 
         protected override void OnDestroy()
