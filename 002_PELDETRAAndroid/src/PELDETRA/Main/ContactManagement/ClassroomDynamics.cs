@@ -183,8 +183,12 @@ namespace APP_WebServers
                                             WHERE   (isid = {0})", isid);
                     L.Add(strsql);
 
+                    strsql = String.Format(@"UPDATE  AttendClassStatus
+                                            SET         TotalScore = TotalScore - {1}
+                                            WHERE   (ID = {0})", ID, Convert.ToDouble(Score));
+                    L.Add(strsql);
                     strsql = String.Format(@"DELETE FROM AttendClassStatus
-                                            WHERE   (ID = {0})", ID);
+                                            WHERE   (ID = {0}) AND NOT EXISTS (SELECT 1 FROM AttendClassStatuss WHERE AttendClassStatuss.ID = {0})", ID);
                     L.Add(strsql);
                 }
                 else
@@ -244,7 +248,7 @@ namespace APP_WebServers
         }
         private void BindData()
         {                                   
-            if (DT_Classes.Rows.Count == 0) {                
+            if (DT_Classes == null || DT_Classes.Rows.Count == 0) {                
                 Toast.MakeText(this, String.Format("您在{0}没有班级信息", DoWebService.CurrentUser.LogincDepName), ToastLength.Long).Show();               
                 return; }
 
