@@ -438,6 +438,7 @@ namespace APP_WebServers
                                                     Classes ON HealthExaminationScores.Classes_ID = Classes.ID
                                     {0}", str);
             DataSet ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (ds == null) { ShowAlert(Error, "提示"); return; }
             DT_Detail = ds.Tables[0];
             int C_Number = Convert.ToInt32(DT_Detail.Rows[0]["C_Number"].ToString());
 
@@ -519,7 +520,9 @@ namespace APP_WebServers
                                                     HealthExaminationMain.DataSetID, HealthExaminationMain.State, Classes.Grade_ID, 
                                                     Classes.Name, Classes.ID
                                     ORDER BY Results desc", str);
-            DT_Ranking = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet ds_Ranking = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (ds_Ranking == null) { ShowAlert(Error, "提示"); return; }
+            DT_Ranking = ds_Ranking.Tables[0];
             var adapter = new Adapter_Check_2(this, DT_Ranking);
             _lvRanking.Adapter = adapter;
         }
@@ -546,7 +549,9 @@ namespace APP_WebServers
                                                     Professional ON Classes.Professional_ID = Professional.ID ON tb_MyUser.isid = Classes.MyUser_ID 
                                     {0}
                                     ORDER BY  Classes.Name", str);
-            DT_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet ds_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (ds_Classes == null) { ShowAlert(Error, "提示"); return; }
+            DT_Classes = ds_Classes.Tables[0];
             AL.Clear();
             for (int i = 0; i < DT_Classes.Rows.Count; i++)
             {
