@@ -312,6 +312,7 @@ namespace APP_WebServers
 
         private void BtnConfirm_NotInBed_Click(object sender, EventArgs e)
         {
+            if (DR == null || DT_AttendClassStatus_NotInBed == null) return;
             if (DormitoryInformationQuery.CurrnetStudent_isid != -1)
             {
                 if (DT_AttendClassStatus_NotInBed.Rows.Count == 0)
@@ -375,6 +376,7 @@ namespace APP_WebServers
                                     ORDER BY lessonDate", Where);
                     DT_AttendClassStatus_NotInBed = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
                     btnConfirm_NotInBed.Text = "未归消到";
+                    btnConfirm_NotInBed.Enabled = Guide.Person_College_Role_Permissions_Dormitory == "2" || Guide.Person_College_Role_Permissions_Dormitory == "6" || Guide.CurrentRole == "2";
                     Toast.MakeText(this, string.Format("增加{0}的未归记录完成！", DR["Name"].ToString()), ToastLength.Long).Show();
                 }
                 else
@@ -419,6 +421,7 @@ namespace APP_WebServers
 
         private void BtnConfirm_Click(object sender, EventArgs e)
         {
+            if (DR == null || DT_AttendClassStatus_MorningStudy == null) return;
             if (DormitoryInformationQuery.CurrnetStudent_isid != -1)
             {
                 if(DT_AttendClassStatus_MorningStudy.Rows.Count==0)
@@ -481,6 +484,7 @@ namespace APP_WebServers
                                     ORDER BY lessonDate", Where);
                     DT_AttendClassStatus_MorningStudy = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
                     btnConfirm_MorningStudy.Text = "未早自习/晨练消到";
+                    btnConfirm_MorningStudy.Enabled = Guide.Person_College_Role_Permissions_Dormitory == "4" || Guide.Person_College_Role_Permissions_Dormitory == "6" || Guide.CurrentRole == "2";
                     Toast.MakeText(this, string.Format("增加{0}的未早自习/晨练记录完成！", DR["Name"].ToString()), ToastLength.Long).Show();
                 }
                 else
@@ -508,6 +512,7 @@ namespace APP_WebServers
 
         private void HeadTel_Click(object sender, EventArgs e)
         {
+            if (DR == null) return;
             if (DR["MyUser_Tel"].ToString().Length != 11)
             {
                 ShowAlert(string.Format("{0}的电话号码无效！", DR["UserName"].ToString()), "提示");
@@ -586,6 +591,7 @@ namespace APP_WebServers
 
         private void Tel_Click(object sender, EventArgs e)
         {
+            if (DR == null) return;
             if (DR["Tel"].ToString().Length != 11)
             {
                 ShowAlert(string.Format("{0}的电话号码无效！", DR["Name"].ToString()), "提示");
