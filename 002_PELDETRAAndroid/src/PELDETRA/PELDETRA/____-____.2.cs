@@ -55,6 +55,7 @@ namespace APP_WebServers
                         {
                             if (AttendClassStatusRecordRole[k] == "M14")
                             {
+                                lvList_T.ItemLongClick -= LvList_T_LongClick;
                                 lvList_T.ItemLongClick += LvList_T_LongClick;
                             }
                         }
