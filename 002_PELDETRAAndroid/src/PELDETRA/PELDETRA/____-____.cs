@@ -161,6 +161,13 @@ namespace APP_WebServers
                 return;
             }
 
+            System.Data.DataTable DT_Project = rbIncome_T.Checked ? DT_Income : DT_Spending;
+            if (DT_Project == null || spProject_T.SelectedItemPosition < 0 || spProject_T.SelectedItemPosition >= DT_Project.Rows.Count)
+            {
+                Toast.MakeText(this, string.Format("请选择项目！"), ToastLength.Long).Show();
+                return;
+            }
+
             L.Clear();
             strsql = string.Format(@"SELECT  *
                                     FROM      ClassExpense
