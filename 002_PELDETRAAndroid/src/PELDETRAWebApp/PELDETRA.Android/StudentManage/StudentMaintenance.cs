@@ -577,9 +577,9 @@ namespace APP_WebServers
         {
             // 图片名称（系统时间格式的图片名称）
             FileInfo localFileInfo = new FileInfo(sourceFile);
-            HeadPortrait_Photo_Name = "Student_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + System.IO.Path.GetExtension(localFileInfo.Name);
+            string photoName = "Student_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + System.IO.Path.GetExtension(localFileInfo.Name);
             // 图片路径
-            string destinationFile = System.IO.Path.GetDirectoryName(sourceFile) + "/" + HeadPortrait_Photo_Name;
+            string destinationFile = System.IO.Path.GetDirectoryName(sourceFile) + "/" + photoName;
             ZipTools.ResizeImage(sourceFile, destinationFile, CommonParameters.PhotoMaxWidth, CommonParameters.PhotoMaxHeight);
 
             localFileInfo = new FileInfo(destinationFile);
@@ -591,7 +591,7 @@ namespace APP_WebServers
 
             //将图片上传到FTP服务器
             string remoteFile =
-                "ftp://" + CommonParameters.ftpServerIP + "/" + HeadPortrait_Photo_Name;
+                "ftp://" + CommonParameters.ftpServerIP + "/" + photoName;
 
             FtpWebRequest reqFTP = null;
             reqFTP = (FtpWebRequest)FtpWebRequest.Create(remoteFile);
@@ -634,6 +634,7 @@ namespace APP_WebServers
                 return;
             }
 
+            HeadPortrait_Photo_Name = photoName;
             Bitmap bmp = await CEncoder.GetImageBitmapFromUrl(string.Format(CommonParameters.httpServerUri, HeadPortrait_Photo_Name));
 
             HeadPortrait_Photo.SetImageBitmap(bmp);
@@ -712,8 +713,12 @@ namespace APP_WebServers
                 {
                     if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
                     {
-                        Android.Net.Uri photoUri = Android.Net.Uri.Parse("file://" + GetPath(BaseContext, data.Data));
-                        data.SetData(photoUri);
+                        string path = GetPath(BaseContext, data.Data);
+                        if (path != null)
+                        {
+                            Android.Net.Uri photoUri = Android.Net.Uri.Parse("file://" + path);
+                            data.SetData(photoUri);
+                        }
                     }
 
                     CropRawPhoto(data.Data);
@@ -819,7 +824,7 @@ namespace APP_WebServers
                 intent.AddFlags(ActivityFlags.GrantWriteUriPermission);
 
                 Java.IO.File file = new Java.IO.File(uri.Path);
-                Android.Net.Uri outputFileUri = FileProvider.GetUriForFile(mActivity, "taldefen.PELDETRA.fileProvider", file); //_fileProvider是清单文件中provider的android:authorities属性值
+                Android.Net.Uri outputFileUri = "file".Equals(uri.Scheme) ? FileProvider.GetUriForFile(mActivity, "taldefen.PELDETRA.fileProvider", file) : uri; //_fileProvider是清单文件中provider的android:authorities属性值
 
                
                 intent.SetDataAndType(outputFileUri, "image/*");
@@ -892,8 +897,13 @@ namespace APP_WebServers
                 else if (isDownloadsDocument(uri))
                 {
                     string id = DocumentsContract.GetDocumentId(uri);
+                    if (id.StartsWith("raw:"))
+                        return id.Substring(4);
+                    long downloadId;
+                    if (!long.TryParse(id, out downloadId))
+                        return null;
                     Android.Net.Uri contentUri = ContentUris.WithAppendedId(
-                             Android.Net.Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                             Android.Net.Uri.Parse("content://downloads/public_downloads"), downloadId);
                     return getDataColumn(context, contentUri, null, null);
                 }
                 else if (isMediaDocument(uri))
