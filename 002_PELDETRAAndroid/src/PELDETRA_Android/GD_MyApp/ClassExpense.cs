@@ -196,10 +196,20 @@ namespace APP_WebServers
                     }
                 }
             }
+            if (DT_Classes.Rows.Count == 0)
+            {
+                return;
+            }
             strsql = String.Format(@"SELECT   Income, Spending 
                                     FROM      ClassExpense
                                     WHERE   (Classes_ID = '{0}')", DT_Classes.Rows[spClasses_T.SelectedItemPosition]["ID"].ToString());
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = Ds.Tables[0];
             if (DT.Rows.Count == 0)
             {
                 tvIncome_T.Text = "0.00";
@@ -251,6 +261,10 @@ namespace APP_WebServers
         /// <param name="e"></param>
         private void SpClasses_T_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
+            if (spSchoolTerm_T == null || spSchoolTerm_T.Adapter == null)
+            {
+                return;
+            }
             btnSearch_Click(null, null);
         }
 
@@ -327,7 +341,13 @@ namespace APP_WebServers
                                     WHERE   (ClassExpense.Classes_ID = '{0}') AND (ClassExpenses.Type = N'0') AND ({3})",
                                           DT_Classes.Rows[spClasses_T.SelectedItemPosition]["ID"].ToString(), strwhere_2, strwhere_3, strwhere_1);
 
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = Ds.Tables[0];
             tvIncome_T.Text = (Convert.ToDecimal(DT.Rows[0]["ClassExpenses"].ToString()) - Convert.ToDecimal(DT.Rows[1]["ClassExpenses"].ToString())).ToString();
             tvSpending_T.Text = DT.Rows[2]["ClassExpenses"].ToString();
             tvSurplus_T.Text = (Convert.ToDecimal(tvIncome_T.Text) - Convert.ToDecimal(tvSpending_T.Text)).ToString();
