@@ -504,7 +504,9 @@ namespace APP_WebServers
                                                     HealthExaminationPerson.ID = HealthExaminationScores.HealthExaminationPerson_ID INNER JOIN
                                                     Classes ON HealthExaminationScores.Classes_ID = Classes.ID
                                     {0}", str);
-            DT_Detail = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null) { ShowAlert(Error, "提示"); return; }
+            DT_Detail = DS.Tables[0];
 
             int C_Num = Convert.ToInt32(DT_Detail.Rows[0]["C_Number"].ToString());
 
@@ -606,7 +608,9 @@ namespace APP_WebServers
                                                     HealthExaminationMain.DataSetID, HealthExaminationMain.State, Classes.Grade_ID, 
                                                     Classes.Name, Classes.ID
                                     ORDER BY Results desc", str);
-            DT_Ranking = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null) { ShowAlert(Error, "提示"); return; }
+            DT_Ranking = DS.Tables[0];
 
             var adapter = new Adapter_Check_2(this, DT_Ranking);
             _lvRanking.Adapter = adapter;
@@ -641,7 +645,9 @@ namespace APP_WebServers
                                     {0}
                                     ORDER BY  Classes.Name", str);
 
-            DT_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null) { ShowAlert(Error, "提示"); return; }
+            DT_Classes = DS.Tables[0];
 
             //将数组ArrayList绑定到adapter 
             AL.Clear();
