@@ -254,7 +254,7 @@ namespace APP_WebServers
             if (requestCode == 1)
             {
                 Intent intent;
-                if ((int)Build.VERSION.SdkInt < 24)//android版本小于24不用申请安全权限
+                if ((int)Build.VERSION.SdkInt < 23)//android版本小于23不用申请安全权限
                 {
                     intent = new Intent(Intent.ActionCall);
                     intent.SetData(CurrentCallTel);
@@ -572,7 +572,7 @@ namespace APP_WebServers
                 strsql = string.Format("UPDATE  EmploymentStatistics\r\n" +
                                         "SET         Employment_unit = {2}, Organization_code = {3}, Unit_seat = {4}, Unit_contact = {5}, Unit_tel = {6}, \r\n" +
                                                         "CreateDate = GETDATE(), IsIndustry_employment ={7}, IsWork = N'{8}'\r\n" +
-                                        "WHERE   (ID = {0}) AND (CreateDate = CONVERT(DATETIME, '{1}', 102))", ID, DT_Student.Rows[0]["CreateDate"].ToString(), S1, S2, S3, S4, S5, isid6, isid7);
+                                        "WHERE   (ID = {0}) AND (CreateDate = CONVERT(DATETIME, '{1}', 121))", ID, Convert.ToDateTime(DT_Student.Rows[0]["CreateDate"]).ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture), S1, S2, S3, S4, S5, isid6, isid7);
                 L.Add(strsql);
             }
 
