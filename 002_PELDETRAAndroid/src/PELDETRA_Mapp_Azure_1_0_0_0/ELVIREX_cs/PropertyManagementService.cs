@@ -271,7 +271,7 @@ namespace APP_WebServers
         {
             if(requestCode==1)
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt < 24)
+                if ((int)Android.OS.Build.VERSION.SdkInt < 23)
                 {
                     var intent2 = new Intent(Intent.ActionCall);
                     intent2.SetData(CurrentCallTel);
