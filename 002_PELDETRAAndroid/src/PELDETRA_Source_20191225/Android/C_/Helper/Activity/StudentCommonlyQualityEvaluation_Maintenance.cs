@@ -249,6 +249,11 @@ namespace APP_WebServers
                 ShowAlert("没有填写情况说明！", "提示");
                 return;
             }
+            if (spAttendClassStatus_T.SelectedItemPosition < 0 || spLevels_T.SelectedItemPosition < 0)
+            {
+                ShowAlert("没有选择奖惩项目或级别！", "提示");
+                return;
+            }
             //获取ID
             string ID = DoWebService.SeedValue(DoWebService.CurrentUser, "AttendClassStatus", out Error);
 
