@@ -260,7 +260,13 @@ namespace APP_WebServers
                     DoWebService.CurrentUser.cDepCode);
             }
 
-            DT_detail = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_detail = DS_Result.Tables[0];
 
             adapter_3 = new Adapter_ClassAttendance_Query_3(this, DT_detail);
             _lvdetail.Adapter = adapter_3;
@@ -287,7 +293,13 @@ namespace APP_WebServers
                 DT_statistical.Rows[e.Position - 1]["ID"].ToString(),
                 DT_Section.Rows[spSection_T.SelectedItemPosition]["Value"].ToString());
 
-            DT_Absenteeism = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Absenteeism = DS_Result.Tables[0];
 
             adapter_2 = new Adapter_ClassAttendance_Query_2(this, DT_Absenteeism);
             _lvAbsenteeism.Adapter = adapter_2;
@@ -314,7 +326,13 @@ namespace APP_WebServers
                 DT_statistical.Rows[e.Position - 1]["ID"].ToString(),
                 DT_Section.Rows[spSection_T.SelectedItemPosition]["Value"].ToString());
 
-            DT_detail = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_detail = DS_Result.Tables[0];
 
             adapter_3 = new Adapter_ClassAttendance_Query_3(this, DT_detail);
             _lvdetail.Adapter = adapter_3;
@@ -384,7 +402,13 @@ namespace APP_WebServers
                 DT_Grade.Rows[spGrade_T.SelectedItemPosition]["Value"].ToString(),
                 str_AttendClassStatus_QualityTypeMaintenance_ID);
 
-            DT_statistical = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_statistical = DS_Result.Tables[0];
 
             str = " WHERE   (Classes.Status = 1 AND Classes.IsDele = 0) AND (tb_Person.IsDele = 0) AND (tb_Person.RegisterStatus = 1) AND (tb_Person.CurrentStatus = 1)";
             str += string.Format(" AND Classes.cDepCode = '{0}'", DoWebService.CurrentUser.cDepCode);
@@ -395,7 +419,13 @@ namespace APP_WebServers
                                     {0}
                                     GROUP BY Classes.ID, Classes.Name
                                     ", str);
-            DataTable DT_detail_StudentNum = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DataTable DT_detail_StudentNum = DS_Result.Tables[0];
 
             for (int i = 0; i < DT_statistical.Rows.Count; i++)
             {
@@ -446,7 +476,13 @@ namespace APP_WebServers
                 DoWebService.CurrentUser.cDepCode,
                 DT_Grade.Rows[spGrade_T.SelectedItemPosition]["Value"].ToString());
 
-            DT_Absenteeism = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Absenteeism = DS_Result.Tables[0];
 
             adapter_2 = new Adapter_ClassAttendance_Query_2(this, DT_Absenteeism);
             _lvAbsenteeism.Adapter = adapter_2;
@@ -478,7 +514,13 @@ namespace APP_WebServers
                 DoWebService.CurrentUser.cDepCode,
                 DT_Grade.Rows[spGrade_T.SelectedItemPosition]["Value"].ToString());
 
-            DT_detail = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_detail = DS_Result.Tables[0];
             adapter_3 = new Adapter_ClassAttendance_Query_3(this, DT_detail);
             _lvdetail.Adapter = adapter_3;
         }
