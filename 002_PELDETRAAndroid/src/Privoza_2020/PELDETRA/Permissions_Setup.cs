@@ -339,6 +339,9 @@ namespace APP_WebServers
                 }
                 catch
                 {
+                    intent.SetAction("android.settings.APPLICATION_DETAILS_SETTINGS");
+                    intent.SetData(Android.Net.Uri.FromParts("package", PackageName, null));
+                    StartActivityForResult(intent, 3);
                 }
             }
             else if ("meizu".Equals(manufacturer))
