@@ -225,7 +225,7 @@ namespace APP_WebServers
         {
             if (requestCode == 1)
             {
-                if ((int)Build.VERSION.SdkInt < 24)
+                if ((int)Build.VERSION.SdkInt < 23)
                 {
                     Intent intent1 = new Intent(Intent.ActionCall);
                     intent1.SetData(CurrentCallTel);
@@ -394,7 +394,13 @@ namespace APP_WebServers
             //带行次
             string sql1 = string.Format("select a.*, RANK() over(order by 100 + ConductGrade DESC) as Sort from ({0}) as a ORDER BY ConductGrade DESC", strsql);
 
-            DT_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, sql1, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, sql1, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Students = Ds.Tables[0];
             Adapter_StudentInformation_Query ListAdapter = new Adapter_StudentInformation_Query(this, DT_Students);
 
             _lv1.Adapter = ListAdapter;
