@@ -309,7 +309,13 @@ namespace APP_WebServers
                 ShowAlert(string.Format(@"寝室号不能为空"), "提示");
                 return;
             }
-            etDormitory_Name_T.Text = (Convert.ToInt32(etDormitory_Name_T.Text) + 1).ToString();
+            int iDormitoryUp;
+            if (!int.TryParse(etDormitory_Name_T.Text, out iDormitoryUp))
+            {
+                ShowAlert(string.Format(@"寝室号必须为数字"), "提示");
+                return;
+            }
+            etDormitory_Name_T.Text = (iDormitoryUp + 1).ToString();
             BtnSearch_T_Click(null, null);
         }
 
@@ -320,7 +326,13 @@ namespace APP_WebServers
                 ShowAlert(string.Format(@"寝室号不能为空"), "提示");
                 return;
             }
-            etDormitory_Name_T.Text = (Convert.ToInt32(etDormitory_Name_T.Text) - 1).ToString();
+            int iDormitoryDown;
+            if (!int.TryParse(etDormitory_Name_T.Text, out iDormitoryDown))
+            {
+                ShowAlert(string.Format(@"寝室号必须为数字"), "提示");
+                return;
+            }
+            etDormitory_Name_T.Text = (iDormitoryDown - 1).ToString();
             BtnSearch_T_Click(null, null);
         }
 
