@@ -289,8 +289,8 @@ namespace APP_WebServers
         private async void PicToString(string sourceFile)
         {
             FileInfo finfo = new FileInfo(sourceFile);
-            HeadPortrait_Photo_Name = "Worker_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + Path.GetExtension(finfo.Name);
-            string ObjFileName = Path.GetDirectoryName(sourceFile) + "/" + HeadPortrait_Photo_Name;
+            string NewPhoto_Name = "Worker_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + Path.GetExtension(finfo.Name);
+            string ObjFileName = Path.GetDirectoryName(sourceFile) + "/" + NewPhoto_Name;
 
             ZipTools.ResizeImage(sourceFile, ObjFileName, CommonParameters.PhotoMaxWidth, CommonParameters.PhotoMaxHeight);
 
@@ -302,7 +302,7 @@ namespace APP_WebServers
                 return;
             }
 
-            FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + CommonParameters.ftpServerIP + "/" + HeadPortrait_Photo_Name);
+            FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + CommonParameters.ftpServerIP + "/" + NewPhoto_Name);
 
             // 获取用户名和密码
             if (Guide.FTP_User == null)
@@ -343,6 +343,7 @@ namespace APP_WebServers
                 ShowAlert(ex.Message, "上传出错");
                 return;
             }
+            HeadPortrait_Photo_Name = NewPhoto_Name;
             HeadPortrait_Photo.SetImageBitmap(await CEncoder.GetImageBitmapFromUrl(string.Format(CommonParameters.httpServerUri, HeadPortrait_Photo_Name)));
         }
 
@@ -438,10 +439,14 @@ namespace APP_WebServers
                 {
                     if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
                     {
-                        Android.Net.Uri contenturi = Android.Net.Uri.Parse("file://" + GetPath(BaseContext, data.Data));
+                        string realPath = GetPath(BaseContext, data.Data);
+                        if (!string.IsNullOrEmpty(realPath) && File.Exists(realPath))
+                        {
+                            Android.Net.Uri contenturi = Android.Net.Uri.Parse("file://" + realPath);
 
-                        // 假如是相册图片，则用到如下处理
-                        data.SetData(contenturi);
+                            // 假如是相册图片，则用到如下处理
+                            data.SetData(contenturi);
+                        }
                     }
                     // 截取原始图片
                     CropRawPhoto(data.Data);
@@ -545,7 +550,7 @@ namespace APP_WebServers
                 // 直接通过 Uri 方式调用裁剪会没有权限（裁剪后输出文件的错误异常）
                 // 因此，需要进行Uri转换为临时可用的 temp.Path
                 Java.IO.File temp = new Java.IO.File(uri.Path);
-                Android.Net.Uri imageUri = GetUriForFile(context, "taldefen.XST.fileProvider", temp);
+                Android.Net.Uri imageUri = "content".Equals(uri.Scheme) ? uri : GetUriForFile(context, "taldefen.XST.fileProvider", temp);
                 intent.SetDataAndType(imageUri, "image/*");
 
                 // 输出文件（此方法仅复制到临时的URI还是可用的，而之前的方法将文件直接保存到物理URL无法读取）
