@@ -621,7 +621,13 @@ namespace APP_WebServers
                                                     Classes.Name, Classes.ID
                                     ORDER BY Results desc", str);
 
-            DT_Ranking = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null)
+            {
+                ShowAlert(Error, "提示");
+                return;
+            }
+            DT_Ranking = DS.Tables[0];
 
             Adapter_Check_2 adapter = new Adapter_Check_2(this, DT_Ranking);
             _lvRanking.Adapter = adapter;
@@ -632,7 +638,7 @@ namespace APP_WebServers
             str = " WHERE   (Parameters_Grade.ID = 37) AND (Classes.IsDele = 0)  AND (Classes.Status = 1)";
             if (!String.IsNullOrEmpty(DoWebService.CurrentUser.cDepCode))
             {
-                str += string.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.cDepCode);
+                str += string.Format(" and Classes.cDepCode = '{0}'", EscapeSql(DoWebService.CurrentUser.cDepCode));
             }
             if (!String.IsNullOrEmpty(DT_Grade.Rows[e.Position]["Value"].ToString()))
             {
@@ -650,7 +656,13 @@ namespace APP_WebServers
                                     {0}
                                     ORDER BY  Classes.Name", str);
 
-            DT_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null)
+            {
+                ShowAlert(Error, "提示");
+                return;
+            }
+            DT_Classes = DS.Tables[0];
 
             AL.Clear();
             for (int i = 0; i < DT_Classes.Rows.Count; i++)
