@@ -158,6 +158,8 @@ namespace APP_WebServers
             DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, String.Join(";", L.ToArray()), out Error);
             if (DS == null)
             {
+                spGrade_T.ItemSelected -= spGrade_T_SelectedIndexChanged;
+                spGrade_Ranking_T.ItemSelected -= spGrade_Ranking_T_SelectedIndexChanged;
                 ShowAlert(Error, "提示");
                 return;
             }
@@ -281,9 +283,9 @@ namespace APP_WebServers
             for (int i = 0; i < PotoList.Count; i++)
             {
                 FileName_S += PotoList[i] + ", ";
-                intent.PutExtra("Values", FileName_S);
-                StartActivity(intent);
             }
+            intent.PutExtra("Values", FileName_S);
+            StartActivity(intent);
         }
 
         int IsLockGrade()
@@ -517,7 +519,17 @@ namespace APP_WebServers
                                                     HealthExaminationPerson.ID = HealthExaminationScores.HealthExaminationPerson_ID INNER JOIN
                                                     Classes ON HealthExaminationScores.Classes_ID = Classes.ID
                                     {0}", str);
-            DT_Detail = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null)
+            {
+                ShowAlert(Error, "提示");
+                return;
+            }
+            DT_Detail = DS.Tables[0];
+            if (DT_Detail.Rows.Count == 0)
+            {
+                return;
+            }
 
 
             int Number = Convert.ToInt32(DT_Detail.Rows[0]["C_Number"].ToString());
@@ -617,7 +629,13 @@ namespace APP_WebServers
                                                     HealthExaminationMain.DataSetID, HealthExaminationMain.State, Classes.Grade_ID, 
                                                     Classes.Name, Classes.ID
                                     ORDER BY Results desc", str);
-            DT_Ranking = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null)
+            {
+                ShowAlert(Error, "提示");
+                return;
+            }
+            DT_Ranking = DS.Tables[0];
             Adapter_Check_2 _adapter = new Adapter_Check_2(this, DT_Ranking);
             _lvRanking.Adapter = _adapter;
         }
@@ -629,7 +647,7 @@ namespace APP_WebServers
             str = " WHERE   (Parameters_Grade.ID = 37) AND (Classes.IsDele = 0)  AND (Classes.Status = 1)";
             if (!string.IsNullOrEmpty(DoWebService.CurrentUser.cDepCode))
             {
-                str += string.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.cDepCode);
+                str += string.Format(" and Classes.cDepCode = '{0}'", SqlText(DoWebService.CurrentUser.cDepCode));
             }
             if (!string.IsNullOrEmpty(DT_Grade.Rows[e.Position]["Value"].ToString()))
             {
@@ -647,7 +665,13 @@ namespace APP_WebServers
                                     {0}
                                     ORDER BY  Classes.Name", str);
 
-            DT_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null)
+            {
+                ShowAlert(Error, "提示");
+                return;
+            }
+            DT_Classes = DS.Tables[0];
 
 
             AL.Clear();
