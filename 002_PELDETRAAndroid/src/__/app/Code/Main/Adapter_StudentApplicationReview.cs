@@ -63,6 +63,7 @@ namespace APP_WebServers
             {
                 myViews = (ViewHolder)convertView.Tag;
             }
+            myViews.CurrentPicName = null;
             try
             {
                 PicName = this.DT.Rows[position]["Photo"].ToString();
@@ -122,8 +123,12 @@ namespace APP_WebServers
         async private void SetImage(ViewHolder myViews, string PicName)
         {
             ImageView img=myViews.Photo;
+            myViews.CurrentPicName = PicName;
             var imageBitmap = await CEncoder.GetImageBitmapFromUrl(string.Format(CommonParameters.httpServerUri, PicName));
-            img.SetImageBitmap(imageBitmap);
+            if (myViews.CurrentPicName == PicName)
+            {
+                img.SetImageBitmap(imageBitmap);
+            }
         }
         private class ViewHolder : Java.Lang.Object
         {
@@ -134,6 +139,7 @@ namespace APP_WebServers
             public TextView lessonDate;
             public TextView Section_Names;
             public TextView Cause;
+            public string CurrentPicName;
         }
     }
 }
