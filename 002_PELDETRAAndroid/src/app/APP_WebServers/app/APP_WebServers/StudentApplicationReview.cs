@@ -177,14 +177,14 @@ namespace APP_WebServers
                 return;
             }
             DT_StudentApplicationReview = Ds.Tables[0];
+            adapter = new Adapter_StudentApplicationReview(this, DT_StudentApplicationReview);
+            lvStudentApplicationReview_T.Adapter = adapter;
 
             if (DT_StudentApplicationReview.Rows.Count == 0)
             {
                 Toast.MakeText(this, $@"没有学生提交申请", ToastLength.Long).Show();
                 return;
             }
-            adapter = new Adapter_StudentApplicationReview(this, DT_StudentApplicationReview);
-            lvStudentApplicationReview_T.Adapter = adapter;
 
         }
 
@@ -216,7 +216,7 @@ namespace APP_WebServers
         {
             if (requestCode == 1)
             {
-                if ((int)Build.VERSION.SdkInt < 24)
+                if ((int)Build.VERSION.SdkInt < 23)
                 {
                     Intent intent = new Intent(Intent.ActionCall);
                     intent.SetData(CurrentCallTel);
