@@ -207,7 +207,13 @@ namespace APP_WebServers
                                                     Classes ON tb_Person.Classes_ID = Classes.ID LEFT OUTER JOIN
                                                     tb_MyUser ON Classes.MyUser_ID = tb_MyUser.isid
                                      {0}", cStr);
-            DT_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Students = DS_Students.Tables[0];
         }
         #endregion
 
@@ -217,7 +223,7 @@ namespace APP_WebServers
             str = " WHERE   (Parameters_Grade.ID = 37) AND (Classes.IsDele = 0)  AND (Classes.Status = 1)";
             if (!string.IsNullOrEmpty(DoWebService.CurrentUser.cDepCode))
             {
-                str = str + string.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.cDepCode);
+                str = str + string.Format(" and Classes.cDepCode = '{0}'", DoWebService.CurrentUser.cDepCode.Replace("'", "''"));
             }
             if (!string.IsNullOrEmpty(DT_Grade.Rows[e.Position]["Value"].ToString()))
             {
@@ -235,7 +241,13 @@ namespace APP_WebServers
                                     {0}
                                     ORDER BY  Classes.Name", str);
 
-            DT_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Classes = DS_Classes.Tables[0];
 
             AL.Clear();
             for (int i = 0; i < DT_Classes.Rows.Count; i++)
@@ -300,7 +312,13 @@ namespace APP_WebServers
                                                         Classes ON tb_Person.Classes_ID = Classes.ID LEFT OUTER JOIN
                                                         tb_MyUser ON Classes.MyUser_ID = tb_MyUser.isid
                                     {0} ORDER BY  tb_Person.Professional_ID, tb_Person.Code", str);
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Student = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = DS_Student.Tables[0];
             if (DT.Rows.Count == 0)
             {
                 Toast.MakeText(this, $"没有查到{etName.Text}的学生信息！", ToastLength.Long).Show();
@@ -384,7 +402,13 @@ namespace APP_WebServers
                                                         Classes ON tb_Person.Classes_ID = Classes.ID LEFT OUTER JOIN
                                                         tb_MyUser ON Classes.MyUser_ID = tb_MyUser.isid
                                     {0} ORDER BY  tb_Person.Professional_ID, tb_Person.Code", str);
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Student = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = DS_Student.Tables[0];
             if (DT.Rows.Count == 0)
             {
                 Toast.MakeText(this, $"没有查到{etStudentCode.Text}的学生信息！", ToastLength.Long).Show();
@@ -530,7 +554,13 @@ namespace APP_WebServers
                                     {0} 
                                     ORDER BY Classes_ID, QualityTypeMaintenance_ID, QualityTypeMaintenances_IDs, lessonDate DESC", strWhere);
 
-            DT_AttendClassRecords = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_AttendClassRecords = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_AttendClassRecords = DS_AttendClassRecords.Tables[0];
 
             adapter = new Adapter_DailyDuty(this, DT_AttendClassRecords);
             _lv.Adapter = adapter;
@@ -542,6 +572,11 @@ namespace APP_WebServers
             if (DT == null || DT.Rows.Count == 0)
             {
                 ShowAlert(string.Format("请加载学生信息！"), "提示");
+                return;
+            }
+            if (spAttendClassStatus_T.SelectedItemPosition < 0 || spLevels_T.SelectedItemPosition < 0)
+            {
+                ShowAlert("没有选择奖惩项目或级别！", "提示");
                 return;
             }
 
