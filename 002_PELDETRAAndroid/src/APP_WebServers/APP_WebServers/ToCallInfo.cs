@@ -392,7 +392,7 @@ namespace APP_WebServers
         private void LoadClasses()
         {
             str = " WHERE   (Parameters_Grade.ID = 37) AND (Classes.IsDele = 0)  AND (Classes.Status = 1)";
-            str += string.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.LogincDepCode);
+            str += string.Format(" and Classes.cDepCode = '{0}'", EscapeSql(DoWebService.CurrentUser.LogincDepCode));
             str += string.Format(" and Classes.MyUser_ID = {0}", DoWebService.CurrentUser.isid);
 
             strsql = string.Format(@"SELECT   Classes.ID, Classes.Name, Classes.cDepCode, Department.cDepName, Classes.Grade_ID, 
