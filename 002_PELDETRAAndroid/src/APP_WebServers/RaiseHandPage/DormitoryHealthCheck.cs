@@ -148,7 +148,13 @@ namespace APP_WebServers
                     strsql = string.Format(@"SELECT   Dormitorys.*
                                     FROM      Dormitorys
                                     WHERE   (ID =  '{0}') AND (DataSetID = '{1}')", Guide.Message_Student_ResidentialAddress, DoWebService.CurrentUser.DataSetID);
-                    DT_CurrentStudent = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+                    DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+                    if (Error != "没有错误!")
+                    {
+                        ShowAlert(String.Format("{0}", Error), "提示");
+                        return;
+                    }
+                    DT_CurrentStudent = DS.Tables[0];
                     for (int i = 0; i < DT_Campus.Rows.Count; i++)
                     {
                         if (DT_Campus.Rows[i]["ID"].ToString() == DT_CurrentStudent.Rows[0]["DormitoryBuilding_Campus_ID"].ToString())
@@ -189,6 +195,7 @@ namespace APP_WebServers
             DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, String.Join(";", L.ToArray()), out Error);
             if (DS == null)
             {
+                spGrade_Ranking_T.ItemSelected -= new EventHandler<AdapterView.ItemSelectedEventArgs>(this.spGrade_Ranking_T_SelectedIndexChanged);
                 ShowAlert(Error, "提示");
                 return;
             }
@@ -398,7 +405,17 @@ namespace APP_WebServers
                                                     Classes AS Person_Classes ON tb_Person.Classes_ID = Person_Classes.ID
                                     {0}
                                     ORDER BY Person_ClassesName ", str);
-                DT_Scores = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+                DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+                if (Error != "没有错误!")
+                {
+                    ShowAlert(String.Format("{0}", Error), "提示");
+                    return;
+                }
+                DT_Scores = DS.Tables[0];
+                if (DT_Scores.Rows.Count == 0)
+                {
+                    return;
+                }
                 int Cnumber = Convert.ToInt32(DT_Scores.Rows[0]["C_Number"].ToString());
 
                 DT.Rows.Clear();
@@ -756,7 +773,13 @@ namespace APP_WebServers
                                                     HealthExaminationMain.DataSetID, HealthExaminationMain.State, Classes.Grade_ID, Classes.Name, Classes.ID, 
                                     HealthExaminationScores.ResidentialAddress, Dormitorys.Name, Dormitorys.Sex, DormitoryBuildingConfiguration.Name
                                     ORDER BY Results DESC", str);
-                DT_Dormitorys_Ranking = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+                DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+                if (Error != "没有错误!")
+                {
+                    ShowAlert(String.Format("{0}", Error), "提示");
+                    return;
+                }
+                DT_Dormitorys_Ranking = DS.Tables[0];
 
                 Adapter_DormitoryHealthCheck_2 MsgAdapter = new Adapter_DormitoryHealthCheck_2(this, DT_Dormitorys_Ranking);
                 _lvDetail.Adapter = MsgAdapter;
@@ -802,7 +825,13 @@ namespace APP_WebServers
                                     GROUP BY HealthExaminationMain.ID, HealthExaminationMain.Title, HealthExaminationMain.CheckTime, 
                                                     HealthExaminationMain.DataSetID, HealthExaminationMain.State, Classes.Grade_ID, Classes.Name, Classes.ID
                                     ORDER BY Results DESC", str);
-            DT_Ranking = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Ranking = DS.Tables[0];
 
             Adapter_Check_2 MsgAdapter = new Adapter_Check_2(this, DT_Ranking);
             _lvRanking.Adapter = MsgAdapter;
@@ -813,7 +842,7 @@ namespace APP_WebServers
             str = " WHERE   (Parameters_Grade.ID = 37) AND (Classes.IsDele = 0)  AND (Classes.Status = 1)";  //系统参数年级,37 在校 ,  0--未删除
             if (!string.IsNullOrEmpty(DoWebService.CurrentUser.cDepCode))
             {
-                str += string.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.cDepCode);
+                str += string.Format(" and Classes.cDepCode = '{0}'", DoWebService.CurrentUser.cDepCode.Replace("'", "''"));
             }
             if (!string.IsNullOrEmpty(DT_Grade.Rows[e.Position]["Value"].ToString()))
             {
@@ -829,7 +858,13 @@ namespace APP_WebServers
                                                     Professional ON Classes.Professional_ID = Professional.ID ON tb_MyUser.isid = Classes.MyUser_ID 
                                     {0}
                                     ORDER BY  Classes.Name", str);
-            DT_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Classes = DS.Tables[0];
 
             AL.Clear();
             for (int i = 0; i < DT_Classes.Rows.Count; i++)
@@ -1151,8 +1186,13 @@ namespace APP_WebServers
                 else if (isDownloadsDocument(uri))
                 {
                     String id = DocumentsContract.GetDocumentId(uri);
+                    long numericId;
+                    if (!long.TryParse(id, out numericId))
+                    {
+                        return null;
+                    }
                     Android.Net.Uri contentUri = Android.Content.ContentUris.WithAppendedId(
-                            Android.Net.Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                            Android.Net.Uri.Parse("content://downloads/public_downloads"), numericId);
                     return getDataColumn(context, contentUri, null, null);
                 }
                 else if (isMediaDocument(uri))
@@ -1262,7 +1302,13 @@ namespace APP_WebServers
             strsql = string.Format(@"SELECT   DormitoryBuildingConfiguration.*
                                     FROM      DormitoryBuildingConfiguration
                                     WHERE   (PID = '{0}') AND (DataSetID = '{1}')", DT_Campus.Rows[e.Position]["ID"].ToString(), DoWebService.CurrentUser.DataSetID);
-            DT_StoriedBuilding = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_StoriedBuilding = DS.Tables[0];
 
             AL.Clear();
             for (int i = 0; i < DT_StoriedBuilding.Rows.Count; i++)
@@ -1396,6 +1442,7 @@ namespace APP_WebServers
             else
             {
                 IsRecord = false;
+                _lvRecord.ItemClick -= new EventHandler<AdapterView.ItemClickEventArgs>(this._lvRecord_ItemClick);
                 _lvRecord.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(this._lvRecord_ItemClick);
                 CurrentPhotoCount = PhontMax;
                 btnPhoto_T.Text = string.Format("拍照({0})", CurrentPhotoCount);
