@@ -740,7 +740,7 @@ namespace APP_WebServers.Resources
         {
             if (requestCode == 1)
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt < 24)
+                if ((int)Android.OS.Build.VERSION.SdkInt < 23)
                 {
                     Intent intent = new Intent(Intent.ActionCall);
                     intent.SetData(CurrentCallTel);
