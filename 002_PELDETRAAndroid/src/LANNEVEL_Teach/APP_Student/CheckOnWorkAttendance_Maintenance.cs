@@ -164,7 +164,13 @@ namespace APP_WebServers
                                     FROM      AttendClassStatus
                                     {0} 
                                     ORDER BY lessonDate DESC", where);
-            DT_AttendClassRecords = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_AttendClassRecords = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_AttendClassRecords = DS_AttendClassRecords.Tables[0];
 
             adapter = new Adapter_CheckOnWorkAttendance_Maintenance(this, DT_AttendClassRecords);
             _lv.Adapter = adapter;
@@ -180,7 +186,13 @@ namespace APP_WebServers
             strsql = string.Format(@"SELECT   ID, isid, Section_ID, Section_Name, WorkStartTime, WorkEndTime, Score
                                     FROM      AttendClassStatuss
                                     WHERE   (ID = {0})", ID);
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Sections = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = DS_Sections.Tables[0];
 
             string Name = "";
             for (int i = 0; i < DT.Rows.Count; i++)
@@ -316,7 +328,13 @@ namespace APP_WebServers
                                                                     AttendClassStatuss ON AttendClassStatus.ID = AttendClassStatuss.ID
                                                     WHERE   (AttendClassStatus.Student_isid = {0}) AND (AttendClassStatus.lessonDate = '{1}')"
                                                     , DoWebService.CurrentUser.isid, btnlessonDate_T.Text);
-            DataTable DT_ST = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_ST = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DataTable DT_ST = DS_ST.Tables[0];
             for (int i = 0; i < DT_ST.Rows.Count; i++)
             {
                 for (int j = 0; j < CurrentSections.Length; j++)
