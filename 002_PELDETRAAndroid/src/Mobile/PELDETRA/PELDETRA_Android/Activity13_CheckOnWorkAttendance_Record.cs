@@ -456,7 +456,13 @@ namespace APP_WebServers
                                                     Classes ON tb_Person.Classes_ID = Classes.ID LEFT OUTER JOIN
                                                     tb_MyUser ON Classes.MyUser_ID = tb_MyUser.isid
                                      {str}";
-            DT_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Students = DS_Students.Tables[0];
             Students = DT_Students.Select("CurrentStatus_Value1='1'").Length;
             tvStudents_T.Text = "人数:" + Students;
             btnSearch_T_Click();
@@ -560,7 +566,13 @@ namespace APP_WebServers
                                                     AttendClassStatuss ON AttendClassStatus.ID = AttendClassStatuss.ID
                                     {str}
                                     ORDER BY AttendClassStatus.MakeDate DESC";
-            DT_Student_Records = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Student_Records = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Student_Records = DS_Student_Records.Tables[0];
 
             //未到计算
             int Number;
@@ -608,7 +620,13 @@ namespace APP_WebServers
                                                     AttendClassStatuss ON AttendClassStatus.ID = AttendClassStatuss.ID
                                     {str}
                                     ORDER BY AttendClassStatus.MakeDate DESC";
-            DT_Student_Records_NoAuditing = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Student_Records_NoAuditing = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Student_Records_NoAuditing = DS_Student_Records_NoAuditing.Tables[0];
         }
 
         void spGrade_T_SelectedIndexChanged(object sender, AdapterView.ItemSelectedEventArgs e)
@@ -616,7 +634,7 @@ namespace APP_WebServers
             str = " WHERE   (Parameters_Grade.ID = 37) AND (Classes.IsDele = 0)  AND (Classes.Status = 1)";
             if (!string.IsNullOrEmpty(DoWebService.CurrentUser.cDepCode))
             {
-                str += String.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.cDepCode);
+                str += String.Format(" and Classes.cDepCode = '{0}'", DoWebService.CurrentUser.cDepCode.Replace("'", "''"));
             }
             if (!string.IsNullOrEmpty(DT_Grade.Rows[e.Position]["Value"].ToString()))
             {
@@ -632,7 +650,13 @@ namespace APP_WebServers
                                                     Professional ON Classes.Professional_ID = Professional.ID ON tb_MyUser.isid = Classes.MyUser_ID 
                                     {str}
                                     ORDER BY  Classes.Name";
-            DT_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Classes = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Classes = DS_Classes.Tables[0];
 
             AL.Clear();
             for (int i = 0; i < DT_Classes.Rows.Count; i++)
