@@ -294,7 +294,13 @@ namespace APP_WebServers
             strsql = string.Format("SELECT   ClassStudentListReport_Person.*" +
                                      "    FROM      ClassStudentListReport_Person" +
                                      "    WHERE   (Student_isid = {0}) AND (IDs = {1})", DoWebService.CurrentUser.isid, DT_Project.Rows[e.Position]["IDs"].ToString());
-            DT_Student = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Student = Ds.Tables[0];
             if (DT_Student.Rows.Count != 0)
             {
                 etFree1_T.Text = DT_Student.Rows[0]["Free1"].ToString(); etFree2_T.Text = DT_Student.Rows[0]["Free2"].ToString(); etFree3_T.Text = DT_Student.Rows[0]["Free3"].ToString();
