@@ -310,12 +310,13 @@ namespace APP_WebServers
                                                 "                                    WHERE   (RemoteMonitoring_Group_Cameras.ID = {0})\r\n" +
                                                 "                                    ORDER BY RemoteMonitoring_Group.cDepCode, RemoteMonitoring_Camera.Sort"
                                                  , groupId);
-            DT_CameraList = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
             if (Error != "没有错误!")
             {
                 Toast.MakeText(this, String.Format("查询操作失败，请查检网络连接！:\\n{0}", Error), ToastLength.Long).Show();
                 return;
             }
+            DT_CameraList = Ds.Tables[0];
 
             //取得数据
             Records.Clear();
