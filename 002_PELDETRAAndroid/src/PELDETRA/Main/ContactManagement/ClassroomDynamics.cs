@@ -93,7 +93,7 @@ namespace APP_WebServers
                 _lv.ItemClick += _lv_Click;
 
                 str = " WHERE   (Classes.IsDele = 0) AND (Classes.Status = 1) AND (Parameters_Status.ID = 50) AND (Parameters.ID = 37)";
-                str += String.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.LogincDepCode);
+                str += String.Format(" and Classes.cDepCode = '{0}'", DoWebService.CurrentUser.LogincDepCode.Replace("'", "''"));
                 str += String.Format(" and Classes.MyUser_ID = {0}", DoWebService.CurrentUser.isid);
                 //读取班级信息
                 strsql = String.Format(@"SELECT   Classes.ID AS Classes_ID, Classes.Name AS Classes_Name, Classes.Grade_ID, Parameters.Name, 
@@ -278,7 +278,13 @@ namespace APP_WebServers
                                     {0}
                                     ORDER BY AttendClassStatus.lessonDate DESC", SqlStr);
 
-            DT_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(String.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Students = Ds.Tables[0];
 
             adapter = new Adapter_ClassroomDynamics(this, DT_Students);
             _lv.Adapter = adapter;
