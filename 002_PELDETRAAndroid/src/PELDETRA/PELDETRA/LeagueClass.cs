@@ -107,7 +107,12 @@ namespace APP_WebServers
                                        SqlText(DoWebService.CurrentUser.DataSetID));
             L.Add(strsql);
             DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, String.Join(";", L.ToArray()), out Error);
-            if (DS == null) { ShowAlert(Error, "提示"); return; }
+            if (DS == null)
+            {
+                spGrade_T.ItemSelected -= spGrade_T_SelectedIndexChanged;
+                spGrade_Ranking_T.ItemSelected -= spGrade_Ranking_T_SelectedIndexChanged;
+                ShowAlert(Error, "提示"); return;
+            }
             DT_Check_Date = DS.Tables[0];
             AL.Clear();
             for (int i = 0; i < DT_Check_Date.Rows.Count; i++)
@@ -304,6 +309,7 @@ namespace APP_WebServers
             if (Utils.isFastDoubleClick()) { return; }
             #region 禁止重复录入
             if (IsRecord) { ShowAlert(string.Format("{0}班的记录已经录入！", DT_Classes.Rows[spClasses_T.SelectedItemPosition]["Name"].ToString(), Error), "提示"); return; }
+            if (DT_Record == null) { return; }
             //判断是否都填写完整
             for (int i = 0; i < DT_Record.Rows.Count; i++)
             {
@@ -440,6 +446,7 @@ namespace APP_WebServers
             DataSet ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
             if (ds == null) { ShowAlert(Error, "提示"); return; }
             DT_Detail = ds.Tables[0];
+            if (DT_Detail.Rows.Count == 0) { return; }
             int C_Number = Convert.ToInt32(DT_Detail.Rows[0]["C_Number"].ToString());
 
             DT.Rows.Clear();
@@ -533,7 +540,7 @@ namespace APP_WebServers
                 " AND (Classes.Status = 1)";
             if (!string.IsNullOrEmpty(DoWebService.CurrentUser.cDepCode))
             {
-                str += string.Format(@" and Classes.cDepCode = {0}", DoWebService.CurrentUser.cDepCode);
+                str += string.Format(@" and Classes.cDepCode = '{0}'", SqlText(DoWebService.CurrentUser.cDepCode));
             }
             if (!string.IsNullOrEmpty(DT_Grade.Rows[e.Position]["Value"].ToString()))
             {
@@ -607,6 +614,7 @@ namespace APP_WebServers
             else
             {
                 IsRecord = false;
+                this._lvRecord.ItemClick -= new System.EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(_lvRecord_ItemClick);
                 this._lvRecord.ItemClick += new System.EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(_lvRecord_ItemClick);
                 CurrentPhotoCount = PhontMax;
                 btnPhoto_T.Text = string.Format(@"拍照({0})", CurrentPhotoCount);
@@ -870,7 +878,12 @@ namespace APP_WebServers
                 else if (isDownloadsDocument(uri))
                 {
                     string id = Android.Provider.DocumentsContract.GetDocumentId(uri);
-                    Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                    long numericId;
+                    if (!long.TryParse(id, out numericId))
+                    {
+                        return null;
+                    }
+                    Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), numericId);
                     return getDataColumn(context, contentUri, null, null);
                 }
                 else if (isMediaDocument(uri))
