@@ -374,7 +374,13 @@ namespace APP_WebServers
                                     FROM      AttendClassStatus
                                     {0} 
                                     ORDER BY lessonDate", Where);
-                    DT_AttendClassStatus_NotInBed = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+                    Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+                    if (Error != "没有错误!")
+                    {
+                        ShowAlert(string.Format("{0}", Error), "提示");
+                        return;
+                    }
+                    DT_AttendClassStatus_NotInBed = Ds.Tables[0];
                     btnConfirm_NotInBed.Text = "未归消到";
                     btnConfirm_NotInBed.Enabled = Guide.Person_College_Role_Permissions_Dormitory == "2" || Guide.Person_College_Role_Permissions_Dormitory == "6" || Guide.CurrentRole == "2";
                     Toast.MakeText(this, string.Format("增加{0}的未归记录完成！", DR["Name"].ToString()), ToastLength.Long).Show();
@@ -482,7 +488,13 @@ namespace APP_WebServers
                                     FROM      AttendClassStatus
                                     {0} 
                                     ORDER BY lessonDate", Where);
-                    DT_AttendClassStatus_MorningStudy = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+                    Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+                    if (Error != "没有错误!")
+                    {
+                        ShowAlert(string.Format("{0}", Error), "提示");
+                        return;
+                    }
+                    DT_AttendClassStatus_MorningStudy = Ds.Tables[0];
                     btnConfirm_MorningStudy.Text = "未早自习/晨练消到";
                     btnConfirm_MorningStudy.Enabled = Guide.Person_College_Role_Permissions_Dormitory == "4" || Guide.Person_College_Role_Permissions_Dormitory == "6" || Guide.CurrentRole == "2";
                     Toast.MakeText(this, string.Format("增加{0}的未早自习/晨练记录完成！", DR["Name"].ToString()), ToastLength.Long).Show();
