@@ -95,7 +95,13 @@ namespace APP_WebServers
                                                         (Parameters.ID = 87)", ClassesID, search);
             }
 
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_ClassExpenses = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = DS_ClassExpenses.Tables[0];
 
             if (DT == null)
             {
