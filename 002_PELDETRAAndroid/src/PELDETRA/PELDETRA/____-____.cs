@@ -172,7 +172,13 @@ namespace APP_WebServers
             strsql = string.Format(@"SELECT  *
                                     FROM      ClassExpense
                                     WHERE   (Classes_ID = '{0}')", ClassesID);
-            DT = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_ClassExpense = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT = DS_ClassExpense.Tables[0];
             if (DT.Rows.Count == 0)
             {
                 strsql = string.Format(@"INSERT INTO ClassExpense
