@@ -107,7 +107,13 @@ namespace APP_WebServers
                                     ORDER BY CheckTime desc", DoWebService.CurrentUser.cDepCode, DoWebService.CurrentUser.DataSetID);
             L.Add(strsql);
             DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, string.Join(";", L.ToArray()), out Error);
-            if (DS == null) { ShowAlert( Error, "提示"); return; }
+            if (DS == null)
+            {
+                spGrade_T.ItemSelected -= spGrade_T_SelectedIndexChanged;
+                spGrade_Ranking_T.ItemSelected -= spGrade_Ranking_T_SelectedIndexChanged;
+                ShowAlert( Error, "提示");
+                return;
+            }
 
             DT_Check_Date = DS.Tables[0];
             AL.Clear();
@@ -338,6 +344,10 @@ namespace APP_WebServers
                 return;
             }
 
+            if (DT_Record == null)
+            {
+                return;
+            }
             for (int i = 0; i < DT_Record.Rows.Count; i++)
             {
                 if (string.IsNullOrEmpty(DT_Record.Rows[i]["Value1"].ToString()))
@@ -507,6 +517,10 @@ namespace APP_WebServers
             DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
             if (DS == null) { ShowAlert(Error, "提示"); return; }
             DT_Detail = DS.Tables[0];
+            if (DT_Detail.Rows.Count == 0)
+            {
+                return;
+            }
 
             int C_Num = Convert.ToInt32(DT_Detail.Rows[0]["C_Number"].ToString());
 
@@ -626,7 +640,7 @@ namespace APP_WebServers
 
             if (!string.IsNullOrEmpty(DoWebService.CurrentUser.cDepCode))
             {
-                str += string.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.cDepCode);
+                str += string.Format(" and Classes.cDepCode = '{0}'", DoWebService.CurrentUser.cDepCode.Replace("'", "''"));
             }
 
             if (!string.IsNullOrEmpty(DT_Grade.Rows[e.Position]["Value"].ToString()))
@@ -705,6 +719,7 @@ namespace APP_WebServers
             else
             {
                 IsRecord = false;
+                _lvRecord.ItemClick -= new EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(_lvRecord_ItemClick);
                 _lvRecord.ItemClick += new EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(_lvRecord_ItemClick);
                 // 拍照
                 CurrentPhotoCount = PhontMax;
@@ -1028,7 +1043,12 @@ namespace APP_WebServers
                 else if (isDownloadsDocument(uri))
                 {
                     String id = DocumentsContract.GetDocumentId(uri);
-                    Net.Uri contentUri = ContentUris.WithAppendedId(Net.Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                    long numericId;
+                    if (!long.TryParse(id, out numericId))
+                    {
+                        return null;
+                    }
+                    Net.Uri contentUri = ContentUris.WithAppendedId(Net.Uri.Parse("content://downloads/public_downloads"), numericId);
                     return getDataColumn(context, contentUri, null, null);
                 }
                 else if (isMediaDocument(uri))
