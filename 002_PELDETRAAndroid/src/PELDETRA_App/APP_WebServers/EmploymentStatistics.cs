@@ -169,6 +169,7 @@ namespace APP_WebServers
             BindStudent();
 
             spClasses_T = FindViewById<Spinner>(Resource.Id.spClasses1);
+            spClasses_T.ItemSelected -= new EventHandler<AdapterView.ItemSelectedEventArgs>(spClasses_T_SelectedIndexChanged);
             spClasses_T.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(spClasses_T_SelectedIndexChanged);
 
             _lv = FindViewById<ListView>(Resource.Id.lv1);
@@ -361,7 +362,13 @@ namespace APP_WebServers
                                                         "tb_MyUser ON Classes.MyUser_ID = tb_MyUser.isid\r\n" +
                                         "{0} ORDER BY EmploymentStatistics.CreateDate DESC", str);
 
-            DT_Student = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Student = Ds.Tables[0];
             if (DT_Student.Rows.Count == 0)
             {
                 return;
@@ -481,7 +488,13 @@ namespace APP_WebServers
                                                     "tb_MyUser ON Classes.MyUser_ID = tb_MyUser.isid\r\n" +
                                     "{0} ORDER BY  tb_Person.StudentID", str, strs);
 
-            DT_Students = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Students = Ds.Tables[0];
 
 
             adapter = new Adapter_EmploymentStatistics(this, DT_Students);
@@ -498,7 +511,7 @@ namespace APP_WebServers
         List<string> L = new List<string>();
         private void btnSave_T_Click(object sender, EventArgs e)
         {
-            if (DT_Student.Rows.Count == 0)
+            if (DT_Student == null || DT_Student.Rows.Count == 0)
             {
                 ShowAlert(string.Format("没有这个学生记录！"), "提示");
                 return;
