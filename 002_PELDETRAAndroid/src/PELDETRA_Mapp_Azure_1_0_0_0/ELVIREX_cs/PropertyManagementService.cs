@@ -649,7 +649,13 @@ namespace APP_WebServers
                                     ORDER BY PropertyManagementService.RepairDate", str);
 
 
-            DT_PropertyManagementService= DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_PropertyManagementService = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_PropertyManagementService = DS_PropertyManagementService.Tables[0];
             adapter = new Adapter_PropertyManagementService_1(this, DT_PropertyManagementService);
             _lvPropertyManagementService.Adapter = adapter;
         }
