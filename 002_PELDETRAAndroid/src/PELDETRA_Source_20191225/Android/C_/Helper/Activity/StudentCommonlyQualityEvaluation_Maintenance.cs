@@ -209,7 +209,13 @@ namespace APP_WebServers
                                     "{0} \r\n" +
                                     "ORDER BY lessonDate DESC", sWhere);
 
-            DT_AttendClassRecords = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_AttendClassRecords = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_AttendClassRecords = DS_AttendClassRecords.Tables[0];
             adapter = new Adapter_StudentCommonlyQualityEvaluation_Maintenance(this, DT_AttendClassRecords);
 
             _lv.Adapter = adapter;
