@@ -251,13 +251,13 @@ namespace APP_WebServers
                                     WHERE    (AttendClassStatus.lessonDate >= CONVERT(DATETIME, '{0} 00:00:00', 102)) 
                                                     AND (AttendClassStatus.lessonDate <= CONVERT(DATETIME, '{0} 23:59:59', 102)) AND 
                                                     (AttendClassStatus.AuditingStatus = 1) AND (AttendClassStatus.StudentsConductType = 1) AND 
-                                                    (AttendClassStatuss.Section_ID = {1}) AND (AttendClassStatus.QualityTypeMaintenance_ID = {2}) AND (AttendClassStatus.Grade_ID = {3}) AND (AttendClassStatus.cDepCode = {4})
+                                                    (AttendClassStatuss.Section_ID = {1}) AND (AttendClassStatus.QualityTypeMaintenance_ID = {2}) AND (AttendClassStatus.Grade_ID = {3}) AND (AttendClassStatus.cDepCode = '{4}')
                                     ORDER BY  AttendClassStatus.StudentsConductType, AttendClassStatus.QualityTypeMaintenance_ID",
                     dtpDate_T.Text,
                     DT_Section.Rows[spSection_T.SelectedItemPosition]["Value"].ToString(),
                     DT_Absenteeism.Rows[e.Position - 1]["QualityTypeMaintenance_ID"].ToString(),
                     DT_Grade.Rows[spGrade_T.SelectedItemPosition]["Value"].ToString(),
-                    DoWebService.CurrentUser.cDepCode);
+                    DoWebService.CurrentUser.cDepCode.Replace("'", "''"));
             }
 
             DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
@@ -469,11 +469,11 @@ namespace APP_WebServers
                                                     AttendClassStatuss ON AttendClassStatus.ID = AttendClassStatuss.ID
                                     WHERE    (AttendClassStatus.lessonDate >= CONVERT(DATETIME, '{0} 00:00:00', 102)) 
                                                     AND (AttendClassStatus.lessonDate <= CONVERT(DATETIME, '{0} 23:59:59', 102)) AND 
-                                                    (AttendClassStatus.AuditingStatus = 1) AND (AttendClassStatus.StudentsConductType = 1) AND (AttendClassStatuss.Section_ID = {1}) AND  (AttendClassStatus.cDepCode = {2}) AND  (AttendClassStatus.Grade_ID = {3})
+                                                    (AttendClassStatus.AuditingStatus = 1) AND (AttendClassStatus.StudentsConductType = 1) AND (AttendClassStatuss.Section_ID = {1}) AND  (AttendClassStatus.cDepCode = '{2}') AND  (AttendClassStatus.Grade_ID = {3})
                                     group by  AttendClassStatus.QualityTypeMaintenance_ID,  AttendClassStatus.QualityTypeMaintenance_Name",
                 dtpDate_T.Text,
                 DT_Section.Rows[spSection_T.SelectedItemPosition]["Value"].ToString(),
-                DoWebService.CurrentUser.cDepCode,
+                DoWebService.CurrentUser.cDepCode.Replace("'", "''"),
                 DT_Grade.Rows[spGrade_T.SelectedItemPosition]["Value"].ToString());
 
             DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
@@ -507,11 +507,11 @@ namespace APP_WebServers
                                                     AttendClassStatuss ON AttendClassStatus.ID = AttendClassStatuss.ID
                                     WHERE    (AttendClassStatus.lessonDate >= CONVERT(DATETIME, '{0} 00:00:00', 102)) 
                                                     AND (AttendClassStatus.lessonDate <= CONVERT(DATETIME, '{0} 23:59:59', 102)) AND 
-                                                    (AttendClassStatus.AuditingStatus = 1) AND (AttendClassStatus.StudentsConductType = 1) AND  (AttendClassStatuss.Section_ID = {1}) AND  (AttendClassStatus.cDepCode = {2}) AND  (AttendClassStatus.Grade_ID = {3})
+                                                    (AttendClassStatus.AuditingStatus = 1) AND (AttendClassStatus.StudentsConductType = 1) AND  (AttendClassStatuss.Section_ID = {1}) AND  (AttendClassStatus.cDepCode = '{2}') AND  (AttendClassStatus.Grade_ID = {3})
                                     ORDER BY AttendClassStatus.Classes_Name,AttendClassStatus.StudentsConductType, AttendClassStatus.QualityTypeMaintenance_ID",
                 dtpDate_T.Text,
                 DT_Section.Rows[spSection_T.SelectedItemPosition]["Value"].ToString(),
-                DoWebService.CurrentUser.cDepCode,
+                DoWebService.CurrentUser.cDepCode.Replace("'", "''"),
                 DT_Grade.Rows[spGrade_T.SelectedItemPosition]["Value"].ToString());
 
             DataSet DS_Result = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
