@@ -353,6 +353,9 @@ namespace APP_WebServers
                 }
                 catch
                 {
+                    intent.SetAction("android.settings.APPLICATION_DETAILS_SETTINGS");
+                    intent.SetData(Android.Net.Uri.FromParts("package", PackageName, null));
+                    StartActivityForResult(intent, 3);
                 }
             }
             else if ("samsung".Equals(manufacturer))
@@ -371,6 +374,9 @@ namespace APP_WebServers
                     }
                     catch
                     {
+                        intent.SetAction("android.settings.APPLICATION_DETAILS_SETTINGS");
+                        intent.SetData(Android.Net.Uri.FromParts("package", PackageName, null));
+                        StartActivityForResult(intent, 3);
                     }
                 }
             }
@@ -414,6 +420,9 @@ namespace APP_WebServers
                 }
                 catch
                 {
+                    intent.SetAction("android.settings.APPLICATION_DETAILS_SETTINGS");
+                    intent.SetData(Android.Net.Uri.FromParts("package", PackageName, null));
+                    StartActivityForResult(intent, 3);
                 }
             }
             else
