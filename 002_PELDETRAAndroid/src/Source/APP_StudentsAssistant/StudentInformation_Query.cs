@@ -59,7 +59,7 @@ namespace APP_WebServers
             str = " WHERE   (Classes.IsDele = 0) AND (Classes.Status = 1) AND (Parameters_Status.ID = 50) AND (Parameters.ID = 37)";
 
             //看到本人所属部门
-            str += string.Format(" and Classes.cDepCode = {0}", DoWebService.CurrentUser.LogincDepCode);
+            str += string.Format(" and Classes.cDepCode = '{0}'", DoWebService.CurrentUser.LogincDepCode.Replace("'", "''"));
 
             //看本人所属班级
             str += string.Format(" and Classes.MyUser_ID = {0}", DoWebService.CurrentUser.isid);
