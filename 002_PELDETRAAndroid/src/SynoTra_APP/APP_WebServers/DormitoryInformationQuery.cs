@@ -126,7 +126,13 @@ namespace APP_WebServers
                 strsql = string.Format(@"SELECT   Dormitorys.*
                                     FROM      Dormitorys
                                     WHERE   (ID =  '{0}') AND (DataSetID = '{1}')", Guide.Message_Student_ResidentialAddress, DoWebService.CurrentUser.DataSetID);
-                DT_CurrentStudent = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+                Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+                if (Error != "没有错误!")
+                {
+                    ShowAlert(string.Format("{0}", Error), "提示");
+                    return;
+                }
+                DT_CurrentStudent = Ds.Tables[0];
 
                 for (int i = 0; i < DT_Campus.Rows.Count; i++)
                 {
@@ -195,7 +201,13 @@ namespace APP_WebServers
                                                     AS AttendClassStatusInfo_MorningStudy ON AttendClassStatusInfo_MorningStudy.Student_isid = tb_Person.isid
                                     {0}
                                     ORDER BY DormitoryBuildingConfiguration_1.Sort, DormitoryBuildingConfiguration.Sort, DormitoryBuildingConfiguration_2.Sort,Dormitorys.GroupSort, Dormitorys.Sort", strWhere);
-            DT_Dormitorys = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Dormitorys = Ds.Tables[0];
 
             tvDormitory_Title_T.Text = "";
 
@@ -280,7 +292,13 @@ namespace APP_WebServers
                                                     AS AttendClassStatusInfo_MorningStudy ON AttendClassStatusInfo_MorningStudy.Student_isid = tb_Person.isid
                                     {0}
                                     ORDER BY DormitoryBuildingConfiguration_1.Sort, DormitoryBuildingConfiguration.Sort, DormitoryBuildingConfiguration_2.Sort,Dormitorys.GroupSort, Dormitorys.Sort", strWhere);
-            DT_Dormitorys = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Dormitorys = Ds.Tables[0];
 
             Records.Clear();
 
@@ -341,7 +359,13 @@ namespace APP_WebServers
             strsql = string.Format(@"SELECT   DormitoryBuildingConfiguration.*
                                     FROM      DormitoryBuildingConfiguration
                                     WHERE   (PID = '{0}') AND (DataSetID = '{1}')", DT_Campus.Rows[e.Position]["ID"].ToString(), DoWebService.CurrentUser.DataSetID);
-            DT_StoriedBuilding = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            Ds = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_StoriedBuilding = Ds.Tables[0];
 
             AL.Clear();
             for (int i = 0; i < DT_StoriedBuilding.Rows.Count; i++)
