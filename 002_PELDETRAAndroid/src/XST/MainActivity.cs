@@ -1050,7 +1050,7 @@ namespace APP_WebServers
         {
             if (requestCode == 1)
             {
-                if ((int)Build.VERSION.SdkInt < 24)
+                if ((int)Build.VERSION.SdkInt < 23)
                 {
                     GetReadPhoneState();
                     return;
@@ -1065,7 +1065,7 @@ namespace APP_WebServers
             }
             if (requestCode == 2)
             {
-                if ((int)Build.VERSION.SdkInt < 24)
+                if ((int)Build.VERSION.SdkInt < 23)
                 {
                     //发送短信
                     smsMan.SendTextMessage(tboxTel_Back_T.Text.Trim(), null, info, null, null);
