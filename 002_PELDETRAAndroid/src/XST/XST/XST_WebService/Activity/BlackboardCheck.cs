@@ -126,6 +126,8 @@ namespace APP_WebServers
                 DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, string.Join(";", L.ToArray()), out Error);
                 if (DS == null)
                 {
+                    spGrade_T.ItemSelected -= spGrade_T_SelectedIndexChanged;
+                    spGrade_Ranking_T.ItemSelected -= spGrade_Ranking_T_SelectedIndexChanged;
                     ShowAlert(Error, "提示");
                     return;
                 }
@@ -346,6 +348,10 @@ namespace APP_WebServers
                 return;
             }
         
+            if (DT_Record == null)
+            {
+                return;
+            }
             for (int i = 0; i < DT_Record.Rows.Count; i++)
             {
                 if (string.IsNullOrEmpty(DT_Record.Rows[i]["Value1"].ToString()))
@@ -530,7 +536,17 @@ namespace APP_WebServers
                                                     Classes ON HealthExaminationScores.Classes_ID = Classes.ID
                                     {0}", str);
 
-            DT_Detail = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DS = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (DS == null)
+            {
+                ShowAlert(Error, "提示");
+                return;
+            }
+            DT_Detail = DS.Tables[0];
+            if (DT_Detail.Rows.Count == 0)
+            {
+                return;
+            }
 
             int C_Number = Convert.ToInt32(DT_Detail.Rows[0]["C_Number"].ToString());
             DT.Rows.Clear();
@@ -723,6 +739,7 @@ namespace APP_WebServers
             else
             {
                 IsRecord = false;
+                _lvRecord.ItemClick -= _lvRecord_ItemClick;
                 _lvRecord.ItemClick += _lvRecord_ItemClick;
                 CurrentPhotoCount = PhontMax;
                 btnPhoto_T.Text = string.Format("拍照({0})", CurrentPhotoCount);
@@ -1052,7 +1069,12 @@ namespace APP_WebServers
                 else if (isDownloadsDocument(uri))
                 {
                     string id = DocumentsContract.GetDocumentId(uri);
-                    Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), Convert.ToInt64(id));
+                    long numericId;
+                    if (!long.TryParse(id, out numericId))
+                    {
+                        return null;
+                    }
+                    Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), numericId);
                     return getDataColumn(context, contentUri, null, null);
                 }
                 // MediaProvider
