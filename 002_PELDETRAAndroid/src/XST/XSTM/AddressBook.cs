@@ -216,7 +216,13 @@ namespace APP_WebServers
                                                     Parameters ON tb_Person.Grade_ID = Parameters.Value
                                     {0}
                                     ORDER BY  Classes.Name", str);
-            DT_Student_Records = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error).Tables[0];
+            DataSet DS_Student_Records = DoWebService.GetSqlDataSet(DoWebService.CurrentUser, strsql, out Error);
+            if (Error != "没有错误!")
+            {
+                ShowAlert(string.Format("{0}", Error), "提示");
+                return;
+            }
+            DT_Student_Records = DS_Student_Records.Tables[0];
             aDataSource.Rows.Clear();
             mDataGrid.DataSource = DSoft_Class.Bind_AddressBook(aDataSource, DT_Student_Records);
         }
