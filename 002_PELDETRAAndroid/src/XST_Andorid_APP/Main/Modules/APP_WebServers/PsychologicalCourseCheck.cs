@@ -356,6 +356,10 @@ namespace APP_WebServers
                 return;
             }
 
+            if (DT_Record == null)
+            {
+                return;
+            }
             for (int i = 0; i < DT_Record.Rows.Count; i++)
             {
                 if (string.IsNullOrEmpty(DT_Record.Rows[i]["Value1"].ToString()))
@@ -730,6 +734,7 @@ namespace APP_WebServers
             else
             {
                 IsRecord = false;
+                _lvRecord.ItemClick -= _lvRecord_ItemClick;
                 _lvRecord.ItemClick += _lvRecord_ItemClick;
                 CurrentPhotoCount = PhontMax;
                 btnPhoto_T.Text = string.Format("拍照({0})", CurrentPhotoCount);
@@ -1053,8 +1058,13 @@ namespace APP_WebServers
                     else if (isDownloadsDocument(uri))
                     {
                         string id = Android.Provider.DocumentsContract.GetDocumentId(uri);
+                        long numericId;
+                        if (!long.TryParse(id, out numericId))
+                        {
+                            return null;
+                        }
                         Android.Net.Uri contentUri = Android.Content.ContentUris.WithAppendedId(
-                                Android.Net.Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                                Android.Net.Uri.Parse("content://downloads/public_downloads"), numericId);
                         return getDataColumn(context, contentUri, null, null);
                     }
                     else if (isMediaDocument(uri))
