@@ -151,6 +151,8 @@ namespace XST.Tests
             Assert.Contains("打电话给钱七:13800000502?", screen);
             run.Do("button 打电话");
             Assert.Equal("tel:13800000502", Host.OutsideIntents.Last().Data.ToString());
+            TestDb.Exec("UPDATE AttendClassStatus SET AuditingStatus = 1");
+            Assert.DoesNotContain("钱七", run.Do("tap btnRefresh"));
             Assert.Contains("toast \"没有学生提交申请\"", Open("教职工", "t001", "8", "UPDATE AttendClassStatus SET AuditingStatus = 1").Do("tap btnRefresh"));
         }
 

@@ -77,6 +77,7 @@ namespace XST.Tests
         public void ClassroomEventsOpenTheCardAndDeleteOrLowerTheRecord()
         {
             var run = new DeviceRun();
+            TestDb.Exec("INSERT INTO AttendClassStatuss (ID, isid, Score, Section_ID, Section_Name) VALUES (605, 606, 1, 2, '第1-2节')");   // not listed: above zero
             run.Start();
             run.LogIn("教职工", "t001", "123456");
             string screen = run.Do("tap 9");
@@ -88,6 +89,8 @@ namespace XST.Tests
             run.Do("longrow lstBoard " + Row(screen, "lstBoard", "李四", "第5-6节"), "button negative");
             Assert.Equal(0, Count("SELECT * FROM AttendClassStatus WHERE ID = 603"));
             Assert.Equal(0, Count("SELECT * FROM AttendClassStatuss WHERE ID = 603"));
+            run.Do("longrow lstBoard " + Row(run.Do("screen"), "lstBoard", "冯一", "早自习"), "button negative");
+            Assert.Equal(1, Count("SELECT * FROM AttendClassStatus WHERE ID = 605"));
         }
 
         [Fact]
@@ -101,6 +104,8 @@ namespace XST.Tests
             Assert.Contains("软件1班 | 冯一 | 101 | 早自习", screen);
             screen = run.Do("tap btnUp_T");
             Assert.Contains("褚二 | 102 | 请假离校", screen);
+            Assert.Contains("寝室号必须为数字", run.Do("type etDormitory_Name_T 1A", "tap btnUp_T"));
+            run.Do("back");
             screen = run.Do("type etStudentName_T 冯", "tap btnSearchStudent_Name_T");
             run.Do("row lvDormitory_StudentName_T " + Row(screen, "lvDormitory_StudentName_T", "冯一"));
             Assert.IsType<StudentConductRecords>(Host.Top);
@@ -139,6 +144,18 @@ namespace XST.Tests
             screen = run.Do("row lvDormitory_StudentName_T " + Row(screen, "lvDormitory_StudentName_T", "张三"));
             Assert.Contains("btnConfirm_MorningStudy Button \"未早自习/晨练确认时间未到\" disabled", screen);
             Assert.Contains("btnConfirm_NotInBed Button \"未归确认\" disabled", screen);
+        }
+
+        [Fact]
+        public void ConductRecordsAbsenceConfirmedByARoleThatMayNotCancelLeavesTheButtonDisabled()
+        {
+            var run = new DeviceRun();
+            TestDb.Exec("UPDATE tb_Person_College_Role_Permissions SET Dormitory = '5' WHERE isid = 1");
+            run.Start();
+            run.LogIn("学生", "2024001", "123456");
+            string screen = run.Do("tap 25", "type etDormitory_Name_T 101", "tap btnSearch_T");
+            run.Do("row lvDormitory_StudentName_T " + Row(screen, "lvDormitory_StudentName_T", "张三"));
+            Assert.Contains("btnConfirm_NotInBed Button \"未归消到\" disabled", run.Do("tap btnConfirm_NotInBed"));
         }
 
         [Fact]
