@@ -10,9 +10,9 @@ using Xunit;
 
 namespace XST.Tests
 {
-    // Issue 8: dormitory repairs (M22), class fund (M14) with its record and detail screens, employment (M19), material reports (M23).
+    // Dormitory repairs (M22), class fund (M14) with its record and detail screens, employment (M19), material reports (M23).
     [Collection("phone")]
-    public class Issue8Tests
+    public class RepairsFundEmploymentAndReportTests
     {
         static DeviceRun Open(string role, string account, string menu) => DeviceRun.Open(role, account, menu);
 

@@ -14,10 +14,10 @@ using Xunit;
 
 namespace XST.Tests
 {
-    // Issue 4: push set-up and alias results, notifications, student query (M10) and card, talk records (ToCallInfo),
+    // Push set-up and alias results, notifications, student query (M10) and card, talk records (ToCallInfo),
     // position report (M11) and the remote position ("GPS" push to a student's device in another process).
     [Collection("phone")]
-    public class Issue4Tests
+    public class PushStudentCardAndPositionTests
     {
         static DeviceRun Teacher(params string[] sql)
         {
@@ -88,7 +88,7 @@ namespace XST.Tests
         {
             var run = Teacher();
             string list = run.Do("tap 10", "tap ibQuery_T");
-            int Row(string name) => Issue4Tests.Row(list, @"\d+ \| " + name + " ");
+            int Row(string name) => PushStudentCardAndPositionTests.Row(list, @"\d+ \| " + name + " ");
             Assert.Contains("孙七 | -2 | 3 | 101 |", list);
             Assert.Contains("周八 | -5 | 0 | 95 |", list);
             Assert.True(Row("孙七") < Row("吴十") && Row("吴十") < Row("周八"));
@@ -142,7 +142,7 @@ namespace XST.Tests
         [Fact]
         public void ScheduledTalkSavesOneRowPerChosenStudent()
         {
-            var run = Teacher("UPDATE Parameters SET Value1 = Value1 || ',M13' WHERE ID = 112 AND Value = '2' AND Value1 NOT LIKE '%M13%'");   // as sample-4.sql, whichever sample loads first
+            var run = Teacher("UPDATE Parameters SET Value1 = Value1 || ',M13' WHERE ID = 112 AND Value = '2' AND Value1 NOT LIKE '%M13%'");   // as sample-push-card.sql, whichever sample loads first
             string screen = run.Do("tap 13", "tap btSave_T");
             Assert.Contains("没有选择要交谈的人！", screen);
             int sun = Row(screen, "孙七$"), zhou = Row(screen, "周八$");

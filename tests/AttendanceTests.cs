@@ -9,9 +9,9 @@ using Xunit;
 
 namespace XST.Tests
 {
-    // Issue 5: leave requests (M1), lesson records (M5), attendance statistics (M15), application review (M8), daily duty (M6).
+    // Leave requests (M1), lesson records (M5), attendance statistics (M15), application review (M8), daily duty (M6).
     [Collection("phone")]
-    public class Issue5Tests
+    public class AttendanceTests
     {
         static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
 

@@ -8,9 +8,9 @@ using Xunit;
 
 namespace XST.Tests
 {
-    // Issue 6: conduct grades (M3), declarations (M2), classroom events (M9), dormitory information (M25), conduct records.
+    // Conduct grades (M3), declarations (M2), classroom events (M9), dormitory information (M25), conduct records.
     [Collection("phone")]
-    public class Issue6Tests
+    public class ConductAndDormitoryTests
     {
         static string Row(string screen, string list, params string[] texts) => DeviceRun.Row(screen, list, texts);
 

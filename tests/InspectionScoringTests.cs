@@ -10,9 +10,9 @@ using Xunit;
 
 namespace XST.Tests
 {
-    // Issue 7: classroom, dormitory, blackboard, league class and psychology course scoring; LookPhoto; quantified class evaluation.
+    // Classroom, dormitory, blackboard, league class and psychology course scoring; LookPhoto; quantified class evaluation.
     [Collection("phone")]
-    public class Issue7Tests
+    public class InspectionScoringTests
     {
         // 2024701 is today's scorer of every kind; 2024702 has the same menu but scores nothing today.
         static DeviceRun Open(string menu, string account = "2024701") => DeviceRun.Open("学生", account, menu);

@@ -8,10 +8,10 @@ using Xunit;
 
 namespace XST.Tests
 {
-    // Issue 9: student (M4) and staff (M35) profiles, timetable (M12), cadre (M17) and class (M34) address books,
+    // Student (M4) and staff (M35) profiles, timetable (M12), cadre (M17) and class (M34) address books,
     // department phones (M30), video monitoring (M28).
     [Collection("phone")]
-    public class Issue9Tests
+    public class ProfilesContactsAndVideoTests
     {
         static DeviceRun Open(string role, string account, string menu) => DeviceRun.Open(role, account, menu);
 
