@@ -1,4 +1,4 @@
--- Issue 7 (classroom, dormitory, blackboard, league class and psychology course scoring; quantified class evaluation).
+-- Classroom, dormitory, blackboard, league class and psychology course scoring; quantified class evaluation.
 -- A scorer role (college role 701) opening the five scoring screens; 2024701 is today's scorer of each kind, 2024702 is not.
 INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Sort, IsDelete, Status) VALUES (40, '卫生检查员', '701', 'M18,M20,M21,M26,M27', '1', 701, 0, 1);
 INSERT INTO tb_Person (isid, StudentID, Code, Name, Sex, Password, Tel, cDepCode, Grade_ID, Professional_ID, Classes_ID, Classes_Role, College_Role, IsDele, RegisterStatus, AuditingStatus, CurrentStatus, DataSetID, ResidentialAddress, ResidentialAddressName) VALUES

@@ -1,4 +1,4 @@
--- Issue 6 (conduct grades, declarations, classroom events, dormitory information, conduct records).
+-- Conduct grades, declarations, classroom events, dormitory information, conduct records.
 -- The dormitory's second time window (115).
 INSERT INTO Parameters (ID, Name, Value1, Value2, Sort, IsDelete, Status) SELECT 115, '晚归', '00:00:00', '23:59:59', 2, 0, 1 WHERE (SELECT COUNT(*) FROM Parameters WHERE ID = 115) = 1;
 -- Conduct items and their levels; 未归 and 未晨练 are the dormitory's items.

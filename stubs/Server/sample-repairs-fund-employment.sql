@@ -1,4 +1,4 @@
--- Issue 8 (dormitory repairs, class fund, employment, material reports). Dates relative to today.
+-- Dormitory repairs, class fund, employment, material reports. Dates relative to today.
 -- Room 101 (Dormitorys 11, 张三's), added once whoever adds it first.
 INSERT INTO Dormitorys (ID, ActualNumber, cDepCode, Classes_ID, DataSetID, Name, Sex, Sort) SELECT 11, 2, '101', 7, '1', '101', '1', 1 WHERE NOT EXISTS (SELECT 1 FROM Dormitorys WHERE ID = 11);
 -- The teacher's menu gets employment (M19), the student's material reports (M23).

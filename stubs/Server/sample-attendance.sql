@@ -1,4 +1,4 @@
--- Issue 5 (attendance: leave requests, lesson records, statistics, application review, daily duty). Dates relative to today.
+-- Attendance: leave requests, lesson records, statistics, application review, daily duty. Dates relative to today.
 -- Timetable (44: which times apply; 45: sections with their times), attendance types (47), duty types (48), school status (61).
 INSERT INTO Parameters (ID, Name, Value, Value1, Value2, Sort, IsDelete, Status) VALUES
  (45, '第1节', '1', '08:00-08:45', '08:10-08:55', 1, 0, 1), (45, '第2节', '2', '08:55-09:40', '09:05-09:50', 2, 0, 1),

@@ -1,4 +1,4 @@
--- Issue 9 (profiles, timetable, address books, department phones, video monitoring).
+-- Profiles, timetable, address books, department phones, video monitoring.
 -- Base rows: sex coded as the profiles read it (1 男, 0 女); a candidate type; the grade in the address book (Value2 1).
 UPDATE tb_Person SET Sex = CASE Sex WHEN '男' THEN '1' WHEN '女' THEN '0' ELSE Sex END, CandidateType_ID = IFNULL(CandidateType_ID, 1);
 UPDATE tb_MyUser SET Sex = '1', JobTitleID = 1 WHERE isid = 1;

@@ -1,4 +1,4 @@
--- Issue 4 (push, student query and card, talk records, position reports).
+-- Push, student query and card, talk records, position reports.
 -- JPush account (122): app key, master secret, seconds to wait for a position, minutes a position stays recent, days of authorisation.
 INSERT INTO Parameters (ID, Name, Value, Sort, IsDelete, Status) VALUES
  (122, 'AppKey', 'xst-app-key', 1, 0, 1), (122, 'MasterSecret', 'xst-master-secret', 2, 0, 1), (122, '指令等待时间', '3', 3, 0, 1),
