@@ -75,6 +75,9 @@ namespace XST.Tests
         [Fact]
         public void LoginDeletesThenSetsThePushAliasHalfAMinuteApart()
         {
+            // MainActivity's one alias thread takes one login at a time: an earlier test's login finishes first
+            var pending = typeof(MainActivity).GetField("thStateSet_Alias", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            SpinWait.SpinUntil(() => !(bool)pending.GetValue(null), 61000);
             Student();
             PushCloudAlias("old");
             Thread.Sleep(31000);
