@@ -177,30 +177,16 @@ namespace APP_WebServers
             alert.SetNegativeButton("删除记录", (senderAlert, args) =>
             {
 
-                if (DT_Students.Select(String.Format("ID={0}", ID)).Length == 1)
-                {
-                    strsql = String.Format(@"DELETE FROM AttendClassStatuss
+                strsql = String.Format(@"DELETE FROM AttendClassStatuss
                                             WHERE   (isid = {0})", isid);
-                    L.Add(strsql);
-
-                    strsql = String.Format(@"UPDATE  AttendClassStatus
+                L.Add(strsql);
+                strsql = String.Format(@"UPDATE  AttendClassStatus
                                             SET         TotalScore = TotalScore - {1}
                                             WHERE   (ID = {0})", ID, Convert.ToDouble(Score));
-                    L.Add(strsql);
-                    strsql = String.Format(@"DELETE FROM AttendClassStatus
+                L.Add(strsql);
+                strsql = String.Format(@"DELETE FROM AttendClassStatus
                                             WHERE   (ID = {0}) AND NOT EXISTS (SELECT 1 FROM AttendClassStatuss WHERE AttendClassStatuss.ID = {0})", ID);
-                    L.Add(strsql);
-                }
-                else
-                {
-                    strsql = String.Format(@"DELETE FROM AttendClassStatuss
-                                            WHERE   (isid = {0})", isid);
-                    L.Add(strsql);
-                    strsql = String.Format(@"UPDATE  AttendClassStatus
-                                            SET         TotalScore = TotalScore - {1}
-                                            WHERE   (ID = {0})", ID, Convert.ToDouble(Score));
-                    L.Add(strsql);
-                }
+                L.Add(strsql);
 
                 if (DoWebService.ExecSqlCommandExt(DoWebService.CurrentUser, L.ToArray(), out Error) == -1)
                 {
