@@ -12,6 +12,7 @@ namespace XST.Tests
     public class LoginTests
     {
         static string Version => Path.Combine(FileServers.Files, "DownLoad/SELTEFEN_Update/SELTEFEN_Android_Version.xml");
+        static string Apk => Path.Combine(FileServers.Files, "DownLoad/SELTEFEN_Update/taldefen.XST-Signed.apk");
 
         [Fact]
         public void StartShowsLoginWithAccountSetsAndRoles()
@@ -135,6 +136,14 @@ namespace XST.Tests
                 Assert.Contains("btnLogin_C Button \"登录\" disabled", screen);
 
                 TestDb.Exec("UPDATE Parameters SET Value = '0.5' WHERE ID = 113");
+                File.Move(Apk, Apk + ".away");
+                var failed = new DeviceRun(false, run.Storage);
+                failed.Start();
+                failed.Until(() => Host.Dialogs.Count > 0);
+                failed.Do("button 升级");
+                Assert.Contains("网络不稳定或远程服务器正在维护，请稍后再试。", failed.Until(() => failed.Phone.Screen().Contains("网络不稳定")));
+                File.Move(Apk + ".away", Apk);
+                File.Delete(Path.Combine(run.Storage, "shared_prefs", "isFirstUse.xml"));   // each download marks the next start as a first use
                 var optional = new DeviceRun(false, run.Storage);
                 optional.Start();
                 Assert.Contains("有新版本，需要更新吗？", optional.Until(() => Host.Dialogs.Count > 0));
@@ -145,6 +154,8 @@ namespace XST.Tests
             }
             finally
             {
+                if (File.Exists(Apk + ".away"))
+                    File.Move(Apk + ".away", Apk);
                 File.WriteAllText(Version, "<update><version>1.0</version></update>");
             }
         }

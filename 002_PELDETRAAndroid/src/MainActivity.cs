@@ -1302,42 +1302,60 @@ namespace APP_WebServers
             int lengthofFile = 0; //文件大小
 
             HttpURLConnection conn = (HttpURLConnection)new URL(CommonParameters.urlToDownload_Apk).OpenConnection();
-            conn.Connect();
-            Stream inputStream = conn.InputStream;
-            lengthofFile = conn.ContentLength;
-            Main_pbUpdate_ProgressBar.Max = lengthofFile;
+            Stream inputStream = null;
+            try
+            {
+                conn.Connect();
+                inputStream = conn.InputStream;
+                lengthofFile = conn.ContentLength;
+                Main_pbUpdate_ProgressBar.Max = lengthofFile;
 
-            if (!Directory.Exists(CommonParameters.LocalLogindirPath))
-            {
-                Directory.CreateDirectory(CommonParameters.LocalLogindirPath);
-            }
-            else
-            {
-                if (System.IO.File.Exists(CommonParameters.LocalUpdatefilePath_Apk))
+                if (!Directory.Exists(CommonParameters.LocalLogindirPath))
                 {
-                    System.IO.File.Delete(CommonParameters.LocalUpdatefilePath_Apk);
+                    Directory.CreateDirectory(CommonParameters.LocalLogindirPath);
                 }
-            }
-
-            using (var fileOutputStream = new FileStream(CommonParameters.LocalUpdatefilePath_Apk, FileMode.Create))
-            {
-
-                byte[] buffer = new byte[512];
-                while (true)
+                else
                 {
-                    int readCount = inputStream.Read(buffer, 0, 512);
-                    progress += readCount;
-                    if (readCount <= 0)
+                    if (System.IO.File.Exists(CommonParameters.LocalUpdatefilePath_Apk))
                     {
-                        break;
-                    }
-                    fileOutputStream.Write(buffer, 0, readCount);
-                    if (Main_pbUpdate_ProgressBar != null)
-                    {
-                        Main_pbUpdate_ProgressBar.Progress = progress;
-
+                        System.IO.File.Delete(CommonParameters.LocalUpdatefilePath_Apk);
                     }
                 }
+
+                using (var fileOutputStream = new FileStream(CommonParameters.LocalUpdatefilePath_Apk, FileMode.Create))
+                {
+
+                    byte[] buffer = new byte[512];
+                    while (true)
+                    {
+                        int readCount = inputStream.Read(buffer, 0, 512);
+                        progress += readCount;
+                        if (readCount <= 0)
+                        {
+                            break;
+                        }
+                        fileOutputStream.Write(buffer, 0, readCount);
+                        if (Main_pbUpdate_ProgressBar != null)
+                        {
+                            Main_pbUpdate_ProgressBar.Progress = progress;
+
+                        }
+                    }
+                }
+            }
+            catch
+            {
+                RunOnUiThread(() =>
+                {
+                    llWaitUpdate_T.Visibility = ViewStates.Gone;
+                    ShowAlert("网络不稳定或远程服务器正在维护，请稍后再试。", "提示");
+                });
+                return;
+            }
+            finally
+            {
+                inputStream?.Close();
+                conn.Disconnect();
             }
             // 安装新版本
             installApk(CommonParameters.LocalUpdatefilePath_Apk);

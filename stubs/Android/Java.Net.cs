@@ -27,7 +27,7 @@ namespace Java.Net
                 trusted != null && File.Exists(trusted) && cert.RawData.SequenceEqual(System.Security.Cryptography.X509Certificates.X509Certificate2.CreateFromPem(File.ReadAllText(trusted)).RawData)
         });
         readonly System.Uri uri;
-        HttpResponseMessage response;
+        protected HttpResponseMessage response;
 
         protected URLConnection(System.Uri uri)
         {
@@ -66,6 +66,8 @@ namespace Java.Net
         protected internal HttpURLConnection(System.Uri uri) : base(uri)
         {
         }
+
+        public virtual void Disconnect() => response?.Dispose();
     }
 
     public class NetworkInterface : Java.Lang.Object
