@@ -48,6 +48,15 @@ namespace XST.Tests
         }
 
         [Fact]
+        public void RepairsWithoutAMasterForTheDepartmentOfferOnlyTheFreeMethod()
+        {
+            var run = DeviceRun.Open("学生", "2024001", "22", "DELETE FROM Parameters WHERE ID = 103");
+            Assert.Contains("spRepairMethods_T Spinner \"校内维修\" (1/1)", run.Do("tab tabhost_Select llRanking"));
+            run.Do("type etProblemDescription_T 空调不制冷", "tap btnInsert_T");
+            Assert.Equal("1", Cell("SELECT RepairMethods FROM PropertyManagementService WHERE ProblemDescription = '空调不制冷'"));
+        }
+
+        [Fact]
         public void RepairNeedsADescriptionAndASelectedOrder()
         {
             var run = Open("学生", "2024001", "22");

@@ -116,7 +116,8 @@ namespace APP_WebServers
                 ShowAlert(string.Format("{0}", Error), "提示");
                 return;
             }
-            DT_RepairMethods = ToDataTable(DT_RepairMethods.Select(string.Format("Value1='1'")));
+            //本部门没有配置收费维修师傅时，不提供收费的维修方式
+            DT_RepairMethods = ToDataTable(DT_RepairMethods.Select(string.Format(DT_MaintenanceMasterTelephoneMessages == null ? "Value1='1' AND Value2='0'" : "Value1='1'")));
 
             AL.Clear();
             for (int i = 0; i < DT_RepairMethods.Rows.Count; i++)
