@@ -1163,12 +1163,12 @@ namespace APP_WebServers
                 DataTable dtVersion = DoWebService.GetSystemParameters(DoWebService.CurrentUser, "113", null, out Error);
                 if (Error != "没有错误!")
                 {
-                    ShowAlert(string.Format("{0}", Error), "提示");
+                    RunOnUiThread(() => ShowAlert(string.Format("{0}", Error), "提示"));
                     return;
                 }
                 if (dtVersion == null || dtVersion.Rows.Count == 0)
                 {
-                    ConnectionShowAlert(string.Format("{0}", Error), "提示");
+                    RunOnUiThread(() => ConnectionShowAlert(string.Format("{0}", Error), "提示"));
                     return;
                 }
                 if (Convert.ToDouble(dtVersion.Rows[0]["Value"].ToString()) > Convert.ToDouble(CurrentVersionName))
