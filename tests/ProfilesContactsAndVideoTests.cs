@@ -35,10 +35,12 @@ namespace XST.Tests
             Assert.Contains("ID_Number EditText \"330100200605010021\"\n", screen.Replace("\r", ""));   // 111: 身份证 editable
             Assert.Contains("Nationality EditText \"汉族\" disabled", screen);                            // 111: 民族 not
             Assert.Contains("btn_take_photo Button", screen);
+            Assert.Contains("Password EditText \"\" hint \"密码\"", screen);
             Assert.Contains("toast \"保存陈九的个人资料完成！\"", run.Do("type Tel 13800009999", "type ZipCode 310013", "tap Save"));
             Assert.IsType<MenuMain>(Host.Top);
             Assert.Equal("13800009999", Cell("SELECT Tel FROM tb_Person WHERE isid = 901"));
             Assert.Equal("310013", Cell("SELECT ZipCode FROM tb_Person WHERE isid = 901"));
+            Assert.Equal("123456", Cell("SELECT Password FROM tb_Person WHERE isid = 901"));
         }
 
         [Fact]
@@ -86,10 +88,12 @@ namespace XST.Tests
         {
             var run = Open("教职工", "t001", "35");
             Assert.Contains("tvlsjg TextView \"姓名:王老师\"", run.Do());
+            Assert.Contains("Password EditText \"\" hint \"密码\"", run.Do());
             Assert.Contains("tvLine2 TextView \"电话号码位数不对！！\"", run.Do("type Tel 1390000", "tap Save"));
             run.Do("tap btnSet", "type Tel 13900000011", "tap btn_pick_photo", "picture " + Picture("camera/staff.jpg", 300, 400), "picture", "wait 1500");
             Assert.Contains("toast \"王老师的个人资料保存完成！\"", run.Do("tap Save"));
             Assert.Equal("13900000011", Cell("SELECT Tel FROM tb_MyUser WHERE isid = 1"));
+            Assert.Equal(CEncoder.Encode("123456"), Cell("SELECT Password FROM tb_MyUser WHERE isid = 1"));
             string photo = (string)Cell("SELECT HeadPortrait_Photo FROM tb_MyUser WHERE isid = 1");
             Assert.True(File.Exists(System.IO.Path.Combine(FileServers.Files, photo)));
         }

@@ -179,8 +179,6 @@ namespace APP_WebServers
             Nationality.Text = DT_Student.Rows[0]["Nationality"].ToString();
             ID_Number.Text = DT_Student.Rows[0]["ID_Number"].ToString();
             PoliticalStatus.Text = DT_Student.Rows[0]["PoliticalStatus"].ToString();
-            Password.Text = CEncoder.Decode(DT_Student.Rows[0]["Password"].ToString());
-            RePassword.Text = CEncoder.Decode(DT_Student.Rows[0]["Password"].ToString());
             Tel.Text = DT_Student.Rows[0]["Tel"].ToString();
             QQ.Text = DT_Student.Rows[0]["QQ"].ToString();
             WeiXin.Text = DT_Student.Rows[0]["WeiXin"].ToString();
@@ -220,7 +218,7 @@ namespace APP_WebServers
         private void Save_Click(object sender, EventArgs e)
         {
             // 检查
-            if (!string.IsNullOrEmpty(Password.Text) && Password.Text != RePassword.Text)
+            if (Password.Text != RePassword.Text)
             {
                 ShowAlert(string.Format("两次输入的密码不一致！"), "提示");
                 return;
@@ -251,7 +249,7 @@ namespace APP_WebServers
             L.Clear();
             strsql = string.Format(@"UPDATE  tb_MyUser
                                     SET         Sex ='{1}', DateOfBirth ='{2}', PoliticalStatus ='{3}', Nationality ='{4}', ID_Number ='{5}', Address ='{6}', Tel ='{7}', QQ ='{8}', WeiXin ='{9}', 
-                                                    ConstructionBank ='{10}', Email ='{11}', Password ='{12}', HeadPortrait_Photo ='{13}', SpecialSkill ='{14}'
+                                                    ConstructionBank ='{10}', Email ='{11}', Password =ISNULL(NULLIF('{12}', ''), Password), HeadPortrait_Photo ='{13}', SpecialSkill ='{14}'
                                     WHERE   (isid = '{0}')",
                                     SqlText(DoWebService.CurrentUser.isid)
                                     , Sex1.Checked == true ? 1 : 0
@@ -265,7 +263,7 @@ namespace APP_WebServers
                                     , SqlText(WeiXin.Text)
                                     , SqlText(ConstructionBank.Text)
                                     , SqlText(Email.Text)
-                                    , SqlText(CEncoder.Encode(Password.Text))
+                                    , SqlText(string.IsNullOrEmpty(Password.Text) ? "" : CEncoder.Encode(Password.Text))
                                     , SqlText(HeadPortrait_Photo_Name)
                                     , SqlText(SpecialSkill.Text)
                                     );

@@ -183,8 +183,6 @@ namespace APP_WebServers
             Nationality.Text = DT_Student.Rows[0]["Nationality"].ToString();
             ID_Number.Text = DT_Student.Rows[0]["ID_Number"].ToString();
             PoliticalStatus.Text = DT_Student.Rows[0]["PoliticalStatus"].ToString();
-            Password.Text = DT_Student.Rows[0]["Password"].ToString();
-            RePassword.Text = DT_Student.Rows[0]["Password"].ToString();
             Tel.Text = DT_Student.Rows[0]["Tel"].ToString();
             FatherTel.Text = DT_Student.Rows[0]["FatherTel"].ToString();
             MotherTel.Text = DT_Student.Rows[0]["MotherTel"].ToString();
@@ -469,7 +467,7 @@ namespace APP_WebServers
         #region 点击保存资料
         private void Save_Click(object sender, EventArgs e)
         {
-            if (!string.IsNullOrEmpty(Password.Text) && Password.Text != RePassword.Text)
+            if (Password.Text != RePassword.Text)
             {
                 ShowAlert(string.Format("两次输入的密码不一致！"), "提示");
                 return;
@@ -523,7 +521,7 @@ namespace APP_WebServers
             //'//------------------修改数据-----------------------
             strsql = string.Format(@"UPDATE  tb_Person
                                     SET             Sex = {1}, DateOfBirth = N'{2}', Nationality = N'{3}', ID_Number = N'{4}', 
-                                                    PoliticalStatus = N'{5}', Password = N'{6}', Tel = N'{7}', FatherTel = N'{8}', MotherTel = N'{9}', QQ = N'{10}', Email = N'{11}', 
+                                                    PoliticalStatus = N'{5}', Password = ISNULL(NULLIF(N'{6}', N''), Password), Tel = N'{7}', FatherTel = N'{8}', MotherTel = N'{9}', QQ = N'{10}', Email = N'{11}', 
                                                     HeadPortrait_Photo = '{12}', ConstructionBank = N'{13}', HomeAddress = N'{14}', ResidentialAddressName = N'{15}', 
                                                     DataSetID = '{16}', AuditingStatus = {17}, SpecialSkill = '{18}', OriginalStudentID = '{19}', ZipCode = '{20}', WeiXin = '{21}', HouseholdRegister = '{22}'
                                     WHERE   (isid = {0})",
