@@ -83,6 +83,10 @@ namespace XST.Tests
         {
             var run = new DeviceRun();
             run.Start();
+            run.LogIn("教职工", "t001", "123456");
+            Assert.DoesNotContain(CEncoder.Encode("123456"), File.ReadAllText(Path.Combine(run.Storage, "shared_prefs", "Pass.xml")));
+            run = new DeviceRun(false, run.Storage);
+            run.Start();
             run.Do("tap cboxIsSavePass_T");
             run.LogIn("教职工", "t001", "123456");
             string screen = new DeviceRun(false, run.Storage).Start();

@@ -1014,7 +1014,7 @@ namespace APP_WebServers
             SaveLocalInfo("CurrentLoginDepCode", Guide.DT_LoginDepCode.Rows[spcDepCode_T.SelectedItemPosition]["cDepCode"].ToString());
             SaveLocalInfo("CurrentRole", Guide.CurrentRole);
             SaveLocalInfo("ID", tboxID_I.Text.Trim());
-            SaveLocalInfo("Pass", CEncoder.Encode(tboxPass_I.Text.Trim()));
+            SaveLocalInfo("Pass", IsSavePass == 1 ? CEncoder.Encode(tboxPass_I.Text.Trim()) : "");
             SaveLocalInfo("IsSavePass", IsSavePass.ToString());
 
             #endregion
