@@ -293,7 +293,7 @@ namespace APP_WebServers
                     return;
                 }
                 //只回应发给本机登录学生的指令
-                JObject extras = JObject.Parse(intent.GetStringExtra("extras"));
+                JObject extras = JObject.Parse(intent.GetStringExtra("extras") ?? "{}");
                 if (CurrentRole != "1" || (string)extras["学号"] != DoWebService.CurrentUser.Account)
                 {
                     return;

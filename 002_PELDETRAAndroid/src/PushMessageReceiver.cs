@@ -213,8 +213,8 @@ namespace APP_WebServers//请开发者注意包名
                     context.UnregisterReceiver(GPS_receiver);
                     return;
                 }
-                context.SendBroadcast(msgIntent);
             }
+            context.SendBroadcast(msgIntent);
         }
 
     public override void OnNotificationSettingsCheck(Context context, bool isOn, int source)
