@@ -24,8 +24,15 @@ namespace XST.Tests
         static long Count(string sql) => Convert.ToInt64(Scalar("SELECT COUNT(*) " + sql));
 
         // The evening section (晚自习, 5) taking place between the given minutes from now.
+        // The section's times today; a time that would fall on another day is held at 00:00 or 23:59.
         static string Window(int from, int to) =>
-            $"UPDATE Parameters SET Value1 = '{DateTime.Now.AddMinutes(from):HH:mm}-{DateTime.Now.AddMinutes(to):HH:mm}', Value2 = Value1 WHERE ID = 45 AND Value = '5'";
+            $"UPDATE Parameters SET Value1 = '{TodayAt(from):HH:mm}-{TodayAt(to):HH:mm}', Value2 = Value1 WHERE ID = 45 AND Value = '5'";
+
+        static DateTime TodayAt(int minutes)
+        {
+            var t = DateTime.Now.AddMinutes(minutes);
+            return t < DateTime.Today ? DateTime.Today : t >= DateTime.Today.AddDays(1) ? DateTime.Today.AddMinutes(24 * 60 - 1) : t;
+        }
 
         [Fact]
         public void LeaveRequestSavesTheRecordAndItsSections()
@@ -81,7 +88,7 @@ namespace XST.Tests
         [Fact]
         public void LessonRecordOutsideTheWindowOrForAStudentAwayIsRefused()
         {
-            var run = Open("学生", "2024001", "5", Window(-180, -70));
+            var run = Open("学生", "2024001", "5", Window(70, 180));
             string screen = run.Do("pick spSection_T 晚自习", "type etCodes_T 2", "tap 400", "tap btSave_T");
             Assert.Contains("当前时间不在范围内！", screen);
             TestDb.Exec(Window(-10, 30));
