@@ -23,8 +23,7 @@ namespace XST.Tests
 
         static long Count(string sql) => Convert.ToInt64(Scalar("SELECT COUNT(*) " + sql));
 
-        // The evening section (晚自习, 5) taking place between the given minutes from now.
-        // The section's times today; a time that would fall on another day is held at 00:00 or 23:59.
+        // The evening section (晚自习, 5) taking place between the given minutes from now; a time that would fall on another day is held at 00:00 or 23:59.
         static string Window(int from, int to) =>
             $"UPDATE Parameters SET Value1 = '{TodayAt(from):HH:mm}-{TodayAt(to):HH:mm}', Value2 = Value1 WHERE ID = 45 AND Value = '5'";
 

@@ -309,8 +309,11 @@ namespace APP_WebServers.Resources
 
             if (Error != "没有错误!")
             {
-                RunOnUiThread(() => { pbLoadWait.Visibility = ViewStates.Gone; });
-                RunOnUiThread(() => ShowAlert(string.Format("{0}", Error), "提示"));
+                RunOnUiThread(() =>
+                {
+                    pbLoadWait.Visibility = ViewStates.Gone;
+                    ShowAlert(string.Format("{0}", Error), "提示");
+                });
                 return;
             }
             if (Ds.Tables[0].Rows.Count == 0)
